@@ -1,0 +1,10 @@
+using Spine.Unity;
+using UnityEngine;
+
+/// <summary>
+/// Gelly
+/// </summary>
+public class E4Halo : Enemy4
+{
+
+}

@@ -1,0 +1,9 @@
+using Spine.Unity;
+using UnityEngine;
+
+/// <summary>
+/// Fly monster gelly
+/// </summary>
+public class E5Halo : Enemy5
+{
+}

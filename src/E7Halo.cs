@@ -1,0 +1,7 @@
+using Spine.Unity;
+using UnityEngine;
+/// <summary>
+/// Fly monster gelly
+/// </summary>
+public class E7Halo : Enemy7{
+}
