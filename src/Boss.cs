@@ -514,7 +514,7 @@ public class Boss : MonoBehaviour
 			if (_audioSource) _audioSource.PlaySE(SoundManager.instance.GetRandomHit());
 			_currentHp -= dmg;
 			MenuEndGame.Instance.IngamePanel.BossHPBar.setCurrentHP(_currentHp, info.CurrentMode.Hp);
-			TextDamageController.instance.ShowDamage(new []{dmg}, new []{DamageTextType.None}, transform,
+			TextDamageController.instance.ShowDamage(new []{dmg}, new []{DamageTextType.Normal}, transform,
 				new Vector3(3F, 3, 1));
 
 			StartCoroutine(GettingDamage());
@@ -587,7 +587,7 @@ public class Boss : MonoBehaviour
 				ef1.name = "Crit damage text 1";
 				ef1.transform.parent = GameManager.Instance.TextEffectAreaTran;
 			}
-			else if (crits[i] == DamageTextType.None)
+			else if (crits[i] == DamageTextType.Normal)
 			{
 				float x = i == 0 ? 0 : i % 2 == 0 ? 0 : .4f;
 				float y = i > 0 ? 2 + i : 2.2f;

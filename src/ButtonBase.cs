@@ -222,6 +222,13 @@ public class ButtonBase : Button {
         }
     }
 
+    /// <summary>
+    /// A focused tab is drawn white and the others gray; it stays interactable either way.
+    /// </summary>
+    public void SetFocus(bool focus) {
+        SetImageColor(focus ? Color.white : Color.gray);
+    }
+
     public void SetInteract(bool active, float delayTime = 0f, float timeToRestate = 0f) {
         StartCoroutine(DoState(active, delayTime, timeToRestate));
     }

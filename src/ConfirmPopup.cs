@@ -1,6 +1,5 @@
 using UnityEngine;
 using System;
-using ObjectPool;
 using UnityEngine.UI;
 using TMPro;
 using Sydelio.Common;

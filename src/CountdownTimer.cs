@@ -77,6 +77,6 @@ public class CountdownTimer : MonoBehaviour
         // Wins when the player's value reaches the season target for the current mode. For any
         // other mode the target stays 0.
         bool isWin = currentValue >= score;
-        MenuEndGame.Instance.ShowMiniResultPanel(isWin ? MiniResultPanel.ShowType.Win : MiniResultPanel.ShowType.Lose);
+        MenuEndGame.Instance.ShowMiniResultPanel(isWin ? MiniResultPanel.ShowType.Complete : MiniResultPanel.ShowType.UnComplete);
     }
 }

@@ -6,12 +6,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Sydelio.SwordMan.UI;
-using Sydelio.FBServices;
 using UnityEngine.Networking;
 using UnityEngine;
-using Sydelio.SwordMan.Ads;
-using Sydelio.Security;
-using Sydelio.Security.Timer;
 
 /// <summary>
 /// DataManager instance.
@@ -1368,7 +1364,7 @@ public class DataManager : MonoBehaviour {
         }
         else
         {
-            if (GameManager.Instance.gameMode == SMMode.SMTutorial && ownedWeapon.n_Id == 6)
+            if (GameManager.Instance.gameMode == GameMode.Tutorial && ownedWeapon.n_Id == 6)
             {
                 PrefData.CurrentSword2 = 6;
                 LoadCurrentSwords();

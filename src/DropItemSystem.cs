@@ -241,20 +241,20 @@ public class DropItemSystem : MonoBehaviour
         if (isSMat || rewardSetting._sMaterialRate.GetDecision())
         {
             SpawnBaseMaterial(posOffset, rewardSetting._sMaterialAmount,
-                dataM.GetRandomSMaterial(1, zone: PrefData.CurrentZone));
+                dataM.GetRandomSMaterial(1, mapIndex: PrefData.CurrentZone));
             if (isSMat) return;
         }
 
         if (rewardSetting._aMaterialRate.GetDecision())
         {
             SpawnBaseMaterial(posOffset, rewardSetting._aMaterialAmount,
-                dataM.GetRandomAMaterial(1, zone:PrefData.CurrentZone));
+                dataM.GetRandomAMaterial(1, mapIndex:PrefData.CurrentZone));
         }
 
         if (rewardSetting._BMaterialRate.GetDecision())
         {
             SpawnBaseMaterial(posOffset, rewardSetting._bMaterialAmount,
-                dataM.GetRandomBMaterial(1, zone:PrefData.CurrentZone));
+                dataM.GetRandomBMaterial(1, mapIndex:PrefData.CurrentZone));
         }
     }
 

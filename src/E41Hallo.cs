@@ -250,7 +250,7 @@ public class E41Hallo : Boss
             Spine.TrackEntry entry = SetAnimation(attack1, false);
             yield return new WaitForSeconds(entry.animation.duration);
 
-            entry = SetAnimation(idle1);
+            entry = SetAnimation(idle1, true);
             yield return IEFaceFollowPlayer();
             yield return new WaitForSeconds(entry.animation.duration);
         }
@@ -301,7 +301,7 @@ public class E41Hallo : Boss
             yield return IEFaceFollowPlayer();
             Spine.TrackEntry entry = SetAnimation(attack1, false);
             yield return new WaitForSeconds(entry.animation.duration);
-            entry = SetAnimation(idle3);
+            entry = SetAnimation(idle3, true);
             yield return IEFaceFollowPlayer();
             yield return new WaitForSeconds(entry.animation.duration);
             // If the player is attacking when the combo ends, the boss jumps over them.
@@ -372,7 +372,7 @@ public class E41Hallo : Boss
         yield return new WaitForSeconds(time_ * 4 / 5);
         atk2Box.SetActive(false);
 
-        entry2 = SetAnimation(idle3);
+        entry2 = SetAnimation(idle3, true);
         yield return IEFaceFollowPlayer();
         yield return new WaitForSeconds(entry2.animation.duration);
     }
@@ -399,9 +399,9 @@ public class E41Hallo : Boss
     IEnumerator IEStun()
     {
         isBusy = true;
-        Spine.TrackEntry entry = SetAnimation(stun);
+        Spine.TrackEntry entry = SetAnimation(stun, true);
         yield return new WaitForSeconds(entry.animation.duration);
-        entry = SetAnimation(idle1);
+        entry = SetAnimation(idle1, true);
         isBusy = false;
     }
 }

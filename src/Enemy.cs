@@ -1043,7 +1043,7 @@ public class Enemy : MonoBehaviour
 		_glitching = false;
 	}
 	
-	private void ResetTauntingState()
+	protected void ResetTauntingState()
 	{
 		isTaunting = false;
 	}

@@ -145,7 +145,7 @@ public class Enemy31 : Enemy
           // Hits wake the enemy except in the MiniMode preview panel.
           if (GameManager.Instance.gameMode != GameMode.MiniMode ||
               (GameManager.Instance.gameMode == GameMode.MiniMode &&
-               Menu.Instance.MinimodePanel.currentMode != MinimodePanel.MODE.PREVIEW))
+               Menu.Instance.MinimodePanel.currentMode != MiniModeType.PREVIEW))
           {
               ActiveBase();
           }
@@ -158,7 +158,7 @@ public class Enemy31 : Enemy
         
           if (GameManager.Instance.gameMode != GameMode.MiniMode ||
               (GameManager.Instance.gameMode == GameMode.MiniMode &&
-               Menu.Instance.MinimodePanel.currentMode != MinimodePanel.MODE.PREVIEW))
+               Menu.Instance.MinimodePanel.currentMode != MiniModeType.PREVIEW))
           {
               ActiveBase();
           }

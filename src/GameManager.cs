@@ -169,7 +169,7 @@ public class GameManager : MonoBehaviour
         // It is a win when the run's value reaches the season target for that mode. Progress is
         // saved and added to the season amount before the result is decided.
         var isWin = currentValue >= needTimeToPlay;
-        MenuEndGame.Instance.ShowMiniResultPanel(isWin ? MiniResultPanel.ShowType.Win : MiniResultPanel.ShowType.GameOver);
+        MenuEndGame.Instance.ShowMiniResultPanel(isWin ? MiniResultPanel.ShowType.Complete : MiniResultPanel.ShowType.UnComplete);
     }
 
     public void GoToSpecialModeGamePlay(int indexMap)
@@ -548,7 +548,7 @@ public class GameManager : MonoBehaviour
         ShakeCamera();
     }
 
-    void ShakeCamera()
+    public void ShakeCamera()
     {
     }
 

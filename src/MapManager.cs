@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using DG.Tweening;
-using ObjectLayer;
 using UnityEngine;
 
 /// <summary>

@@ -1,4 +1,3 @@
-using Data;
 
 using Sydelio;
 using Sydelio.Common;

@@ -203,7 +203,7 @@ public class MinimodePanel : MonoFrame
             ChangeRewardAmount(1, -DataManager.instance.CurrentSeason.Target1No);
             ChangeRewardAmount(2, -DataManager.instance.CurrentSeason.Target2No);
             ChangeRewardAmount(3, -DataManager.instance.CurrentSeason.Target3No);
-            Popup.Instance.ShowPopup(Global.Instance.PrefabCache.OpenChestPopup, chestBase);
+            Popup.Instance.ShowPopup<OpenChestPopup>(Global.Instance.PrefabCache.OpenChestPopup, chestBase);
         }
         else
         {

@@ -4,7 +4,6 @@ using System.Collections;
 using UnityEngine;
 using UnityEngine.UI;
 using Sydelio.Common;
-using Core;
 using System.Linq;
 using TMPro;
 
@@ -146,7 +145,7 @@ public class OpenChestPopup : MonoFrame
                 // BMatTurns entries.
                 var record = DataManager.instance.GetRandomBMaterial(chestInfo.ListBMatAmount[i], -1, true, list.ToArray());
                 list.Add(record.Id);
-                listMat.Add(record, record.count);
+                listMat.Add(record, record.Count);
             }
 
             // Exclusions are reset per grade, so each grade only avoids its own earlier picks.
@@ -155,7 +154,7 @@ public class OpenChestPopup : MonoFrame
             {
                 var record = DataManager.instance.GetRandomAMaterial(chestInfo.ListAMatAmount[i], -1, true, list.ToArray());
                 list.Add(record.Id);
-                listMat.Add(record, record.count);
+                listMat.Add(record, record.Count);
             }
 
             list.Clear();
@@ -163,7 +162,7 @@ public class OpenChestPopup : MonoFrame
             {
                 var record = DataManager.instance.GetRandomSMaterial(chestInfo.ListSMatAmount[i], -1, true, list.ToArray());
                 list.Add(record.Id);
-                listMat.Add(record, record.count);
+                listMat.Add(record, record.Count);
             }
             AddAllMaterialReceieved(listMat);
         }
@@ -171,9 +170,9 @@ public class OpenChestPopup : MonoFrame
         {
             // Only chest ids 3 and 4 give a drop. Any other special chest leaves listMat empty, so
             // ShowNextMat returns at once.
-            var id = chestInfo.Id == 3 ? DropSpecialMaterialChest.KindChest.A :
-                     chestInfo.Id == 4 ? DropSpecialMaterialChest.KindChest.S : DropSpecialMaterialChest.KindChest.None;
-            if (id != DropSpecialMaterialChest.KindChest.None)
+            var id = chestInfo.Id == 3 ? DropSpecialMaterialChest.KindChest.third :
+                     chestInfo.Id == 4 ? DropSpecialMaterialChest.KindChest.fourth : DropSpecialMaterialChest.KindChest.none;
+            if (id != DropSpecialMaterialChest.KindChest.none)
             {
                 var dropst = gameObject.AddComponent<DropSpecialMaterialChest>();
 

@@ -104,7 +104,7 @@ public class OwnedMaterialData
 				// caller's list entry.
 				items.Add(item);
 			}
-			Tracking.LogMaterial(item.Id, item.count, scene);
+			Tracking.LogMaterial(item.Id, item.Count, scene);
 		}
 		SortByType();
 		Save();
@@ -118,7 +118,7 @@ public class OwnedMaterialData
 	public void RemoveItem(MaterialInfor item, SMScene scene = SMScene.None)
 	{
 		items.Remove(item);
-		Tracking.LogMaterial(item.Id, -item.count, scene);
+		Tracking.LogMaterial(item.Id, -item.Count, scene);
 	}
 
 	public MaterialInfor GetItem(string id)

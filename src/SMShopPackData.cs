@@ -96,6 +96,8 @@ public class LimitedPackInfo : BasePackInfo
 
     public Vector2 anchorPos;
 
+    public float scale;
+
     public MaterialResource material;
 
     public int materialValue;

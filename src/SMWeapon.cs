@@ -18,6 +18,7 @@ public class SMWeapon
 	{
 		n_Id = id;
 		currentLevel = level;
+		currentSkin = skinID;
 		SaveSkin(skinID);
 	}
 

@@ -35,7 +35,7 @@ public class ScrollImageComponent : MonoBehaviour
         img.rectTransform.sizeDelta = Vector2.zero;
     }
 
-    public void DoScroll(float time, System.Action oncomplete)
+    public void DoScroll(float time = 0.15f, System.Action oncomplete = null)
     {
         if (!isInit) Init();
         // Each call restarts from zero size, so calling again while open replays the unroll.

@@ -1,5 +1,4 @@
 using DG.Tweening;
-using Sydelio.Common.Extentions;
 using UnityEngine;
 using UnityEngine.UI;
 /// <summary>

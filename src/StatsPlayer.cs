@@ -1,5 +1,3 @@
-using Common;
-using Common.Entities;
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;

@@ -1,5 +1,4 @@
 using System;
-using ObjectPool;
 using UnityEngine;
 using UnityEngine.UI;
 

@@ -373,7 +373,7 @@ public class WeaponCraftContent : MonoBehaviour
                 return;
             }
             OpenBottomCrafting(weaponInfor.CheckCraftable());
-            if (Global.Instance.GameMode == GameMode.TUTORIAL)
+            if (Global.Instance.GameMode == GameMode.Tutorial)
             {
                 GameManager.Instance.TutorialUIStep += 1;
             }

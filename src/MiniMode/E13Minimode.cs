@@ -14,7 +14,7 @@ namespace MiniMode
         {
             // The defended target is used outside MiniMode. In MiniMode the enemy starts by
             // chasing the player.
-            _targetType = (GameManager.Instance.gameMode == GameMode.MiniMode) ? SMTargetType.PLAYER : SMTargetType.GRUMMY_BEAR;
+            _targetType = (GameManager.Instance.gameMode == GameMode.MiniMode) ? SMTargetType.CHARACTER : SMTargetType.GRUMMY_BEAR;
             yield return base.Start();
         }
 

@@ -294,7 +294,7 @@ namespace Sydelio.CloudData
 		/// <summary>
 		/// Async: Fetch user cloud data. Compare Version.
 		/// </summary>
-		public void FetchCloudData (Action success, Action failed)
+		public void FetchCloudData (Action success = null, Action failed = null)
 		{
 			Debug.Log ("Start Fetch Cloud User");
 

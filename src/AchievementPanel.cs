@@ -1,0 +1,8 @@
+using Sydelio.Common;
+
+/// <summary>
+/// The achievement screen opened from the menu.
+/// </summary>
+public class AchievementPanel : MonoFrame
+{
+}

@@ -1,0 +1,23 @@
+using Sydelio.Common;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Added to each tutorial target: a click on the target's button reports the target's Canvas.
+/// </summary>
+public class ButtonTutorial : MonoBehaviour
+{
+    private void Start()
+    {
+        var button = GetComponent<Button>();
+        if (button != null)
+        {
+            button.onClick.AddListener(OnClicked);
+        }
+    }
+
+    private void OnClicked()
+    {
+        EventDispatcher.Dispatch(EventKey.OnButtonStepClicked, GetComponent<Canvas>());
+    }
+}

@@ -1,0 +1,38 @@
+using TMPro;
+using UnityEngine;
+using UnityEngine.UI;
+
+/// <summary>
+/// Story dialog over the level: the hero's and the boss's portraits and the current line; the one
+/// not speaking is dimmed.
+/// </summary>
+public class CanvasBossAppear : MonoBehaviour
+{
+    public bool isBoss;
+
+    [SerializeField] private Image imgCharacter;
+    [SerializeField] private Image imgBoss;
+    [SerializeField] private TMP_Text txtLine;
+
+    public void SetUpDialog(string imgCharacter, string imgBoss, string line, bool characterTalking)
+    {
+        gameObject.SetActive(true);
+        SetPortrait(this.imgCharacter, imgCharacter, characterTalking);
+        SetPortrait(this.imgBoss, imgBoss, !characterTalking);
+        txtLine.text = line;
+    }
+
+    public void Hide()
+    {
+        gameObject.SetActive(false);
+    }
+
+    private void SetPortrait(Image image, string spriteName, bool talking)
+    {
+        // An empty name hides that portrait.
+        image.gameObject.SetActive(!string.IsNullOrEmpty(spriteName));
+        if (string.IsNullOrEmpty(spriteName)) return;
+        image.sprite = Global.Instance.SpriteCache.GetBossUISprite(spriteName);
+        image.color = talking ? Color.white : Color.gray;
+    }
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Marks a projectile fired by an enemy.
+/// </summary>
+public interface IEnemyBullet
+{
+}

@@ -1,0 +1,49 @@
+// Stand-in for the Firebase app SDK (namespaces Firebase, Firebase.Extensions, Firebase.Unity.Editor),
+// written from the game's calls. Plain: dependencies are always available and tasks complete at once.
+using System;
+using System.Threading.Tasks;
+
+namespace Firebase
+{
+    public enum DependencyStatus { Available, UnavailableOther }
+
+    public sealed class FirebaseApp
+    {
+        static readonly FirebaseApp defaultInstance = new FirebaseApp();
+
+        public static FirebaseApp DefaultInstance { get { return defaultInstance; } }
+
+        public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
+        {
+            return Task.FromResult(DependencyStatus.Available);
+        }
+    }
+}
+
+namespace Firebase.Extensions
+{
+    public static class TaskExtension
+    {
+        // The tasks here complete at once, so the continuation runs at once on the calling thread.
+        public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation)
+        {
+            return task.ContinueWith(continuation, TaskContinuationOptions.ExecuteSynchronously);
+        }
+
+        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
+        {
+            return task.ContinueWith(continuation, TaskContinuationOptions.ExecuteSynchronously);
+        }
+    }
+}
+
+namespace Firebase.Unity.Editor
+{
+    public static class FirebaseEditorExtensions
+    {
+        // One in-memory database serves every address here, so the address is not kept.
+        public static void SetEditorDatabaseUrl(this FirebaseApp app, string databaseUrl)
+        {
+        }
+    }
+}

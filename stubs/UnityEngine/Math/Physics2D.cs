@@ -1,0 +1,172 @@
+// Stand-in for Unity's 2D physics: bodies and colliders hold their values, queries find nothing
+// (no hits, no contacts), and nothing is simulated. MovePosition moves the transform at once.
+using System;
+
+namespace UnityEngine
+{
+    public enum ForceMode2D { Force = 0, Impulse = 1 }
+
+    public enum RigidbodyType2D { Dynamic = 0, Kinematic = 1, Static = 2 }
+
+    [Flags]
+    public enum RigidbodyConstraints2D
+    {
+        None = 0,
+        FreezePositionX = 1,
+        FreezePositionY = 2,
+        FreezePosition = 3,
+        FreezeRotation = 4,
+        FreezeAll = 7,
+    }
+
+    public static class Physics2D
+    {
+        public static Vector2 gravity = new Vector2(0f, -9.81f);
+        public static bool queriesStartInColliders = true;
+        public const int DefaultRaycastLayers = -5;
+
+        static readonly RaycastHit2D[] none = new RaycastHit2D[0];
+
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return default(RaycastHit2D); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return default(RaycastHit2D); }
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return default(RaycastHit2D); }
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) { return none; }
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth) { return none; }
+        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) { return default(RaycastHit2D); }
+        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) { return none; }
+        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask) { return default(RaycastHit2D); }
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) { return new Collider2D[0]; }
+    }
+
+    public struct RaycastHit2D
+    {
+        public Collider2D collider { get; set; }
+        public Vector2 point { get; set; }
+        public Vector2 normal { get; set; }
+        public float distance { get; set; }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+
+        public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
+    }
+
+    public class Rigidbody2D : Component
+    {
+        public Vector2 velocity { get; set; }
+        public float angularVelocity { get; set; }
+        public float gravityScale { get; set; } = 1f;
+        public float mass { get; set; } = 1f;
+        public bool simulated { get; set; } = true;
+        public RigidbodyConstraints2D constraints { get; set; }
+        public RigidbodyType2D bodyType { get; set; }
+        public bool isKinematic
+        {
+            get { return bodyType == RigidbodyType2D.Kinematic; }
+            set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
+        }
+        public Vector2 position
+        {
+            get { return transform.position; }
+            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
+        }
+
+        // Impulse changes the velocity at once; a force is left to the (absent) simulation.
+        public void AddForce(Vector2 force) { AddForce(force, ForceMode2D.Force); }
+        public void AddForce(Vector2 force, ForceMode2D mode)
+        {
+            if (mode == ForceMode2D.Impulse && mass > 0f) velocity += force / mass;
+        }
+
+        public void MovePosition(Vector2 position) { this.position = position; }
+        public void Sleep() { }
+        public void WakeUp() { }
+    }
+
+    public class PhysicsMaterial2D : Object
+    {
+        public float friction { get; set; } = 0.4f;
+        public float bounciness { get; set; }
+    }
+
+    public class Collider2D : Behaviour
+    {
+        public bool isTrigger { get; set; }
+        public bool usedByEffector { get; set; }
+        public Vector2 offset { get; set; }
+        public PhysicsMaterial2D sharedMaterial { get; set; }
+        public Rigidbody2D attachedRigidbody { get { return GetComponentInParent<Rigidbody2D>(); } }
+
+        // World box around the transform; the subclasses give the size.
+        public Bounds bounds
+        {
+            get
+            {
+                Vector3 p = transform.position, s = transform.lossyScale;
+                Vector2 sz = LocalSize();
+                return new Bounds(p + new Vector3(offset.x * s.x, offset.y * s.y, 0f), new Vector3(Math.Abs(sz.x * s.x), Math.Abs(sz.y * s.y), 0f));
+            }
+        }
+
+        internal virtual Vector2 LocalSize() { return Vector2.zero; }
+
+        public bool IsTouching(Collider2D collider) { return false; }
+        public bool IsTouchingLayers() { return false; }
+        public bool IsTouchingLayers(int layerMask) { return false; }
+        public bool OverlapPoint(Vector2 point) { return false; }
+    }
+
+    public class BoxCollider2D : Collider2D
+    {
+        public Vector2 size { get; set; } = Vector2.one;
+        public float edgeRadius { get; set; }
+        internal override Vector2 LocalSize() { return size + Vector2.one * (2f * edgeRadius); }
+    }
+
+    public class CircleCollider2D : Collider2D
+    {
+        public float radius { get; set; } = 0.5f;
+        internal override Vector2 LocalSize() { return Vector2.one * (2f * radius); }
+    }
+
+    public class EdgeCollider2D : Collider2D
+    {
+        public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
+        public float edgeRadius { get; set; }
+    }
+
+    public class PlatformEffector2D : Behaviour
+    {
+    }
+
+    public struct ContactPoint2D
+    {
+        public Vector2 point { get; set; }
+        public Vector2 normal { get; set; }
+        public Collider2D collider { get; set; }
+        public Collider2D otherCollider { get; set; }
+    }
+
+    // Handed to OnCollision*2D; the stand-in never sends those, but tests may build one.
+    public class Collision2D
+    {
+        public Collider2D collider { get; set; }
+        public Collider2D otherCollider { get; set; }
+        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
+        public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
+        public Transform transform { get { return collider != null ? collider.transform : null; } }
+        public Vector2 relativeVelocity { get; set; }
+        public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
+        public int contactCount { get { return contacts.Length; } }
+        public ContactPoint2D GetContact(int index) { return contacts[index]; }
+    }
+
+    public struct Ray
+    {
+        public Vector3 origin;
+        public Vector3 direction;
+
+        public Ray(Vector3 origin, Vector3 direction) { this.origin = origin; this.direction = direction.normalized; }
+
+        public Vector3 GetPoint(float distance) { return origin + direction * distance; }
+    }
+}
