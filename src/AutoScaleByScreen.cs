@@ -10,7 +10,7 @@ public class AutoScaleByScreen : MonoBehaviour
     private void Start()
     {
         // The first entry with a matching ratio wins.
-        var setting = _scaleSettings.Find(s => s.Ratio == GameManager.ScreenRatio);
+        var setting = _scaleSettings.Find(s => s.Ratio == Global.Instance.ScreenRatio);
         // No match removes only this component; the object keeps its current scale.
         if (setting != null)
             transform.localScale = setting.Scale;

@@ -20,17 +20,17 @@ public class CharacterItem : MonoBehaviour
     public CharacterInfor info { get; private set; }
 
     /// <summary>
-    /// Event 14 re-runs UpdateButton; the matching removal is in OnDestroy so a destroyed tile is
+    /// OnUnlockNewHero re-runs UpdateButton; the matching removal is in OnDestroy so a destroyed tile is
     /// not called back.
     /// </summary>
     private void RegisterEventDispatcher()
     {
-        Sydelio.Common.EventDispatcher.AddListener(14, UpdateButton);
+        Sydelio.Common.EventDispatcher.AddListener(Sydelio.Common.EventKey.OnUnlockNewHero, UpdateButton);
     }
 
     private void OnDestroy()
     {
-        Sydelio.Common.EventDispatcher.RemoveListener(14, UpdateButton);
+        Sydelio.Common.EventDispatcher.RemoveListener(Sydelio.Common.EventKey.OnUnlockNewHero, UpdateButton);
     }
 
     void Start()

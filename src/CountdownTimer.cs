@@ -59,7 +59,7 @@ public class CountdownTimer : MonoBehaviour
         int score = 0;
         int currentValue = PlayerController.Instance.GetCurrentValue();
 
-        if (Menu.Instance.MinimodePanel.currentMode == MiniModeType.SMASHER)
+        if (Menu.Instance.MinimodePanel.currentMode == MiniModeType.DEFEND)
         {
             score = DataManager.instance.CurrentSeason.Target1No;
             // Adds this run's value to the stored season total for the mode.

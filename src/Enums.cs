@@ -277,7 +277,6 @@ public enum MiniModeTargetItem
 /// </summary>
 public enum MiniModeType
 {
-    SMASHER,
     DEFEND,
     MATRIX,
     JUMPQUEST,

@@ -65,8 +65,8 @@ public class EquipCharacterPanel : MonoFrame
         EventDispatcher.AddListener(Events.CHARACTER_SELECTED, OnCharacterSelectedChange);
         // Both the owned and the upgrade events rebuild the whole list, so a new or upgraded hero
         // shows up without reopening the panel.
-        EventDispatcher.AddListener(Events.OWNED_CHARACTER_OPENED, LoadItems);
-        EventDispatcher.AddListener(Events.OWNED_CHARACTER_OPENED_UPGRADE_SUCCESS, LoadItems);
+        EventDispatcher.AddListener(EventKey.OnUnlockNewHero, LoadItems);
+        EventDispatcher.AddListener(EventKey.OnHeroLevelUp, LoadItems);
         LoadItems();
     }
 
@@ -82,8 +82,8 @@ public class EquipCharacterPanel : MonoFrame
     void OnDestroy()
     {
         EventDispatcher.RemoveListener(Events.CHARACTER_SELECTED, OnCharacterSelectedChange);
-        EventDispatcher.RemoveListener(Events.OWNED_CHARACTER_OPENED, LoadItems);
-        EventDispatcher.RemoveListener(Events.OWNED_CHARACTER_OPENED_UPGRADE_SUCCESS, LoadItems);
+        EventDispatcher.RemoveListener(EventKey.OnUnlockNewHero, LoadItems);
+        EventDispatcher.RemoveListener(EventKey.OnHeroLevelUp, LoadItems);
     }
 
     public void LoadItems()

@@ -107,11 +107,11 @@ public class EquipPetItem : MonoBehaviour
 
     private void OnButtonSelectClicked()
     {
-        // Saves the equipped pet before dispatching, so listeners of OnPetEquipChange read the new
+        // Saves the equipped pet before dispatching, so listeners of PET_SELECTED read the new
         // ID.
         PrefData.CurrentPetID = petInfo.ID;
         DataManager.instance.SetSkinWasEquiped(petInfo.ID);
-        Sydelio.Common.EventDispatcher.Dispatch(GameEvent.OnPetEquipChange, this);
+        Sydelio.Common.EventDispatcher.Dispatch(Events.PET_SELECTED, this);
 
     }
 }

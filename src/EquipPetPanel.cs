@@ -56,7 +56,7 @@ public class EquipPetPanel : MonoFrame
         RegisterButtonListener();
 
         EventDispatcher.AddListener(Events.PET_SELECTED, OnPetSelectedChange);
-        EventDispatcher.AddListener(Events.OWNED_PET_OPENED, LoadItems);
+        EventDispatcher.AddListener(EventKey.OnCraftPet, LoadItems);
 
         LoadItems();
     }
@@ -74,7 +74,7 @@ public class EquipPetPanel : MonoFrame
     void OnDestroy()
     {
         EventDispatcher.RemoveListener(Events.PET_SELECTED, OnPetSelectedChange);
-        EventDispatcher.RemoveListener(Events.OWNED_PET_OPENED, LoadItems);
+        EventDispatcher.RemoveListener(EventKey.OnCraftPet, LoadItems);
     }
 
     public void LoadItems()

@@ -79,8 +79,8 @@ public class EquipWeaponPanel : MonoFrame
         // Registered in Start and removed in OnDestroy, so the panel keeps reacting while hidden
         // too.
         EventDispatcher.AddListener(GameEvent.OnSwordSelectChange, OnWeaponSelected);
-        EventDispatcher.AddListener(GameEvent.OnBuyNewSword, LoadItems);
-        EventDispatcher.AddListener(GameEvent.OnUpgradeSwordSuccessfully, LoadItems);
+        EventDispatcher.AddListener(EventKey.OnCraftNewSword, LoadItems);
+        EventDispatcher.AddListener(EventKey.OnUpgradeWeapon, LoadItems);
     }
 
     private void OnEnable()
@@ -95,8 +95,8 @@ public class EquipWeaponPanel : MonoFrame
     private void OnDestroy()
     {
         EventDispatcher.RemoveListener(GameEvent.OnSwordSelectChange, OnWeaponSelected);
-        EventDispatcher.RemoveListener(GameEvent.OnBuyNewSword, LoadItems);
-        EventDispatcher.RemoveListener(GameEvent.OnUpgradeSwordSuccessfully, LoadItems);
+        EventDispatcher.RemoveListener(EventKey.OnCraftNewSword, LoadItems);
+        EventDispatcher.RemoveListener(EventKey.OnUpgradeWeapon, LoadItems);
     }
 
     #endregion

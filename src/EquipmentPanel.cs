@@ -76,7 +76,7 @@ public class EquipmentPanel : MonoFrame
     {
         base.Start();
 
-        EventDispatcher.AddListener(Events.EQUIP_WEAPON, OnEquipWeapon);
+        EventDispatcher.AddListener(GameEvent.OnSwordSelectChange, OnEquipWeapon);
         EventDispatcher.AddListener(Events.CHARACTER_SELECTED, OnEquipCharacter);
         EventDispatcher.AddListener(Events.PET_SELECTED, OnEquipCharacter);
         RegisterButtonListener();
@@ -190,7 +190,7 @@ public class EquipmentPanel : MonoFrame
     /// </summary>
     void OnDestroy()
     {
-        EventDispatcher.RemoveListener(Events.EQUIP_WEAPON, OnEquipWeapon);
+        EventDispatcher.RemoveListener(GameEvent.OnSwordSelectChange, OnEquipWeapon);
         EventDispatcher.RemoveListener(Events.CHARACTER_SELECTED, OnEquipCharacter);
         EventDispatcher.RemoveListener(Events.PET_SELECTED, OnEquipCharacter);
     }
@@ -380,7 +380,7 @@ public class EquipmentPanel : MonoFrame
             // level.
             PrefData.CurrentZone = mapItemSelected.data.zone;
             PrefData.CurrentLevel = mapItemSelected.data.level;
-            EventDispatcher.Dispatch(Events.SHOW_EQUPMENT_PANEL_PRE_BATTLE, mapItemSelected);
+            EventDispatcher.Dispatch(EventID.ON_LEVEL_SELECTED_CHANGE, mapItemSelected);
         }
         if (mapItemSelected)
         {

@@ -19,7 +19,5 @@ public static class EventID
     public const int PlayerStartJump = 212;
     public const int UpdateItem = 213;
     public const int ON_LEVEL_SELECTED_CHANGE = 214;
-    public const int ON_UNLOCK_NEW_MAP_LVL = 215;
-    public const int ON_UPDATE_PASSED_LEVEL = 216;
     public const int ON_TICKET_TIME_UPDATED = 217;
 }

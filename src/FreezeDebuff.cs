@@ -15,12 +15,12 @@ public class FreezeDebuff : MonoBehaviour
 
     void Start()
     {
-        EventDispatcher.AddListener((int)EventType.EnemyDie, OnEnemyDie);
+        EventDispatcher.AddListener(EventID.MONSTER_KILLED, OnEnemyDie);
     }
 
     void OnDestroy()
     {
-        EventDispatcher.RemoveListener((int)EventType.EnemyDie, OnEnemyDie);
+        EventDispatcher.RemoveListener(EventID.MONSTER_KILLED, OnEnemyDie);
     }
 
     public void SetInfor(float duration)

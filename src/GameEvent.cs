@@ -4,8 +4,5 @@
 public enum GameEvent
 {
     OnSwordSelectChange = 400,
-    OnBuyNewSword,
-    OnUpgradeSwordSuccessfully,
     OnPetSelectChange,
-    OnPetEquipChange,
 }

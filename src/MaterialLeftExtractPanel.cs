@@ -246,6 +246,7 @@ public class MaterialLeftExtractPanel : MonoBehaviour
             // applied.
             DataManager.instance.OwnedMaterials.DecreaseAmount(keys[kI], values[kI], SMScene.MaterialBag);
         }
+        EventDispatcher.Dispatch((int)Const.Event.OnExtractMaterial);
         var buttons = dicBtnMaterial.Values.ToList();
         for (int kI = 0; kI < buttons.Count; kI++)
         {

@@ -26,15 +26,15 @@ public class StoryMapSelection : MonoBehaviour
     private void RegisterEventDispatcher()
     {
         EventDispatcher.AddListener<object>(EventID.ON_LEVEL_SELECTED_CHANGE, OnLevelSelectedChange);
-        EventDispatcher.AddListener(EventID.ON_UNLOCK_NEW_MAP_LVL, OnNewMapLevelUnlocked);
-        EventDispatcher.AddListener(EventID.ON_UPDATE_PASSED_LEVEL, UpdatePassedLevel);
+        EventDispatcher.AddListener(EventKey.OnUpdateMap, OnNewMapLevelUnlocked);
+        EventDispatcher.AddListener(EventKey.UpdateMapCompleted, UpdatePassedLevel);
     }
 
     private void OnDestroy()
     {
         EventDispatcher.RemoveListener<object>(EventID.ON_LEVEL_SELECTED_CHANGE, OnLevelSelectedChange);
-        EventDispatcher.RemoveListener(EventID.ON_UNLOCK_NEW_MAP_LVL, OnNewMapLevelUnlocked);
-        EventDispatcher.RemoveListener(EventID.ON_UPDATE_PASSED_LEVEL, UpdatePassedLevel);
+        EventDispatcher.RemoveListener(EventKey.OnUpdateMap, OnNewMapLevelUnlocked);
+        EventDispatcher.RemoveListener(EventKey.UpdateMapCompleted, UpdatePassedLevel);
     }
 
     private void OnLevelSelectedChange(object selected)

@@ -28,7 +28,7 @@ public class WeaponSkinsContent : InventorySkinsContent
         base.Awake();
         colorNotEnough = Utilities.hexToColor("DA4823FF");
         // A purchase rebuilds the cards so ownership and prices are refreshed.
-        EventDispatcher.AddListener(EventKey.OnSkinWeaponPurchased, ReloadInventoryData);
+        EventDispatcher.AddListener(EventKey.OnNewWeaponSkinUnlocked, ReloadInventoryData);
     }
 
     private void OnEnable()

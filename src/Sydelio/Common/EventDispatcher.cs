@@ -7,7 +7,7 @@ namespace Sydelio.Common
     /// The game's event hub. A key is an enum value, an int or a string; enum keys are stored by
     /// their int, so every key set keeps its own number range (EventKey 0-99, Const.Event and
     /// KeyValue 100-199, EventID 200-299, Events 300-399, GameEvent 400-499, GlobalEvent 500-599,
-    /// Constants.EventType 600-699, EventType 700-799). A listener takes no argument or the payload.
+    /// Constants.EventType 600-699). A listener takes no argument or the payload.
     /// </summary>
     public static class EventDispatcher
     {

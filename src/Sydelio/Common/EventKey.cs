@@ -2,8 +2,7 @@ namespace Sydelio.Common
 {
     /// <summary>
     /// Home and data events. EventDispatcher keys every set by its int, so each set keeps its own
-    /// range (this one 0-99). OnUnlockNewHero is 14: CharacterItem waits on the bare int 14 to
-    /// refresh its buy button once a character is unlocked.
+    /// range (this one 0-99).
     /// </summary>
     public enum EventKey
     {
@@ -20,7 +19,6 @@ namespace Sydelio.Common
         OnChangeGemCoin = 10,
         OnRateStars = 11,
         OnButtonStepClicked = 12,
-        OnSkinWeaponPurchased = 13,
         OnUnlockNewHero = 14,
         OnChangedWeaponSkin = 15,
     }
