@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Com.LuisPedroFonseca.ProCamera2D;
-using DarkTonic.MasterAudio;
 using DG.Tweening;
 using UnityEngine;
 

@@ -1,6 +1,5 @@
 using System.Collections;
 using System.Linq;
-using Pathfinding;
 using Spine.Unity;
 using UnityEngine;
 using Random = UnityEngine.Random;

@@ -3,7 +3,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Sydelio.Common;
 using UnityEngine.Networking;
-using MiniJSON;
 
 public class MailBoxPanel : MonoFrame
 {

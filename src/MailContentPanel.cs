@@ -6,7 +6,6 @@ using UnityEngine;
 using UnityEngine.UI;
 using Sydelio.Common;
 using UnityEngine.Networking;
-using MiniJSON;
 
 public class MailContentPanel : MonoBehaviour
 {

@@ -1,5 +1,4 @@
 using System.Collections;
-using Pathfinding;
 using Spine;
 using Spine.Unity;
 using UnityEngine;

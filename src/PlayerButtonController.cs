@@ -1,4 +1,3 @@
-using Tayx.Graphy.Utils.NumString;
 using UniRx;
 using UnityEngine;
 using UnityEngine.UI;

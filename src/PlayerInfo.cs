@@ -1,5 +1,4 @@
 using System;
-using Es.InkPainter.Sample;
 using UnityEngine;
 
 [System.Serializable]
