@@ -826,7 +826,7 @@ public class DataManager : MonoBehaviour {
 
     public MaterialInfor GetRandomPMaterial(int count = 1, string[] arrayMatExist = null)
     {
-        List<MaterialInfor> searchList = MaterialBaseData.ListTypeP;
+        List<MaterialInfor> searchList = new List<MaterialInfor>(MaterialBaseData.ListTypeP);
         
         if (arrayMatExist != null && arrayMatExist.Length > 0)
         {

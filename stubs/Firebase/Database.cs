@@ -43,7 +43,7 @@ namespace Firebase.Database
             return new DatabaseReference(parts.ToArray());
         }
 
-        public Task<DataSnapshot> GetValueAsync()
+        public DoneTask<DataSnapshot> GetValueAsync()
         {
             lock (FirebaseDatabase.gate)
             {
@@ -53,7 +53,7 @@ namespace Firebase.Database
                     node = (node as JObject)?[key];
                     if (node == null) break;
                 }
-                return Task.FromResult(new DataSnapshot(Key, node == null ? null : node.DeepClone()));
+                return new DoneTask<DataSnapshot>(new DataSnapshot(Key, node == null ? null : node.DeepClone()));
             }
         }
 

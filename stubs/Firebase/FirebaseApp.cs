@@ -13,9 +13,9 @@ namespace Firebase
 
         public static FirebaseApp DefaultInstance { get { return defaultInstance; } }
 
-        public static Task<DependencyStatus> CheckAndFixDependenciesAsync()
+        public static DoneTask<DependencyStatus> CheckAndFixDependenciesAsync()
         {
-            return Task.FromResult(DependencyStatus.Available);
+            return new DoneTask<DependencyStatus>(DependencyStatus.Available);
         }
     }
 }

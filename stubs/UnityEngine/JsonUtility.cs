@@ -34,6 +34,18 @@ namespace UnityEngine
                 return p;
             }
 
+            // Unity makes a class without a parameterless constructor without running any constructor.
+            protected override JsonObjectContract CreateObjectContract(Type objectType)
+            {
+                var c = base.CreateObjectContract(objectType);
+                if (!objectType.IsValueType && !objectType.IsAbstract && objectType.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) == null)
+                {
+                    c.DefaultCreator = () => System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(objectType);
+                    c.DefaultCreatorNonPublic = false;
+                }
+                return c;
+            }
+
             static bool IsUnityObject(Type t)
             {
                 if (t.IsArray) t = t.GetElementType();

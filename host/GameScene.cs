@@ -1,0 +1,134 @@
+using Com.LuisPedroFonseca.ProCamera2D;
+using Spine.Unity;
+using UnityEngine;
+
+namespace Host
+{
+    public static partial class Scenes
+    {
+        // The Game scene (NewGameScene): the camera, GameManager, the in-game root (tag "Ingame": the
+        // player, drop areas, the in-game HUD) and the home root (tag "UI": Menu and its panels).
+        static void BuildGame()
+        {
+            var cam = MakeCamera("Main Camera");
+            cam.orthographic = true;
+            cam.orthographicSize = 9.6f;
+            cam.gameObject.AddComponent<ProCamera2D>();
+            cam.gameObject.AddComponent<ProCamera2DShake>();
+            cam.gameObject.AddComponent<CameraFilterPack_Color_BrightContrastSaturation>();
+            cam.gameObject.AddComponent<ProCamera2DTransitionsFX>();
+
+            var ingame = new GameObject("Ingame");
+            ingame.tag = "Ingame";
+            var ui = new GameObject("UI");
+            ui.tag = "UI";
+            ui.AddComponent<RectTransform>();
+            ui.AddComponent<Canvas>();
+
+            var gm = SceneBuild.Make<GameManager>("GameManager", ingame.transform);
+            gm.MainCamera = cam;
+            gm.SettingData = SceneBuild.Asset<GameSettingData>();
+            gm._groundMask = LayerMask.GetMask("Ground");
+            gm._characterSwordMask = LayerMask.GetMask("CharacterSword");
+            gm._characterMask = LayerMask.GetMask("Character");
+            gm._enemyBodyMask = LayerMask.GetMask("EnemyBody");
+            gm._deadZone = LayerMask.GetMask("DeadZone");
+            gm._enemyDamageMask = LayerMask.GetMask("EnemyDamage");
+            gm._ItemsMask = LayerMask.GetMask("Items");
+            gm._TargetOfEnemy = LayerMask.GetMask("TargetOfEnemy");
+            gm._xRange = 20f;
+            gm._yRange = 12f;
+            gm.CanvasBossPrefab = Engine.Prefab("CanvasBossAppear");
+
+            gm.playerController = MakePlayer(ingame.transform);
+            gm.CanvasLoading = SceneBuild.Make<CanvasLoading>("CanvasLoading");
+
+            SceneBuild.Make<GameStats>("GameStats", ingame.transform);
+            SceneBuild.Make<TextDamageController>("TextDamageController", ingame.transform);
+            SceneBuild.Make<SpecCharacterManager>("SpecCharacterManager", ingame.transform);
+
+            var endGame = SceneBuild.Make<MenuEndGame>("MenuEndGame", ingame.transform);
+            endGame.gameObject.AddComponent<Canvas>();
+            gm.ButtonController = SceneBuild.Make<PlayerButtonController>("PlayerButtonController", endGame.transform);
+
+            var menu = SceneBuild.Make<Menu>("Menu", ui.transform);
+            menu.gameObject.AddComponent<Canvas>();
+            BuildStoryMap(menu.MapSelection);
+            var chestItem = (ChestItem)SceneBuild.Get(menu.ShopPanel, "chestItemPrefab");
+            SceneBuild.Set(chestItem, "bgFrame", SceneBuild.Sprites("chest_frame_", System.Enum.GetValues(typeof(SMChestType)).Length));
+            SceneBuild.Make<HomeScene>("HomeScene", ui.transform);
+
+            // The home screen's top bar: coin, gem and spell counters (taps open the shop or the bag).
+            var top = SceneBuild.Objects(ui.transform, "TopGroup", 1)[0].transform;
+            SceneBuild.Make<CoinInfo>("CoinInfo", top);
+            SceneBuild.Make<GemInfo>("GemInfo", top);
+            foreach (SpellInfo.SpellType type in System.Enum.GetValues(typeof(SpellInfo.SpellType)))
+            {
+                var spell = SceneBuild.Make<SpellInfo>("SpellInfo" + type, top);
+                SceneBuild.Set(spell, "spellType", type);
+            }
+        }
+
+        // The story map as the scene lays it out: four zones of nine levels, a boss and a special
+        // mission each, in a scroll view.
+        // The scene's map and the map data go together: as many zones as the data has.
+        static void BuildStoryMap(StoryMapSelection map)
+        {
+            var mapData = DataManager.instance != null ? DataManager.instance.MapData : null;
+            int Zones = mapData != null && mapData.ListMap != null ? System.Math.Max(1, mapData.ListMap.Count) : 4;
+            var t = map.transform;
+            var scroll = SceneBuild.Make<ScrollMapController>("ScrollMap", t);
+            var scrollRect = scroll.gameObject.AddComponent<UnityEngine.UI.ScrollRect>();
+            scrollRect.content = (RectTransform)SceneBuild.Objects(scroll.transform, "Content", 1)[0].transform;
+            var zones = new RectTransform[Zones];
+            for (int z = 0; z < Zones; z++) zones[z] = (RectTransform)SceneBuild.Objects(scrollRect.content, "Zone", 1)[0].transform;
+            SceneBuild.Set(scroll, "zones", zones);
+            SceneBuild.Set(map, "zoneName", SceneBuild.Many<TMPro.TextMeshProUGUI>(t, "ZoneName", Zones));
+            SceneBuild.Set(map, "zoneStarProgress", SceneBuild.Many<TMPro.TextMeshProUGUI>(t, "ZoneStars", Zones));
+            var normal = new StoryMapNormalItem[Zones * 9];
+            var boss = new StoryMapBossItem[Zones];
+            var special = new StoryMapSpecialItem[Zones];
+            for (int z = 0; z < Zones; z++)
+            {
+                var zone = zones[z];
+                for (int l = 0; l < 9; l++) normal[z * 9 + l] = MapItem<StoryMapNormalItem>(zone, "Level" + (z + 1) + "-" + (l + 1), z + 1);
+                boss[z] = MapItem<StoryMapBossItem>(zone, "Level" + (z + 1) + "-10", z + 1);
+                special[z] = SceneBuild.Make<StoryMapSpecialItem>("Special" + (z + 1), zone);
+                SceneBuild.Set(special[z], "_zoneName", (ZoneName)(z + 1));
+            }
+            SceneBuild.Set(map, "normalMapItems", normal);
+            SceneBuild.Set(map, "bossMapItems", boss);
+            SceneBuild.Set(map, "specialMapItems", special);
+        }
+
+        static T MapItem<T>(Transform zone, string name, int zoneIndex) where T : StoryMapNormalItem
+        {
+            var item = SceneBuild.Make<T>(name, zone);
+            if (item.GetComponent<UnityEngine.UI.Image>() == null) item.gameObject.AddComponent<UnityEngine.UI.Image>();
+            item._zoneUI = (ZoneName)zoneIndex;
+            SceneBuild.Set(item, "stars", SceneBuild.Objects(item.transform, "Star", 3));
+            return item;
+        }
+
+        static PlayerController MakePlayer(Transform parent)
+        {
+            var go = new GameObject("Player");
+            go.transform.SetParent(parent, false);
+            go.tag = "Player";
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<AudioSource>();
+            var collider = go.AddComponent<BoxCollider2D>();
+            var player = go.AddComponent<PlayerController>();
+            player._thisCollider = collider;
+            SceneBuild.Set(player, "PetPrefab", Prefabs.Pet());
+            SceneBuild.Fill(player, 2);
+            var skeleton = player._animation;
+            skeleton.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+            var weapons = player.gameObject.AddComponent<WeaponAttachmentController>();
+            weapons.skeletonAnimation = skeleton;
+            weapons.skeletonDataAsset = skeleton.skeletonDataAsset;
+            weapons.templateSkinName = Prefabs.TemplateSkin;
+            return player;
+        }
+    }
+}

@@ -1,0 +1,131 @@
+using System;
+using System.Collections.Generic;
+using Spine.Unity;
+using UnityEngine;
+
+namespace Host
+{
+    /// <summary>
+    /// The level maps the game loads by path (Resources "Maps/..."), built in code as prefabs: the
+    /// tutorial map and the story maps of zone 1 whose MapInformation is in Resources/Data/MapData,
+    /// plus the enemy prefabs those maps spawn (PrefabCache.Enemies). No art.
+    /// </summary>
+    public static class Maps
+    {
+        public static void Register(PrefabCache cache)
+        {
+            var enemyIds = new HashSet<EnemyTypeID>();
+            for (int level = 1; level <= 10; level++)
+            {
+                string name = "level1-" + level;
+                var info = Resources.Load<MapInformation>("Data/MapData/" + name);
+                if (info == null) continue;
+                Resources.Register("Maps/Zone1/Level/" + name, StoryMap(name, info));
+                foreach (var section in info.Sections)
+                {
+                    foreach (var e in section.Enemies) enemyIds.Add(e.Id);
+                    if (section.Boss != null) enemyIds.Add(section.Boss.Id);
+                }
+            }
+            Resources.Register("Maps/Tutorial/level-tutorial", TutorialMap());
+
+            var enemies = new List<GameObject>(cache.Enemies);
+            foreach (var id in enemyIds)
+                if (cache.GetPrefab(cache.Enemies, id.ToString()) == null) enemies.Add(EnemyPrefab(id).gameObject);
+            cache.Enemies = enemies.ToArray();
+            if (cache.ItemFinishGate == null) cache.ItemFinishGate = Gate("ItemFinishGate", GateType.Finish, null).gameObject;
+        }
+
+        // A story map: MapManager with its MapInformation, and per section the child groups that
+        // LoadMapPrefabs fills.
+        static GameObject StoryMap(string name, MapInformation info)
+        {
+            var go = Engine.Prefab(name);
+            var map = go.AddComponent<MapManager>();
+            map.MapInfo = info;
+            map.leftWall = Child(go.transform, "LeftWall").transform;
+            map.rightWall = Child(go.transform, "RightWall").transform;
+            // Boss and defend maps spawn their enemies from the data; the other maps hold them placed.
+            bool placed = info.Type != MapType.BOSS && info.Type != MapType.DEFEND;
+            foreach (var section in info.Sections)
+            {
+                var area = Child(go.transform, section.Name);
+                foreach (var group in new[] { "Enemies", "Chests", "Barrels", "Deco_OBJ", "Grass_OBJ", "ActionGround_OBJ" }) Child(area.transform, group);
+                if (!placed) continue;
+                foreach (var e in section.Enemies)
+                {
+                    var enemy = Enemy(EnemyType(e.Id), e.Id, e.Id.ToString(), area.transform.Find("Enemies"));
+                    enemy.transform.localPosition = e.Position;
+                    enemy.transform.localRotation = e.Rotation;
+                    enemy.transform.localScale = e.Scale;
+                }
+            }
+            if (info.Type == MapType.BOSS) Child(go.transform, "Boss");
+            return go;
+        }
+
+        // The tutorial map: training dummies (Enemy0) and the exit gate they open.
+        static GameObject TutorialMap()
+        {
+            var go = Engine.Prefab("level-tutorial");
+            var tutorial = go.AddComponent<TutorialMap>();
+            var dummies = new Enemy0[2];
+            for (int i = 0; i < dummies.Length; i++)
+            {
+                dummies[i] = (Enemy0)Enemy(typeof(Enemy0), EnemyTypeID.E0, "Dummy" + (i + 1), go.transform);
+                dummies[i].transform.localPosition = new Vector3(6 + 4 * i, 1, 0);
+            }
+            SceneBuild.Set(tutorial, "dummies", dummies);
+            SceneBuild.Set(tutorial, "gate", Gate("Gate", GateType.Finish, go.transform));
+            return go;
+        }
+
+        static LevelGate Gate(string name, GateType type, Transform parent)
+        {
+            var go = parent == null ? Engine.Prefab(name) : Child(parent, name);
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<BoxCollider2D>().isTrigger = true;
+            var gate = go.AddComponent<LevelGate>();
+            gate.Type = type;
+            SceneBuild.Fill(gate, 1);
+            return gate;
+        }
+
+        // An enemy prefab named by its id, with the class of that id (Enemy<n>, else Enemy) and the
+        // children Enemy finds: "Animation" (skeleton), "Collider" and "HealthBar".
+        static Enemy EnemyPrefab(EnemyTypeID id)
+        {
+            return Enemy(EnemyType(id), id, id.ToString(), null);
+        }
+
+        static Type EnemyType(EnemyTypeID id)
+        {
+            var type = typeof(Global).Assembly.GetType("Enemy" + id.ToString().Substring(1));
+            return type != null && typeof(Enemy).IsAssignableFrom(type) ? type : typeof(Enemy);
+        }
+
+        static Enemy Enemy(Type type, EnemyTypeID id, string name, Transform parent)
+        {
+            var go = parent == null ? Engine.Prefab(name) : Child(parent, name);
+            go.AddComponent<Rigidbody2D>();
+            var anim = Child(go.transform, "Animation");
+            anim.AddComponent<MeshRenderer>();
+            anim.AddComponent<SkeletonAnimation>().skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+            Child(go.transform, "Collider").AddComponent<BoxCollider2D>();
+            var bar = Child(go.transform, "HealthBar");
+            var hp = bar.AddComponent<HPBar>();
+            SceneBuild.Fill(hp, 1);
+            var enemy = (Enemy)go.AddComponent(type);
+            enemy.id = id;
+            SceneBuild.Fill(enemy, 1);
+            return enemy;
+        }
+
+        static GameObject Child(Transform parent, string name)
+        {
+            var go = new GameObject(name);
+            go.transform.SetParent(parent, false);
+            return go;
+        }
+    }
+}
