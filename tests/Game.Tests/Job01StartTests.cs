@@ -1,7 +1,7 @@
 using Host;
 using Xunit;
 
-public class StartTests
+public class Job01StartTests
 {
     [Fact]
     public void Job01_Start_LogoSplashDataLoadTapToPlay()
