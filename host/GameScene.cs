@@ -18,6 +18,12 @@ namespace Host
             cam.gameObject.AddComponent<CameraFilterPack_Color_BrightContrastSaturation>();
             cam.gameObject.AddComponent<ProCamera2DTransitionsFX>();
 
+            // A root of its own, so it gets the pause and quit messages on the home screen and in play.
+            new GameObject("PushLocalNotification").AddComponent<PushLocalNotification>();
+
+            // A root of its own (it starts the level's loading while the in-game root is still hidden),
+            // ahead of the UI root whose Menu reads it on Awake.
+            var gm = SceneBuild.Make<GameManager>("GameManager");
             var ingame = new GameObject("Ingame");
             ingame.tag = "Ingame";
             var ui = new GameObject("UI");
@@ -25,7 +31,6 @@ namespace Host
             ui.AddComponent<RectTransform>();
             ui.AddComponent<Canvas>();
 
-            var gm = SceneBuild.Make<GameManager>("GameManager", ingame.transform);
             gm.MainCamera = cam;
             gm.SettingData = SceneBuild.Asset<GameSettingData>();
             gm._groundMask = LayerMask.GetMask("Ground");
@@ -46,17 +51,48 @@ namespace Host
             SceneBuild.Make<GameStats>("GameStats", ingame.transform);
             SceneBuild.Make<TextDamageController>("TextDamageController", ingame.transform);
             SceneBuild.Make<SpecCharacterManager>("SpecCharacterManager", ingame.transform);
+            // The hit effects and the level's drop pool (coins, materials, potions, candy).
+            var effects = SceneBuild.Make<EffectManager>("EffectManager", ingame.transform);
+            SceneBuild.Set(effects, "_enemyHitEffect", Prefabs.HitEffect());
+            SceneBuild.Set(effects, "_enemyBloodEffect", Prefabs.HitBloodEffect());
+            SceneBuild.Set(effects, "_appearEFPrefab", Engine.Prefab("AppearEffect"));
+            Prefabs.SetDrops(SceneBuild.Make<DropItemSystem>("DropItemSystem", ingame.transform));
 
             var endGame = SceneBuild.Make<MenuEndGame>("MenuEndGame", ingame.transform);
             endGame.gameObject.AddComponent<Canvas>();
+            endGame.IngamePanel.BossHPBar.defautWidth = 400f;
             gm.ButtonController = SceneBuild.Make<PlayerButtonController>("PlayerButtonController", endGame.transform);
 
             var menu = SceneBuild.Make<Menu>("Menu", ui.transform);
             menu.gameObject.AddComponent<Canvas>();
             BuildStoryMap(menu.MapSelection);
+            // The weapon bag's craft view (with its stats and skins tabs), held under the bag.
+            SceneBuild.Make<WeaponCraftContent>("WeaponCraftContent", menu.WeaponBagPanel.transform);
+            // Which bag each bag panel is.
+            SceneBuild.Set(SceneBuild.Get(menu, "CharacterBagPanel"), "inventoryPageType", InventoryPageType.Hero);
+            SceneBuild.Set(SceneBuild.Get(menu, "PetBagPanel"), "inventoryPageType", InventoryPageType.Pet);
             var chestItem = (ChestItem)SceneBuild.Get(menu.ShopPanel, "chestItemPrefab");
             SceneBuild.Set(chestItem, "bgFrame", SceneBuild.Sprites("chest_frame_", System.Enum.GetValues(typeof(SMChestType)).Length));
+            // The shop's tab contents (chest, coin, gem) and its limited-pack tab; the gift-code form on
+            // the settings' second tab.
+            SceneBuild.Set(menu.ShopPanel, "tabContents", SceneBuild.Objects(menu.ShopPanel.transform, "TabContent", System.Enum.GetValues(typeof(ShopPanel.Tab)).Length));
+            SceneBuild.Make<LimitedPackTab>("LimitedPackTab", menu.ShopPanel.transform);
+            SceneBuild.Make<PanelGiftCode>("PanelGiftCode", ((GameObject)SceneBuild.Get(menu.SettingPanel, "tab2Panel")).transform);
+            // The debug button's panel, spawned from a prefab.
+            SceneBuild.Set(menu.SettingPanel, "UtilitiesPanel", SceneBuild.Prefab<UtilitiesPanel>("UtilitiesPanel").gameObject);
             SceneBuild.Make<HomeScene>("HomeScene", ui.transform);
+
+            // The guided home steps: an arrow (its first child bobs) and the targets, home buttons that
+            // carry ButtonTutorial; the mail icon's button also opens the mail box.
+            var tutorial = SceneBuild.Make<TutorialControlUI>("TutorialControlUI", ui.transform);
+            SceneBuild.Objects((RectTransform)SceneBuild.Get(tutorial, "arrowDirect"), "Arrow", 1)[0].AddComponent<UnityEngine.UI.Image>();
+            foreach (var target in new[] { "mailBoxIcon", "claimGiftIcon", "closeMailBox", "btnplay" })
+            {
+                var go = ((Canvas)SceneBuild.Get(tutorial, target)).gameObject;
+                go.AddComponent<UnityEngine.UI.Button>();
+                go.AddComponent<ButtonTutorial>();
+            }
+            ((Canvas)SceneBuild.Get(tutorial, "mailBoxIcon")).GetComponent<UnityEngine.UI.Button>().onClick.AddListener(menu.ShowMailBoxPanel);
 
             // The home screen's top bar: coin, gem and spell counters (taps open the shop or the bag).
             var top = SceneBuild.Objects(ui.transform, "TopGroup", 1)[0].transform;

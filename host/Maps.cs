@@ -28,6 +28,10 @@ namespace Host
                 }
             }
             Resources.Register("Maps/Tutorial/level-tutorial", TutorialMap());
+            // The defend mini mode's map: its ground only (no sections, no enemies placed).
+            var defend = ScriptableObject.CreateInstance<MapInformation>();
+            defend.Type = MapType.MINIMODE_DEFEND;
+            Resources.Register("Maps/Minimode/Level/Minimode_defend", StoryMap("Minimode_defend", defend));
 
             var enemies = new List<GameObject>(cache.Enemies);
             foreach (var id in enemyIds)
@@ -74,6 +78,8 @@ namespace Host
             {
                 dummies[i] = (Enemy0)Enemy(typeof(Enemy0), EnemyTypeID.E0, "Dummy" + (i + 1), go.transform);
                 dummies[i].transform.localPosition = new Vector3(6 + 4 * i, 1, 0);
+                // E0 skips the data table: the dummy prefab holds its own stats.
+                dummies[i].enemyInfo = SceneBuild.Asset<GEnemyData>().Datas.Find(e => e.SID == "E0");
             }
             SceneBuild.Set(tutorial, "dummies", dummies);
             SceneBuild.Set(tutorial, "gate", Gate("Gate", GateType.Finish, go.transform));
@@ -83,6 +89,7 @@ namespace Host
         static LevelGate Gate(string name, GateType type, Transform parent)
         {
             var go = parent == null ? Engine.Prefab(name) : Child(parent, name);
+            go.layer = LayerMask.NameToLayer("Gate");
             go.AddComponent<SpriteRenderer>();
             go.AddComponent<BoxCollider2D>().isTrigger = true;
             var gate = go.AddComponent<LevelGate>();
@@ -96,6 +103,30 @@ namespace Host
         static Enemy EnemyPrefab(EnemyTypeID id)
         {
             return Enemy(EnemyType(id), id, id.ToString(), null);
+        }
+
+        // A boss as a map holds it (under "Boss" or in a wave): its skeleton child "Animation", a
+        // collider, and the fields of its class filled.
+        public static Boss Boss(Type type, EnemyTypeID id, Transform parent)
+        {
+            var go = Child(parent, type.Name);
+            go.SetActive(false);
+            go.AddComponent<Rigidbody2D>();
+            var anim = Child(go.transform, "Animation");
+            anim.AddComponent<MeshRenderer>();
+            var skeleton = anim.AddComponent<SkeletonAnimation>();
+            skeleton.skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+            var boss = (Boss)go.AddComponent(type);
+            boss.id = id;
+            boss._animation = skeleton;
+            boss._collider = Child(go.transform, "Collider").AddComponent<BoxCollider2D>();
+            SceneBuild.Fill(boss, 1);
+            // Its animations, picked by name in the inspector (named here after their fields).
+            foreach (var f in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
+                if (f.FieldType == typeof(string) && f.IsDefined(typeof(SpineAnimation), true) && string.IsNullOrEmpty((string)f.GetValue(boss)))
+                    f.SetValue(boss, f.Name);
+            go.SetActive(true);
+            return boss;
         }
 
         static Type EnemyType(EnemyTypeID id)

@@ -17,8 +17,12 @@ namespace Host
         public static void Boot()
         {
             Engine.Reset();
+            // A new process starts with no event listeners (the game's hub is static).
+            ((System.Collections.IDictionary)typeof(EventDispatcher).GetField("listeners", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
             Firebase.Database.FirebaseDatabase.Reset();
             if (serverUrl == null) serverUrl = GameServer.GameServerStandIn.Start();
+            GameServer.GameServerStandIn.Reset();
+            GooglePlayGames.PlayGamesLocalUser.Refuse = false;
             StaticParam.ServerAPI = serverUrl;
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.LoadScene((int)SceneDefined.Index.Logo);

@@ -19,10 +19,21 @@ namespace Host
             intro.gameObject.AddComponent<Canvas>();
             SceneBuild.Set(intro, "images", SceneBuild.Many<UnityEngine.UI.Image>(intro.transform, "Slide", 3));
             cache.CanvasIntro = intro.gameObject;
-            cache.OpenChestPopup = SceneBuild.Prefab<OpenChestPopup>("OpenChestPopup").gameObject;
+            cache.OpenChestPopup = OpenChestPopup();
             cache.GiftCodeRewardPopup = SceneBuild.Prefab<GiftCodeRewardPopup>("GiftCodeRewardPopup").gameObject;
             cache.GrayMaterial = new Material(Shader.Find("Sprites/Gray")) { name = "GrayMaterial" };
             cache.NotificationText = SceneBuild.Prefab<NotificationText>("NotificationText").gameObject;
+            // The mini modes' how-to-play popups (spawned as they are, no component read).
+            cache.HowToPlayPopupMiniModeCuisine = Engine.Prefab("HowToPlayPopupMiniModeCuisine");
+            cache.HowToPlayPopupMiniModeSky = Engine.Prefab("HowToPlayPopupMiniModeSky");
+            cache.HowToPlayPopupMiniModeFrosty = Engine.Prefab("HowToPlayPopupMiniModeFrosty");
+            cache.PlayerHealTextEffect = SceneBuild.Prefab<TextDamage>("PlayerHealTextEffect").gameObject;
+            cache.PlayerDamageTextEffect = SceneBuild.Prefab<TextDamage>("PlayerDamageTextEffect").gameObject;
+            cache.EnemyDamageTextEffect = SceneBuild.Prefab<TextDamage>("EnemyDamageTextEffect").gameObject;
+            cache.EnemyDamageCritTextEffect = SceneBuild.Prefab<TextDamage>("EnemyDamageCritTextEffect").gameObject;
+            cache.EnemyDamagePassiveTextEffect = SceneBuild.Prefab<TextDamage>("EnemyDamagePassiveTextEffect").gameObject;
+            cache.IceDebuff = Engine.Prefab("IceDebuff");
+            cache.IceDebuff.AddComponent<ParticleSystem>();
 
             // One hero skin prefab per hero and skin of the data (named as PrefabCache looks them up).
             var ingame = new List<GameObject>();
@@ -51,6 +62,74 @@ namespace Host
             cache.PetInGame = petIngame.ToArray();
             cache.PetUI = petUI.ToArray();
             return cache;
+        }
+
+        // The hit effects EffectManager spawns: an animator with a slash particle; a blood particle.
+        public static GameObject HitEffect()
+        {
+            var hit = SceneBuild.Prefab<HitEffect>("HitEffect");
+            hit.gameObject.AddComponent<Animator>();
+            return hit.gameObject;
+        }
+
+        public static GameObject HitBloodEffect()
+        {
+            var go = Engine.Prefab("HitBloodEffect");
+            go.AddComponent<ParticleSystem>();
+            go.AddComponent<HitBloodEffect>();
+            return go;
+        }
+
+        // The drop pool's prefabs, each with the tag (and layer) the player's pickup checks: coins of
+        // three tiers, a material, HP potions and candy (counted one by one as the HUD collects).
+        public static void SetDrops(DropItemSystem drops)
+        {
+            SceneBuild.Set(drops, "_bronzeCoinPrefab", Drop<CoinItem>("BronzeCoin", "Coin", c => c.CoinType = CoinType.BRONZE));
+            SceneBuild.Set(drops, "_silverCoinPrefab", Drop<CoinItem>("SilverCoin", "Coin", c => c.CoinType = CoinType.SILVER));
+            SceneBuild.Set(drops, "_goldCoinPrefab", Drop<CoinItem>("GoldCoin", "Coin", c => c.CoinType = CoinType.GOLD));
+            SceneBuild.Set(drops, "_baseMaterialPrefab", Drop<DropItem>("BaseMaterial", "MaterialItem", null));
+            SceneBuild.Set(drops, "_hpNormalPrefab", Drop<HPItem>("HPNormal", "HPItem", null));
+            SceneBuild.Set(drops, "_hpMaxPrefab", Drop<HPItem>("HPMax", "MAX_HP_ITEM", null));
+            SceneBuild.Set(drops, "_candyPrefab", Drop<DropItem>("Candy", "BanhItem", c => c.Type = DropItemType.MINIMODE_ITEM));
+        }
+
+        static GameObject Drop<T>(string name, string tag, System.Action<T> setup) where T : Component
+        {
+            var go = Engine.Prefab(name);
+            go.tag = tag;
+            if (typeof(DropItem).IsAssignableFrom(typeof(T))) go.layer = LayerMask.NameToLayer("DropItem");
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<Rigidbody2D>();
+            go.AddComponent<CircleCollider2D>().isTrigger = true;
+            var c = go.AddComponent<T>();
+            if (setup != null) setup(c);
+            return go;
+        }
+
+        // The chest-opening popup: its colour and sprite lists, the chest's animator, the strip of
+        // received materials in a scroll view (grid) and the strip's item (background, icon, amount,
+        // cover).
+        static GameObject OpenChestPopup()
+        {
+            var popup = SceneBuild.Prefab<OpenChestPopup>("OpenChestPopup");
+            SceneBuild.Set(popup, "colorCloudEffect", new[] { Color.yellow, Color.blue, Color.white });
+            SceneBuild.Set(popup, "matTypeSprite", SceneBuild.Sprites("mat_type_", 4));
+            SceneBuild.Set(popup, "matBGSprite", SceneBuild.Sprites("mat_bg_", 2));
+            SceneBuild.Set(popup, "matBGEFSprite", SceneBuild.Sprites("mat_bg_ef_", 2));
+            SceneBuild.Set(popup, "bgMaterialReceive", SceneBuild.Sprites("mat_receive_", 3));
+            ((UnityEngine.UI.Image)SceneBuild.Get(popup, "imgChest")).gameObject.AddComponent<Animator>();
+            var scroll = SceneBuild.Make<UnityEngine.UI.ScrollRect>("Scroll", popup.transform);
+            var content = SceneBuild.Objects(SceneBuild.Objects(scroll.transform, "Viewport", 1)[0].transform, "Content", 1)[0];
+            content.AddComponent<UnityEngine.UI.GridLayoutGroup>();
+            scroll.content = (RectTransform)content.transform;
+            SceneBuild.Set(popup, "receivedContent", content.transform);
+            var item = (GameObject)SceneBuild.Get(popup, "itemReceive");
+            item.AddComponent<UnityEngine.UI.Image>();
+            var icon = SceneBuild.Make<UnityEngine.UI.Image>("Icon", item.transform);
+            icon.gameObject.AddComponent<FitSizeTool>();
+            SceneBuild.Make<TMPro.TextMeshProUGUI>("Amount", item.transform);
+            SceneBuild.Make<UnityEngine.UI.Image>("Cover", item.transform);
+            return popup.gameObject;
         }
 
         // The hero skeletons' skin that holds the weapon attachments' templates.

@@ -50,13 +50,21 @@ namespace Host
 
             new GameObject("GameCenter").AddComponent<GameCenter>();
             new GameObject("CloudManager").AddComponent<CloudManager>();
-            SceneBuild.Make<SoundManager>("SoundManager");
+            // The sound banks (sword combo and hit clips) hold their clips, blank here.
+            var sound = SceneBuild.Make<SoundManager>("SoundManager");
+            SceneBuild.Set(sound, "S1", new[] { new AudioClip(), new AudioClip(), new AudioClip() });
+            SceneBuild.Set(sound, "hitClips", new[] { new AudioClip(), new AudioClip() });
+            // The music the scene holds (blank clips).
+            foreach (var bgm in new[] { "lobbyBgm", "ingameBgm", "ingameBossBgm" }) ((AudioClipInfor)SceneBuild.Get(sound, bgm)).Clip = new AudioClip();
 
             var canvas = new GameObject("Canvas").AddComponent<Canvas>();
             SceneBuild.Make<SplashScene>("SplashScene", canvas.transform);
 
             var popup = SceneBuild.Make<Popup>("Popup");
             popup.gameObject.AddComponent<Canvas>();
+            // The rate popup's five stars, one star to five.
+            var stars = (MyToggle[])SceneBuild.Get(popup.RatePopup, "stars");
+            for (int i = 0; i < stars.Length; i++) stars[i].Index = i;
             SceneBuild.Make<LoadingIcon>("LoadingIcon");
             SceneBuild.Make<NotificationText>("NotificationText");
         }

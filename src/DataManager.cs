@@ -405,7 +405,7 @@ public class DataManager : MonoBehaviour {
         else
         {
             var lasttime = PrefData.LastOpenTime.ToDateTime();
-            if (currentTime.Year >= lasttime.Year && currentTime.Month >= lasttime.Month && currentTime.Day > lasttime.Day)
+            if (currentTime.Date > lasttime.Date)
             {
                 PrefData.LastOpenTime = ServerSetting.Time;
                 OnFirstOpenGameInThisDay(currentTime.Day);
@@ -984,15 +984,15 @@ public class DataManager : MonoBehaviour {
 
         // All checks run before anything is changed.
         if (!CheckCraftable(pet)) return false;
+        if (isCraft && OwnedPet.IsOwnedPet(ID))
+        {
+            Logs.LogError("Already exist pet, [craft fail]");
+            return false;
+        }
 
         pet.currentLevel += 1;
         if (isCraft)
         {
-            if (OwnedPet.IsOwnedPet(ID))
-            {
-                Logs.LogError("Already exist pet, [craft fail]");
-                return false;
-            }
             OwnedPet.AddOwnPet(ID);
         }
         else
@@ -1016,9 +1016,9 @@ public class DataManager : MonoBehaviour {
     {
         if (ma.FirstMatId != string.Empty)
             OwnedMaterials.DecreaseAmount(ma.FirstMatId, ma.FirstMatQuantity, SMScene.Pet);
-        else if (ma.SecondMatId != string.Empty)
+        if (ma.SecondMatId != string.Empty)
             OwnedMaterials.DecreaseAmount(ma.SecondMatId, ma.SecondMatQuantity, SMScene.Pet);
-        else if (ma.ThirdMatId != string.Empty)
+        if (ma.ThirdMatId != string.Empty)
             OwnedMaterials.DecreaseAmount(ma.ThirdMatId, ma.ThirdMatQuantity, SMScene.Pet);
     }
     #endregion
@@ -1596,10 +1596,11 @@ public class DataManager : MonoBehaviour {
                 }
         }
 
-        // Buying also equips the skin; SaveWeaponSkin saves it and re-merges.
+        // Buying also equips the skin; SaveWeaponSkin saves it and re-merges, so the skin is set
+        // after it.
         SkinState.IsOwn = true;
-        ownedWeaponInfo.CurrentSkinId = skinID;
         SaveWeaponSkin(ownedWeaponInfo.n_Id, SkinState.Id);
+        ownedWeaponInfo.CurrentSkinId = skinID;
         Sydelio.Common.EventDispatcher.Dispatch(Sydelio.Common.EventKey.OnNewWeaponSkinUnlocked);
         return true;
     }

@@ -164,8 +164,7 @@ public class MaterialLeftExtractPanel : MonoBehaviour
             // keyed by Id, so both need the same instance per Id.
             var material = dicBtnMaterial[item.data].GetComponent<MaterialBagItem>();
             material.Init(item.data,dicQuantityMaterials[item.data.Id]);
-            // Returns without recalculating, so the displayed cost stays as it was before this
-            // quantity was added.
+            CaculateRefundAndCostExtract();
             return;
         }
 

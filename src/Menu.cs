@@ -156,6 +156,7 @@ public class Menu : Sydelio.Common.HUD
     }
     public void ShowEquipmentMiniMode(MiniModeType type)
     {
+        Global.Instance.SetGameMode(GameMode.MiniMode);
         // The mini mode type becomes EquipmentPanel's show data.
         ShowEquipmentPanel(type);
     }

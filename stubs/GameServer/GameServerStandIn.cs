@@ -1,6 +1,7 @@
 // Stand-in only (not the game's code): the game's server, as a plain local HttpListener on 127.0.0.1.
 // It answers the server-setting request (a GET of StaticParam.ServerAPI) with the JSON ServerSetting
-// reads: this machine's current time and plain default values. Other paths answer 404.
+// reads: this machine's current time and plain default values (a test may set another). Other paths
+// answer 404.
 using System;
 using System.Net;
 using System.Net.Sockets;
@@ -14,6 +15,19 @@ namespace GameServer
         // The version the server offers: never newer than the game's, so no update is asked for.
         public const string Version = "1.0";
         public const string Message = "Welcome!";
+
+        // Stand-in only, for tests: another answer (a newer version, a forced update, a server
+        // time); Reset (Play.Boot calls it) goes back to the plain answer.
+        public static string OfferedVersion = Version;
+        public static bool ForceUpdate;
+        public static DateTime? Time;
+
+        public static void Reset()
+        {
+            OfferedVersion = Version;
+            ForceUpdate = false;
+            Time = null;
+        }
 
         static HttpListener listener;
         static string baseUrl;
@@ -73,7 +87,7 @@ namespace GameServer
                     response.StatusCode = 404;
                     return;
                 }
-                var body = Encoding.UTF8.GetBytes(SettingJson(DateTime.Now));
+                var body = Encoding.UTF8.GetBytes(SettingJson(Time ?? DateTime.Now));
                 response.ContentType = "application/json; charset=utf-8";
                 response.ContentLength64 = body.Length;
                 response.OutputStream.Write(body, 0, body.Length);
@@ -97,8 +111,8 @@ namespace GameServer
             var json = new Newtonsoft.Json.Linq.JObject
             {
                 ["Time"] = time,
-                ["Version"] = Version,
-                ["ForceUpdate"] = false,
+                ["Version"] = OfferedVersion,
+                ["ForceUpdate"] = ForceUpdate,
                 ["Message"] = Message,
                 ["AppAndroidID"] = "",
                 ["AppIosID"] = "",

@@ -35,10 +35,13 @@ namespace GooglePlayGames
         public string userName { get { return "Player"; } }
         public bool authenticated { get; internal set; }
 
+        // Stand-in only, for tests: sign-in is refused while set.
+        public static bool Refuse;
+
         public void Authenticate(Action<bool> callback)
         {
-            authenticated = true;
-            if (callback != null) callback(true);
+            authenticated = !Refuse;
+            if (callback != null) callback(authenticated);
         }
     }
 

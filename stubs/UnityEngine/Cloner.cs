@@ -129,12 +129,21 @@ namespace UnityEngine
 
         static bool SystemType(Type t) { return t.Namespace != null && t.Namespace.StartsWith("System"); }
 
+        static bool IsEvent(Type t)
+        {
+            for (; t != null; t = t.BaseType)
+                if (t == typeof(Events.UnityEvent) || (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(Events.UnityEvent<>))) return true;
+            return false;
+        }
+
         static object CopyValue(object v, Dictionary<Object, Object> map, int depth, bool all)
         {
             if (v == null) return null;
             if (v is Object o) return map.TryGetValue(o, out var m) ? m : o;
             var t = v.GetType();
             if (t.IsValueType || t == typeof(string) || depth > 10) return v;
+            // Listeners added at run time are not serialized: a copy's event starts empty.
+            if (IsEvent(t)) return Activator.CreateInstance(t, true);
             if (v is Array a)
             {
                 var na = Array.CreateInstance(t.GetElementType(), a.Length);

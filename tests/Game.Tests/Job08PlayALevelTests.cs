@@ -1,0 +1,90 @@
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class Job08PlayALevelTests
+{
+    // What the physics would send: a Unity message (trigger or collision) on the object hit.
+    static void Send(Component target, string message, object arg)
+    {
+        target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, new[] { arg });
+    }
+
+    static Collider2D Thing(string tag)
+    {
+        var go = new GameObject(tag);
+        go.tag = tag;
+        return go.AddComponent<BoxCollider2D>();
+    }
+
+    // The home screen, then the pre-battle start (Global.GoGameScene) into level 1-1.
+    static PlayerController EnterLevel()
+    {
+        Assert.True(Play.ToHome());
+        Global.Instance.GoGameScene();
+        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        return PlayerController.Instance;
+    }
+
+    static string HPText(PlayerController player) { return player._hpBar.hpText.text; }
+
+    [Fact]
+    public void Job08_PlayALevel()
+    {
+        var player = EnterLevel();
+        var buttons = GameManager.Instance.ButtonController;
+        Assert.Equal(GameState.Playing, Global.Instance.GameState);
+        Assert.Equal("level1-1", GameManager.Instance.GetCurrentLevelName());
+        Assert.NotNull(Object.FindObjectOfType<Enemy1>());
+
+        // Hold right for half a second: the hero runs right; the attack button starts its cooldown.
+        float x = player.transform.position.x;
+        buttons.OnButtonRightClicked();
+        Play.Seconds(0.5f);
+        buttons.OnButtonRightUp();
+        Assert.True(player.transform.position.x > x + 1f);
+        buttons.OnButtonAttack1Clicked();
+        Assert.True(buttons.IsSlot1CoolDown());
+
+        // A trap takes 20 HP off the bar; an HP potion (30) heals it back up to the maximum.
+        string full = HPText(player);
+        var trap = Thing("Trap");
+        Send(player, "OnCollisionEnter2D", new Collision2D { collider = trap });
+        Play.Seconds(2);
+        Assert.Equal((int.Parse(full) - 20).ToString(), HPText(player));
+        DropItemSystem.Instance.DropHPPotion(player.transform.position);
+        var potion = Object.FindObjectOfType<HPItem>();
+        Send(player, "OnTriggerEnter2D", potion.GetComponent<Collider2D>());
+        Assert.Equal(full, HPText(player));
+
+        // The finish gate: it closes behind the hero and the win panel shows.
+        var gate = Object.FindObjectOfType<LevelGate>();
+        Send(player, "OnTriggerEnter2D", gate.GetComponent<Collider2D>());
+        Play.Seconds(1);
+        Assert.False(gate.gameObject.activeSelf);
+        Assert.True(MenuEndGame.Instance.GameWinPanel.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void Job08_LockedControlsAndImmortalHero()
+    {
+        var player = EnterLevel();
+        var buttons = GameManager.Instance.ButtonController;
+
+        // While the controls are locked a press does nothing.
+        player.LockControl(5f);
+        float x = player.transform.position.x;
+        buttons.OnButtonRightClicked();
+        Play.Seconds(0.5f);
+        buttons.OnButtonRightUp();
+        Assert.Equal(x, player.transform.position.x);
+
+        // An immortal hero takes no trap damage.
+        string full = HPText(player);
+        player.SetImmortal(true);
+        Send(player, "OnCollisionEnter2D", new Collision2D { collider = Thing("Trap") });
+        Play.Seconds(2);
+        Assert.Equal(full, HPText(player));
+    }
+}

@@ -1,0 +1,119 @@
+using System.Linq;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class Job10DropsAndLootTests
+{
+    static void Send(Component target, string message, object arg)
+    {
+        target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, new[] { arg });
+    }
+
+    static Collider2D Sword()
+    {
+        var go = new GameObject("R_Hand_Sword_Box");
+        go.layer = LayerMask.NameToLayer("Sword");
+        return go.AddComponent<BoxCollider2D>();
+    }
+
+    static void EnterLevel()
+    {
+        Assert.True(Play.ToHome());
+        Random.InitState(10);
+        Global.Instance.GoGameScene();
+        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+    }
+
+    static T[] Drops<T>() where T : Component
+    {
+        return DropItemSystem.Instance.GetComponentsInChildren<T>().Where(d => d.gameObject.activeSelf).ToArray();
+    }
+
+    // A barrel placed in the map, with its reward setting and its broken pieces.
+    static Barrel PlaceBarrel(RewardSetting reward)
+    {
+        var barrel = new GameObject("Barrel1").AddComponent<Barrel>();
+        barrel.BrokeEffect = SceneBuild.Prefab<BrokeEffect>("BrokeEffect").gameObject;
+        barrel.RewardSetting = reward;
+        return barrel;
+    }
+
+    // The item lands on the ground, then the hero walks over it.
+    static void Collect(PlayerController player, DropItem item)
+    {
+        var ground = new GameObject("Ground") { layer = LayerMask.NameToLayer("Ground") }.AddComponent<BoxCollider2D>();
+        Send(item, "OnCollisionEnter2D", new Collision2D { collider = ground });
+        Send(player, "OnTriggerStay2D", item.GetComponent<Collider2D>());
+    }
+
+    [Fact]
+    public void Job10_DropsAndLoot()
+    {
+        EnterLevel();
+        var player = PlayerController.Instance;
+        var sword = Sword();
+
+        // The slime's death drops its coin value (3) in bronze coins; picking one up counts 1 coin.
+        var slime = Object.FindObjectOfType<Enemy1>();
+        for (int i = 0; i < 10 && !slime.IsDead(); i++) { Send(slime, "OnTriggerEnter2D", sword); Play.Seconds(1); }
+        var coins = Drops<CoinItem>();
+        Assert.Equal(3, coins.Length);
+        Collect(player, coins[0]);
+        Assert.Equal(1, player.GetIntCoinTotal());
+
+        // A material drop picked up goes to the run's collected materials.
+        DropItemSystem.Instance.DropMaterials(player.transform.position, new System.Collections.Generic.List<MaterialDropInfo>
+            { new MaterialDropInfo { MaterialId = "m1-1", DropRates = 100, Quantity = 1, QuantityMin = 1 } });
+        Collect(player, Drops<DropItem>().Single(d => d.Type == DropItemType.MATERIAL));
+        Assert.Equal(1, player.collectedDropItems.Single(m => m.Id == "m1-1").Count);
+
+        // A barrel breaks on the third sword hit and drops its coin.
+        var barrel = PlaceBarrel(new RewardSetting { RewardType = BarrelRewardType.Coin });
+        int before = Drops<CoinItem>().Length;
+        Send(barrel, "OnTriggerEnter2D", sword);
+        Send(barrel, "OnTriggerEnter2D", sword);
+        Assert.Equal(before, Drops<CoinItem>().Length);
+        Send(barrel, "OnTriggerEnter2D", sword);
+        Assert.Equal(before + 1, Drops<CoinItem>().Length);
+
+        // A chest opens on its third hit, drops once, and takes no more hits.
+        var chest = new GameObject("chest1", typeof(SpriteRenderer), typeof(BoxCollider2D)).AddComponent<Chest>();
+        chest.OpenSprite = Sprite.Create(null, default, default);
+        chest.RewardSetting = new RewardSetting { RewardType = BarrelRewardType.Coin };
+        for (int i = 0; i < 4; i++) Send(chest, "OnTriggerEnter2D", sword);
+        Assert.False(chest.IsLive);
+        Assert.Same(chest.OpenSprite, chest.Render.sprite);
+        Assert.Equal(before + 2, Drops<CoinItem>().Length);
+
+        // A gold pile gives a coin on each hit (rate 100) until its hits run out, then goes.
+        var gold = new GameObject("BigGold").AddComponent<BigGold>();
+        gold.smallGoldPrefab = DropItemSystem.Instance.GetComponentInChildren<CoinItem>().gameObject;
+        gold.dropRate = 100;
+        gold.totalHit = 2;
+        for (int i = 0; i < 3; i++) Send(gold, "OnTriggerEnter2D", sword);
+        Assert.Equal(2, GameManager.Instance.DropItemsTran.GetComponentsInChildren<CoinItem>().Length);
+        Play.Frames(1);
+        Assert.True(gold == null);
+    }
+
+    [Fact]
+    public void Job10_RewardsNotDroppedTogether()
+    {
+        EnterLevel();
+
+        // Only one kind drops when kinds don't drop together: the first that wins its roll...
+        var both = new RewardSetting { RewardType = BarrelRewardType.Coin | BarrelRewardType.HPPotion, CanDropTogether = false, _coinAppearRate = 100, _hpAppearRate = 100 };
+        DropItemSystem.Instance.DropRewards(Vector3.zero, both);
+        Assert.Single(Drops<CoinItem>());
+        Assert.Empty(Drops<HPItem>());
+
+        // ...and with every roll lost, a compulsory reward still drops its last kind.
+        DropItemSystem.Instance.ClearSpawnedMaterials();
+        var compulsory = new RewardSetting { RewardType = BarrelRewardType.Coin | BarrelRewardType.HPPotion, CanDropTogether = false, Compulsory = true };
+        DropItemSystem.Instance.DropRewards(Vector3.zero, compulsory);
+        Assert.Empty(Drops<CoinItem>());
+        Assert.Single(Drops<HPItem>());
+    }
+}

@@ -1,0 +1,113 @@
+using System.Reflection;
+using Host;
+using Sydelio.Common;
+using UnityEngine;
+using UnityEngine.UI;
+using Xunit;
+
+public class Job12LevelEndTests
+{
+    static void Send(Component target, string message, object arg)
+    {
+        target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, new[] { arg });
+    }
+
+    static PlayerController EnterLevel(int gems)
+    {
+        Assert.True(Play.ToHome());
+        PrefData.UpdateGem(gems - PrefData.CurrentGem);
+        Global.Instance.GoGameScene();
+        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        return PlayerController.Instance;
+    }
+
+    static T Panel<T>(string field) where T : MonoFrame { return (T)SceneBuild.Get(MenuEndGame.Instance, field); }
+
+    static Button Button(object owner, string field) { return (Button)SceneBuild.Get(owner, field); }
+
+    // A fatal hit; the game-over flow runs after the death animation.
+    static void Die(PlayerController player)
+    {
+        player.TakeDamage(100000);
+        Play.Seconds(2);
+    }
+
+    [Fact]
+    public void Job12_LevelEnd()
+    {
+        var player = EnterLevel(0);
+
+        // Pause: the pause panel, time stopped; resume: the tap-to-continue panel, then play again.
+        GameManager.Instance.ButtonController.OnButtonPauseClicked();
+        Play.Frames(1);
+        var pause = Panel<GamePausePanel>("GamePausePanel");
+        Assert.True(pause.gameObject.activeInHierarchy);
+        Assert.Equal(GameState.Pausing, Global.Instance.GameState);
+        Assert.Equal(0f, Time.timeScale);
+        Button(pause, "btnResume").onClick.Invoke();
+        Assert.True(Panel<GameResumePanel>("GameResumePanel").gameObject.activeInHierarchy);
+        Play.Frames(1);
+        Button(MenuEndGame.Instance, "background").onClick.Invoke();
+        Assert.Equal(GameState.Playing, Global.Instance.GameState);
+        Assert.Equal(1f, Time.timeScale);
+
+        // A coin picked up, then the finish gate: the win panel with the coin, saved; level 2 unlocked.
+        DropItemSystem.Instance.SpawnCoin(player.transform.position, 1);
+        var coin = DropItemSystem.Instance.GetComponentInChildren<CoinItem>();
+        Send(coin, "OnCollisionEnter2D", new Collision2D { collider = new GameObject { layer = LayerMask.NameToLayer("Ground") }.AddComponent<BoxCollider2D>() });
+        Send(player, "OnTriggerStay2D", coin.GetComponent<Collider2D>());
+        Send(player, "OnTriggerEnter2D", Object.FindObjectOfType<LevelGate>().GetComponent<Collider2D>());
+        Play.Seconds(1);
+        var win = MenuEndGame.Instance.GameWinPanel;
+        Assert.True(win.gameObject.activeInHierarchy);
+        Assert.Equal("1", ((TMPro.TMP_Text)SceneBuild.Get(win, "txtCoin")).text);
+        Assert.Equal(1, PrefData.CurrentCoin);
+        Assert.Equal(2, PrefData.UnlockedLevel);
+        Assert.Equal(GameState.WinGame, Global.Instance.GameState);
+    }
+
+    [Fact]
+    public void Job12_ReviveWithGemsThenGameOver()
+    {
+        var player = EnterLevel(5);
+
+        // First death: the revive offer; 5 gems pay for it and the hero is back with full HP.
+        Die(player);
+        var revive = Panel<GameRevivePanel>("GameRevivePanel");
+        Assert.True(revive.gameObject.activeInHierarchy);
+        var gem = Button(revive, "btnGem");
+        Assert.True(gem.interactable);
+        gem.onClick.Invoke();
+        Assert.Equal(0, PrefData.CurrentGem);
+        Assert.Equal(GameState.Playing, Global.Instance.GameState);
+        Assert.Equal(player._playerInfo.GetMaxHP1(), player.CurrentHP);
+
+        // Second death with fewer than 15 gems: no offer, the game-over panel.
+        Play.Seconds(4);
+        Die(player);
+        Assert.False(revive.gameObject.activeInHierarchy);
+        Assert.True(Panel<GameOverPanel>("GameOverPanel").gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void Job12_ReviveByVideoWithoutGems()
+    {
+        var player = EnterLevel(0);
+        Die(player);
+        var revive = Panel<GameRevivePanel>("GameRevivePanel");
+
+        // Not enough gems: the gem button can't be tapped; the video revives for free.
+        Assert.False(Button(revive, "btnGem").interactable);
+        Button(revive, "btnVideoAds").onClick.Invoke();
+        Assert.False(revive.gameObject.activeInHierarchy);
+        Assert.Equal(GameState.Playing, Global.Instance.GameState);
+        Assert.True(player.CurrentHP > 0);
+        Assert.Equal(0, PrefData.CurrentGem);
+
+        // Left alone, the offer runs out into the game-over panel.
+        Play.Seconds(4);
+        Die(player);
+        Play.Seconds(6);
+        Assert.True(Panel<GameOverPanel>("GameOverPanel").gameObject.activeInHierarchy);
+    }
+}

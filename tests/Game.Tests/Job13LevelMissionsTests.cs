@@ -1,0 +1,82 @@
+using System.Linq;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class Job13LevelMissionsTests
+{
+    static SMLevelMission Level11 => DataManager.instance.MissionData.ListMissionData[0].ListLevelMission[0];
+
+    // From the map: level 1-1, start battle, until the map is loaded.
+    static void StartLevel11()
+    {
+        ((UnityEngine.UI.Button)SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, 1), "mainButton")).onClick.Invoke();
+        Play.Frames(2);
+        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnStartBattle")).onClick.Invoke();
+        Assert.True(Play.Until(() => GameManager.Instance.CurrentMapManager != null && PlayerController.Instance.gameObject.activeInHierarchy, 10));
+        Play.Frames(2);
+    }
+
+    static void KillE2()
+    {
+        var e2 = Object.FindObjectsOfType<Enemy>().First(e => e.id == EnemyTypeID.E2);
+        e2.TakeDamage(100000);
+    }
+
+    // The player walks into a gate: the trigger the physics would send.
+    static void Enter(LevelGate gate)
+    {
+        PlayerController.Instance.OnTriggerEnter2D(gate.GetComponent<Collider2D>());
+    }
+
+    static void Finish()
+    {
+        Enter(Object.FindObjectsOfType<LevelGate>().First(g => g.Type == GateType.Finish));
+        Assert.True(Play.Until(() => MenuEndGame.Instance.GameWinPanel.gameObject.activeInHierarchy, 5));
+        Play.Frames(1);
+    }
+
+    [Fact]
+    public void Job13_LevelMissionsAndStars_CountedSavedShownOnMap()
+    {
+        Assert.True(Play.ToHome());
+        StartLevel11();
+        KillE2();
+        var door = new GameObject("Door") { layer = LayerMask.NameToLayer("Gate") };
+        door.AddComponent<BoxCollider2D>().isTrigger = true;
+        door.AddComponent<LevelGate>().Type = GateType.AutoTranferArea;
+        Enter(door.GetComponent<LevelGate>());
+        Finish();
+
+        // Discovery done (1 star); one of three kills counted.
+        Assert.Equal(1, DataManager.instance.GetMissionStar(1, 1, EnemyMode.Ease));
+        var saved = JsonUtility.FromJson<SMMissionData>(PrefData.GetMapMission(1)).ListLevelMission[0].ListMission;
+        Assert.Equal(1, saved.First(m => m.Type == SMMissionType.Kill).GetCurrentAmount(EnemyMode.Ease));
+        Assert.Equal(1, saved.First(m => m.Type == SMMissionType.Discovery).GetCurrentAmount(EnemyMode.Ease));
+        Assert.Equal(0, saved.First(m => m.Type == SMMissionType.Kill).GetCurrentAmount(EnemyMode.Hard));
+
+        // The map node shows one star.
+        var stars = (GameObject[])SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, 1), "stars");
+        Assert.Equal(new[] { true, false, false }, stars.Select(s => s.activeSelf).ToArray());
+    }
+
+    [Fact]
+    public void Job13_KillsAddUpOverRuns_CompletedMissionNoLongerCounts()
+    {
+        Assert.True(Play.ToHome());
+        var kill = Level11.ListMission.First(m => m.Type == SMMissionType.Kill);
+        kill.SetCurrentAmount(EnemyMode.Ease, kill.GetTargetAmount(EnemyMode.Ease) - 1);
+        StartLevel11();
+        KillE2();
+        Finish();
+        Assert.Equal(kill.GetTargetAmount(EnemyMode.Ease), kill.GetCurrentAmount(EnemyMode.Ease));
+        Assert.Equal(1, DataManager.instance.GetMissionStar(1, 1, EnemyMode.Ease));
+
+        ((ButtonBase)SceneBuild.Get(MenuEndGame.Instance.GameWinPanel, "btnHome")).onClick.Invoke();
+        Play.Frames(2);
+        StartLevel11();
+        KillE2();
+        Finish();
+        Assert.Equal(kill.GetTargetAmount(EnemyMode.Ease), kill.GetCurrentAmount(EnemyMode.Ease));
+    }
+}

@@ -1,0 +1,83 @@
+using System;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class Job14MiniModesTests
+{
+    static MinimodePanel Panel => Menu.Instance.MinimodePanel;
+
+    static string Text(object owner, string field) => ((TMPro.TMP_Text)SceneBuild.Get(owner, field)).text;
+
+    static ButtonBase Button(object owner, string field) => (ButtonBase)SceneBuild.Get(owner, field);
+
+    // Home, with the first season running now (the data's dates are made to hold today), then the
+    // mini mode panel.
+    static MiniModeSeason ToMinimodePanel()
+    {
+        Assert.True(Play.ToHome());
+        var season = ((MiniModeData)SceneBuild.Get(DataManager.instance, "_data")).ListSeason[0];
+        season.FromDate = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
+        season.ToDate = DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss");
+        Menu.Instance.ShowMinimodePanel();
+        Play.Frames(1);
+        return season;
+    }
+
+    [Fact]
+    public void Job14_MiniModes_DefendPlayedToTimeOut_SeasonAmountSaved()
+    {
+        var season = ToMinimodePanel();
+        Assert.Equal("0/" + season.Target1No, Text(Panel, "txtTarget1"));
+
+        Button(Panel, "btnDefendMode").onClick.Invoke();
+        Play.Frames(1);
+        var equipment = (EquipmentPanel)SceneBuild.Get(Menu.Instance, "EquipmentPanel");
+        Assert.True(equipment.gameObject.activeInHierarchy);
+        Assert.Equal("Cuisine Sprint", Text(equipment.GetComponent<EquipmentMinimodePanel>(), "txtLevel"));
+        Button(equipment, "btnStartBattle").onClick.Invoke();
+        Assert.True(Play.Until(() => GameManager.Instance.CurrentMapManager != null, 10));
+        Assert.Equal(GameMode.MiniMode, Global.Instance.GameMode);
+        Assert.Equal("Minimode_defend", GameManager.Instance.GetCurrentLevelName());
+        Play.Seconds(2);
+
+        // One cake picked up (the trigger the physics would send), then the time runs out.
+        var cake = new GameObject("Cake") { layer = LayerMask.NameToLayer("DropItem"), tag = "BanhItem" };
+        var drop = cake.AddComponent<DropItem>();
+        drop.Type = DropItemType.MINIMODE_ITEM;
+        drop.isFalling = false; // landed
+        PlayerController.Instance.OnTriggerStay2D(cake.AddComponent<BoxCollider2D>());
+        Assert.Equal(1, PlayerController.Instance.GetCurrentValue());
+        for (int i = 0; i < season.DefendDuration + 2; i++) Engine.Step(1f);
+
+        Assert.Equal(1, PrefData.GetCurrentSeasonAmount("TARGET1_AMOUNT"));
+        Assert.Equal(0, PrefData.GetCurrentSeasonAmount("TARGET2_AMOUNT"));
+        var result = (MiniResultPanel)SceneBuild.Get(MenuEndGame.Instance, "MiniResultPanel");
+        Assert.True(result.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
+    public void Job14_SeasonChest_ClaimOnlyWhenAllTargetsMet_ExtraCarriesOver()
+    {
+        var season = ToMinimodePanel();
+        PrefData.AddCurrentSeasonAmount("TARGET1_AMOUNT", season.Target1No + 2);
+        PrefData.AddCurrentSeasonAmount("TARGET2_AMOUNT", season.Target2No);
+        PrefData.AddCurrentSeasonAmount("TARGET3_AMOUNT", season.Target3No - 1);
+        Menu.Instance.ShowMinimodePanel();
+        Assert.False(Button(Panel, "btnClaim").interactable);
+
+        PrefData.AddCurrentSeasonAmount("TARGET3_AMOUNT", 1);
+        Menu.Instance.ShowMinimodePanel();
+        Assert.True(Button(Panel, "btnClaim").interactable);
+        Button(Panel, "btnClaim").onClick.Invoke();
+        Play.Frames(1);
+
+        var popup = UnityEngine.Object.FindObjectOfType<OpenChestPopup>();
+        Assert.NotNull(popup);
+        Assert.True(popup.gameObject.activeInHierarchy);
+        Assert.Equal(2, PrefData.GetCurrentSeasonAmount("TARGET1_AMOUNT"));
+        Assert.Equal(0, PrefData.GetCurrentSeasonAmount("TARGET3_AMOUNT"));
+        Assert.Equal("2/" + season.Target1No, Text(Panel, "txtTarget1"));
+        Assert.False(Button(Panel, "btnClaim").interactable);
+    }
+}

@@ -1,0 +1,63 @@
+using System.Collections.Generic;
+using System.Reflection;
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class Job15AdsRewardsTests
+{
+    // What the physics would report: the sword's collider entering the box.
+    static void Hit(AdsBox box, GameObject sword)
+    {
+        typeof(AdsBox).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic)
+            .Invoke(box, new object[] { sword.GetComponent<Collider2D>() });
+    }
+
+    // A box placed in a level: each sword hit counts down, the last one plays the rewarded video
+    // (the stand-in reports it finished) and drops an egg, and the box goes.
+    [Fact]
+    public void Job15_AdsRewards()
+    {
+        Assert.True(Play.ToHome());
+        var egg = SceneBuild.Prefab<AdsEgg>("AdsEgg");
+        egg.gameObject.AddComponent<Rigidbody2D>();
+        var prefab = SceneBuild.Prefab<AdsBox>("AdsBox");
+        SceneBuild.Set(prefab, "_eggPrefab", egg.gameObject);
+        var box = Object.Instantiate(prefab);
+        var sword = new GameObject("Sword");
+        sword.layer = LayerMask.NameToLayer("Sword");
+        sword.AddComponent<BoxCollider2D>();
+
+        Hit(box, sword);
+        Hit(box, sword);
+        Assert.Null(Object.FindObjectOfType<AdsEgg>());
+        Hit(box, sword);
+        var dropped = Object.FindObjectOfType<AdsEgg>();
+        Assert.NotNull(dropped);
+        Assert.Equal(new Vector2(0, 6), dropped.GetComponent<Rigidbody2D>().velocity);
+        Play.Seconds(0.5f);
+        Assert.True(box == null || !box.gameObject.activeSelf);
+    }
+
+    // The win panel's ×2 button: the video finishes, the coins and materials are given once more,
+    // and the button hides so it can't be used twice.
+    [Fact]
+    public void Job15_X2Reward()
+    {
+        Assert.True(Play.ToHome());
+        var win = (GameWinPanel)SceneBuild.Get(MenuEndGame.Instance, "GameWinPanel");
+        win.gameObject.SetActive(true);
+        Play.Frames(1);
+        var mat = DataManager.instance.MaterialBaseData.Datas[0];
+        var drop = JsonUtility.FromJson<MaterialInfor>(JsonUtility.ToJson(mat));
+        drop.Count = 3;
+        win.UpdateRewards(new List<MaterialInfor> { drop }, 40);
+        int coin = PrefData.CurrentCoin, count = DataManager.instance.OwnedMaterials.GetNoOfItem(mat.Id);
+        var x2 = (ButtonBase)SceneBuild.Get(win, "btnX2Reward");
+        x2.onClick.Invoke();
+        Assert.Equal(coin + 40, PrefData.CurrentCoin);
+        Assert.Equal(count + 3, DataManager.instance.OwnedMaterials.GetNoOfItem(mat.Id));
+        Assert.Equal("80", ((TMPro.TMP_Text)SceneBuild.Get(win, "txtCoin")).text);
+        Assert.False(x2.gameObject.activeSelf);
+    }
+}

@@ -1,0 +1,63 @@
+using Host;
+using UnityEngine;
+using Xunit;
+
+public class Job19PetsTests
+{
+    // Puppy (pet 1): craft 10 pet spells + m1-1 x5; level 1: 25 pet spells + m1-1 x6 + m3-1 x3 (HP 15).
+    static PetInfor Puppy { get { return DataManager.instance.GetPetInfor(1); } }
+
+    static string Notice { get { return NotificationText.Instance.Text.text; } }
+
+    static int Count(string id) { return DataManager.instance.GetOwnedMaterialCount(id); }
+
+    [Fact]
+    public void Job19_Pets()
+    {
+        Assert.True(Play.ToHome());
+        // The equip pet panel was opened once: its listener is on.
+        Menu.Instance.ShowEquipPetPanel();
+        Play.Frames(2);
+        var equip = Object.FindObjectOfType<EquipPetPanel>();
+        var listed = ((Transform)SceneBuild.Get(equip, "itemContainer")).childCount;
+        Menu.Instance.ShowPetBagPanel();
+        Play.Frames(2);
+
+        DataManager.instance.OwnedMaterials.AddItem("m1-1", 11);
+        DataManager.instance.OwnedMaterials.AddItem("m3-1", 3);
+        PrefData.UpdateSpellsPet(35);
+        Assert.True(DataManager.instance.CraftPet(1));
+        Assert.True(DataManager.instance.OwnedPet.IsOwnedPet(1));
+        Assert.Equal(0, Puppy.currentLevel);
+        Assert.Equal(25, PrefData.CurrentSpellsPet);
+        Assert.Equal(6, Count("m1-1"));
+        Assert.Equal(listed + 1, ((Transform)SceneBuild.Get(equip, "itemContainer")).childCount);
+
+        // Equipped, then upgraded: every material of the level is spent, the bonus follows the level.
+        DataManager.instance.SetSkinWasEquiped(1);
+        Assert.True(DataManager.instance.UpgradePet(1, false));
+        Assert.Equal(1, Puppy.currentLevel);
+        Assert.Equal(0, PrefData.CurrentSpellsPet);
+        Assert.Equal(0, Count("m1-1"));
+        Assert.Equal(0, Count("m3-1"));
+        Assert.Equal(15, PrefData.HpExtraPet);
+        Assert.Contains("\"CurrentLevel\":1", PrefData.OwnedPetData);
+    }
+
+    [Fact]
+    public void Job19_Pets_MissingSpellsOrMaterials()
+    {
+        Assert.True(Play.ToHome());
+        DataManager.instance.OwnedMaterials.AddItem("m1-1", 4);
+        PrefData.UpdateSpellsPet(9);
+        Assert.False(DataManager.instance.CraftPet(1));
+        Assert.Equal("YOU HAVEN'T GOT ENOUGH PET SPELLS!", Notice);
+        PrefData.UpdateSpellsPet(1);
+        Assert.False(DataManager.instance.CraftPet(1));
+        Assert.Equal("YOU HAVEN'T GOT ENOUGH MATERIALS!", Notice);
+        Assert.False(DataManager.instance.OwnedPet.IsOwnedPet(1));
+        Assert.Equal(-1, Puppy.currentLevel);
+        Assert.Equal(10, PrefData.CurrentSpellsPet);
+        Assert.Equal(4, Count("m1-1"));
+    }
+}

@@ -1,0 +1,51 @@
+using System;
+using System.Linq;
+using Host;
+using Xunit;
+
+public class Job24DailyRewardTests
+{
+    static DailyRewardItem CurrentDay()
+    {
+        return Menu.Instance.DailyRewardPanel.GetComponentsInChildren<DailyRewardItem>().Single(i => i.IsCurrentDay);
+    }
+
+    static ButtonBase Claim(DailyRewardItem item)
+    {
+        return (ButtonBase)SceneBuild.Get(item, "btnClaim");
+    }
+
+    [Fact]
+    public void Job24_DailyReward_OncePerDay()
+    {
+        Assert.True(Play.ToHome());
+        // The first home visit of the day opens the panel on day 1.
+        var panel = Menu.Instance.DailyRewardPanel;
+        Assert.True(panel.gameObject.activeSelf);
+        var day1 = CurrentDay();
+        Assert.True(Claim(day1).interactable);
+        Claim(day1).onClick.Invoke();
+        Assert.Equal(500, PrefData.CurrentCoin);
+        Assert.Equal(1, PrefData.DailyRewardChecked);
+        Assert.False(Claim(day1).interactable);
+        panel.Hide();
+
+        // Later the same day: the panel does not open by itself, and day 2 can't be claimed yet.
+        HomeScene.Instance.CheckDailyLogin();
+        Assert.False(panel.gameObject.activeSelf);
+        Menu.Instance.ShowDailyRewardPanel();
+        var day2 = CurrentDay();
+        Assert.False(Claim(day2).interactable);
+        panel.Hide();
+
+        // The next day (the last claim was yesterday): the panel opens and day 2 pays.
+        PrefData.DailyRewardCheckinDate = DateTime.Now.AddDays(-1);
+        HomeScene.Instance.CheckDailyLogin();
+        Assert.True(panel.gameObject.activeSelf);
+        day2 = CurrentDay();
+        Assert.True(Claim(day2).interactable);
+        Claim(day2).onClick.Invoke();
+        Assert.Equal(1500, PrefData.CurrentCoin);
+        Assert.Equal(2, PrefData.DailyRewardChecked);
+    }
+}
