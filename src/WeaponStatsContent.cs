@@ -1,13 +1,27 @@
 using UnityEngine;
 
 /// <summary>
-/// Stats tab of the weapon bag: the support passive slots follow the weapon's level.
+/// Stats tab of the weapon bag: the support passive slots follow the weapon's level, and the
+/// upgrade button raises the shown weapon a level.
 /// </summary>
 public class WeaponStatsContent : InventoryStatsContent<WeaponInfor>
 {
+    private WeaponInfor data;
+
     public void OnChangeInventoryData(WeaponInfor weaponInfor)
     {
+        data = weaponInfor;
         ShowPassiveSlot(weaponInfor.currentLevel);
+    }
+
+    protected override void AssignVariable()
+    {
+        btnUpgrade.onClick.AddListener(OnUpgrade);
+    }
+
+    protected override void OnUpgrade()
+    {
+        if (data != null) DataManager.instance.UpgradeWeapon(data);
     }
 
     protected override void SpawnBtnSupportPassive(int count)

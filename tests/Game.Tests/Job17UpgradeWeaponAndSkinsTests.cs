@@ -22,6 +22,7 @@ public class Job17UpgradeWeaponAndSkinsTests
         var extend = (WeaponExtendContent)SceneBuild.Get(craft, "_weaponExtendContent");
         // What the weapon list calls when the player picks the sword.
         craft.OnUpdateWeaponInfo(Sword);
+        extend.StatsContent.OnChangeInventoryData(Sword);
         extend.SkinsContent.OnChangeInventoryData(Sword);
         extend.BtnTabs[1].onClick.Invoke();
         Play.Frames(1);
@@ -48,11 +49,13 @@ public class Job17UpgradeWeaponAndSkinsTests
         cards[0].onClick.Invoke();
         Assert.Equal(1, SavedSkin);
 
-        // Upgrade: spells and materials spent, one level up.
+        // Upgrade from the stats tab: spells and materials spent, one level up.
         Random.InitState(1);
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 5);
         PrefData.UpdateSpellsSword(20);
-        Assert.True(DataManager.instance.UpgradeWeapon(Sword));
+        var extend = (WeaponExtendContent)SceneBuild.Get(Object.FindObjectOfType<WeaponCraftContent>(), "_weaponExtendContent");
+        extend.BtnTabs[0].onClick.Invoke();
+        ((ButtonBase)SceneBuild.Get(extend.StatsContent, "btnUpgrade")).onClick.Invoke();
         Assert.Equal(1, Sword.currentLevel);
         Assert.Equal(0, PrefData.CurrentSpellsSword);
         Assert.Equal(0, DataManager.instance.GetOwnedMaterialCount("m1-1"));

@@ -28,14 +28,15 @@ public class Job18HeroesTests
         Assert.Equal(0, Mira.currentLevel);
         Assert.True(Mira.ListSkin[0].IsOwn);
 
+        // The bag's next arrow brings Mira to the centre; her stats tab's upgrade button pays her
+        // next level in hero spells, and her skins tab buys skin 2 with coins.
+        ((ButtonBase)SceneBuild.Get(bag.InventoryCharacterInfo, "btnnextInventory")).onClick.Invoke();
+        Play.Seconds(1);
         PrefData.UpdateSpellsHero(30);
-        Assert.True(DataManager.instance.UpgradeCharacter(Mira, SMCurreny.CSpells));
+        ((ButtonBase)SceneBuild.Get(bag.CharacterExtendContent.StatsContent, "btnUpgrade")).onClick.Invoke();
         Assert.Equal(1, Mira.currentLevel);
         Assert.Equal(0, PrefData.CurrentSpellsHero);
 
-        // The bag's next arrow brings Mira to the centre; her skins tab buys skin 2 with coins.
-        ((ButtonBase)SceneBuild.Get(bag.InventoryCharacterInfo, "btnnextInventory")).onClick.Invoke();
-        Play.Seconds(1);
         var skins = bag.CharacterExtendContent.SkinsContent;
         bag.CharacterExtendContent.BtnTabs[1].onClick.Invoke();
         var cards = (List<ButtonBase>)SceneBuild.Get(skins, "listBtnSkinItem");

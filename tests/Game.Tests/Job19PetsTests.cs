@@ -11,6 +11,12 @@ public class Job19PetsTests
 
     static int Count(string id) { return DataManager.instance.GetOwnedMaterialCount(id); }
 
+    // The pet bag's craft button, on the first pet (Puppy).
+    static void ClickCraft()
+    {
+        ((ButtonBase)SceneBuild.Get(Object.FindObjectOfType<PetBagPanel>(), "btnCraft")).onClick.Invoke();
+    }
+
     [Fact]
     public void Job19_Pets()
     {
@@ -26,7 +32,7 @@ public class Job19PetsTests
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 11);
         DataManager.instance.OwnedMaterials.AddItem("m3-1", 3);
         PrefData.UpdateSpellsPet(35);
-        Assert.True(DataManager.instance.CraftPet(1));
+        ClickCraft();
         Assert.True(DataManager.instance.OwnedPet.IsOwnedPet(1));
         Assert.Equal(0, Puppy.currentLevel);
         Assert.Equal(25, PrefData.CurrentSpellsPet);
@@ -35,7 +41,7 @@ public class Job19PetsTests
 
         // Equipped, then upgraded: every material of the level is spent, the bonus follows the level.
         DataManager.instance.SetSkinWasEquiped(1);
-        Assert.True(DataManager.instance.UpgradePet(1, false));
+        ClickCraft();
         Assert.Equal(1, Puppy.currentLevel);
         Assert.Equal(0, PrefData.CurrentSpellsPet);
         Assert.Equal(0, Count("m1-1"));
@@ -48,12 +54,13 @@ public class Job19PetsTests
     public void Job19_Pets_MissingSpellsOrMaterials()
     {
         Assert.True(Play.ToHome());
+        Menu.Instance.ShowPetBagPanel();
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 4);
         PrefData.UpdateSpellsPet(9);
-        Assert.False(DataManager.instance.CraftPet(1));
+        ClickCraft();
         Assert.Equal("YOU HAVEN'T GOT ENOUGH PET SPELLS!", Notice);
         PrefData.UpdateSpellsPet(1);
-        Assert.False(DataManager.instance.CraftPet(1));
+        ClickCraft();
         Assert.Equal("YOU HAVEN'T GOT ENOUGH MATERIALS!", Notice);
         Assert.False(DataManager.instance.OwnedPet.IsOwnedPet(1));
         Assert.Equal(-1, Puppy.currentLevel);
