@@ -166,7 +166,6 @@ public enum GameState
     LoadingGame,
     Ready,
     None,
-    Home,
     HomeUIs,
     Playing,
     Pausing,

@@ -92,7 +92,7 @@ public class Menu : Sydelio.Common.HUD
             if (CurrentFrame == null)
 
             {
-                if (Global.Instance.GameState == GameState.Home && !Popup.Instance.Updated)
+                if (Global.Instance.GameState == GameState.HomeUIs && !Popup.Instance.Updated)
                 {
                     Popup.Instance.ShowQuitGamePopup();
                 }
