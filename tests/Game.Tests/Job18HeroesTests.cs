@@ -47,6 +47,16 @@ public class Job18HeroesTests
         Assert.True(Mira.ListSkin[1].IsOwn);
         Assert.Equal(2, Mira.CurrentSkinId);
         Assert.Contains("\"CurrentSkinId\":2", PrefData.OwnedCharacterData);
+
+        // A new launch with the same save reads Mira back as she was.
+        var save = PrefData.OwnedCharacterData;
+        Play.Boot();
+        PrefData.OwnedCharacterData = save;
+        Play.SetReturningPlayer();
+        Assert.True(Play.ToSplashReady());
+        Assert.Equal(1, Mira.currentLevel);
+        Assert.Equal(2, Mira.CurrentSkinId);
+        Assert.True(Mira.ListSkin[1].IsOwn);
     }
 
     [Fact]
