@@ -1,5 +1,6 @@
 // Stand-in for Firebase Realtime Database (namespace Firebase.Database), written from the game's calls.
-// Plain: one in-memory JSON tree for the run, shared by every reference; tasks complete at once.
+// Plain: one in-memory JSON tree per database address for the run; tasks complete at once. The app's
+// database is the first address the game sets; what was written before any address was set is in it.
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
@@ -11,26 +12,69 @@ namespace Firebase.Database
     public sealed class FirebaseDatabase
     {
         internal static readonly object gate = new object();
-        internal static JObject root = new JObject();
-        static readonly FirebaseDatabase defaultInstance = new FirebaseDatabase();
+        static readonly Dictionary<string, JObject> roots = new Dictionary<string, JObject>();
+        static string appUrl;
+        internal static string currentUrl;
+        readonly string url;
 
-        public static FirebaseDatabase DefaultInstance { get { return defaultInstance; } }
+        FirebaseDatabase(string url)
+        {
+            this.url = url;
+        }
 
-        public DatabaseReference RootReference { get { return new DatabaseReference(new string[0]); } }
+        public static FirebaseDatabase DefaultInstance { get { return new FirebaseDatabase(currentUrl); } }
 
-        // Stand-in only, for tests: empties the tree.
+        public static FirebaseDatabase GetInstance(string url) { return new FirebaseDatabase(url); }
+
+        public DatabaseReference RootReference { get { return new DatabaseReference(url ?? appUrl ?? "", new string[0]); } }
+
+        internal static void SetUrl(string url)
+        {
+            lock (gate)
+            {
+                JObject early;
+                if (appUrl == null && roots.TryGetValue("", out early) && !roots.ContainsKey(url))
+                {
+                    roots.Remove("");
+                    roots[url] = early;
+                }
+                if (appUrl == null) appUrl = url;
+                currentUrl = url;
+            }
+        }
+
+        internal static JObject Root(string db)
+        {
+            JObject r;
+            if (db == "" && appUrl != null) db = appUrl;
+            if (!roots.TryGetValue(db, out r)) roots[db] = r = new JObject();
+            return r;
+        }
+
+        internal static void SetRoot(string db, JObject value)
+        {
+            roots[db == "" && appUrl != null ? appUrl : db] = value;
+        }
+
+        // Stand-in only, for tests: empties every tree.
         public static void Reset()
         {
-            lock (gate) root = new JObject();
+            lock (gate)
+            {
+                roots.Clear();
+                appUrl = currentUrl = null;
+            }
         }
     }
 
     public sealed class DatabaseReference
     {
+        readonly string db;
         readonly string[] path;
 
-        internal DatabaseReference(string[] path)
+        internal DatabaseReference(string db, string[] path)
         {
+            this.db = db;
             this.path = path;
         }
 
@@ -40,14 +84,14 @@ namespace Firebase.Database
         {
             var parts = new List<string>(path);
             parts.AddRange(pathString.Split(new[] { '/' }, StringSplitOptions.RemoveEmptyEntries));
-            return new DatabaseReference(parts.ToArray());
+            return new DatabaseReference(db, parts.ToArray());
         }
 
         public DoneTask<DataSnapshot> GetValueAsync()
         {
             lock (FirebaseDatabase.gate)
             {
-                JToken node = FirebaseDatabase.root;
+                JToken node = FirebaseDatabase.Root(db);
                 foreach (var key in path)
                 {
                     node = (node as JObject)?[key];
@@ -64,10 +108,10 @@ namespace Firebase.Database
             {
                 if (path.Length == 0)
                 {
-                    FirebaseDatabase.root = value as JObject ?? new JObject();
+                    FirebaseDatabase.SetRoot(db, value as JObject ?? new JObject());
                     return Task.CompletedTask;
                 }
-                var node = FirebaseDatabase.root;
+                var node = FirebaseDatabase.Root(db);
                 for (int i = 0; i < path.Length - 1; i++)
                 {
                     var next = node[path[i]] as JObject;
@@ -85,10 +129,10 @@ namespace Firebase.Database
             {
                 if (path.Length == 0)
                 {
-                    FirebaseDatabase.root = new JObject();
+                    FirebaseDatabase.SetRoot(db, new JObject());
                     return Task.CompletedTask;
                 }
-                JObject node = FirebaseDatabase.root;
+                JObject node = FirebaseDatabase.Root(db);
                 for (int i = 0; i < path.Length - 1 && node != null; i++)
                     node = node[path[i]] as JObject;
                 if (node != null) node.Remove(path[path.Length - 1]);

@@ -41,9 +41,10 @@ namespace Firebase.Unity.Editor
 {
     public static class FirebaseEditorExtensions
     {
-        // One in-memory database serves every address here, so the address is not kept.
+        // Points FirebaseDatabase.DefaultInstance at the in-memory database of that address.
         public static void SetEditorDatabaseUrl(this FirebaseApp app, string databaseUrl)
         {
+            Firebase.Database.FirebaseDatabase.SetUrl(databaseUrl);
         }
     }
 }

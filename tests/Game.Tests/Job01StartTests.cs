@@ -46,7 +46,8 @@ public class Job01StartTests
             Assert.NotNull(DataManager.instance.CharacterData);
             // Only Login signs in and so backs the new player up to the cloud.
             Assert.Equal(login, GameCenter.Instance.IsAuthencated());
-            var record = Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child(Social.localUser.id).GetValueAsync().Result;
+            // The game's own database (a launch leaves the default one pointed at the legacy database).
+            var record = Firebase.Database.FirebaseDatabase.GetInstance("https://game-main.example").RootReference.Child(Social.localUser.id).GetValueAsync().Result;
             Assert.Equal(login, record.Value != null);
         }
     }

@@ -5,10 +5,16 @@ using Xunit;
 
 public class Job26CloudSaveTests
 {
+    // The game's database, and the legacy one a new player is looked up in.
+    static Firebase.Database.DatabaseReference Db(string url = "https://game-main.example")
+    {
+        return Firebase.Database.FirebaseDatabase.GetInstance(url).RootReference;
+    }
+
     // The player's cloud record: its newest save, or null.
     static UserData CloudSave()
     {
-        var raw = Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child(Social.localUser.id).GetValueAsync().Result.GetRawJsonValue();
+        var raw = Db().Child(Social.localUser.id).GetValueAsync().Result.GetRawJsonValue();
         return raw == null ? null : new CloudData().FromJson(raw).MaxVersion;
     }
 
@@ -22,7 +28,7 @@ public class Job26CloudSaveTests
         var save = PrefData.SaveLocalToCloud();
         save.DVerion = cloudVersion;
         var cloud = new CloudData { aName = Social.localUser.userName, Data = new CloudData.DataVersion { Version = new System.Collections.Generic.List<UserData> { save } } };
-        Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child(Social.localUser.id).SetRawJsonValueAsync(JsonUtility.ToJson(cloud));
+        Db().Child(Social.localUser.id).SetRawJsonValueAsync(JsonUtility.ToJson(cloud));
         PrefData.ResetAllData();
         PrefData.PlayedTutorial = true;
         PrefData.UpdateCoin(localCoin);
@@ -68,5 +74,21 @@ public class Job26CloudSaveTests
         var saved = CloudSave();
         Assert.NotNull(saved);
         Assert.Equal(PrefData.DataVersion, saved.DVerion);
+    }
+
+    [Fact]
+    public void Job26_LegacyUser_RefundedOnFirstLaunch()
+    {
+        // A player the game's database doesn't know, found in the legacy database with a level-2
+        // sword: the refund table in the game's database pays 30 sword spells for it.
+        Play.Boot();
+        var old = new UserData { PlayedTut = true, Coin = 100, Gem = 5, WData = "{\"Weapons\":[{\"n_Id\":1,\"currentLevel\":2}]}" };
+        Db("https://game-legacy.example/").Child(Social.localUser.id).SetRawJsonValueAsync(JsonUtility.ToJson(old));
+        Db().Child("_OldUserDataReturn").SetRawJsonValueAsync("{\"SkinBonus\":[],\"WeaponBonus\":[{\"ID\":1,\"Value\":[10,20,30]}],\"PackBonus\":[]}");
+        Assert.True(Play.ToSplashReady());
+        Assert.True(PrefData.PlayedTutorial);
+        Assert.Equal(100, PrefData.CurrentCoin);
+        Assert.Equal(5, PrefData.CurrentGem);
+        Assert.Equal(30, PrefData.CurrentSpellsSword);
     }
 }
