@@ -1201,7 +1201,7 @@ public class DataManager : MonoBehaviour {
                     }
                 }
             }
-            else if (!pushedTriggers.Contains(key))
+            if (!pushedTriggers.Contains(key))
             {
 
                 if(queueTriggers != null)

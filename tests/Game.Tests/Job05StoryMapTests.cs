@@ -46,11 +46,13 @@ public class Job05StoryMapTests
         EventDispatcher.Dispatch(EventKey.UpdateMapCompleted);
         Assert.Null(SceneBuild.Get(DataManager.instance, "queueTriggers"));
 
-        // Level 3 started (the game scene sends UpdateMapCompleted), then won (the level unlock).
+        // Level 3 started (the game scene sends UpdateMapCompleted): the first listed key of the
+        // launch is queued; the win (the level unlock) sends it again and it stays queued once.
         PrefData.UnlockedLevel = PrefData.CurrentLevel = 3;
         EventDispatcher.Dispatch(EventKey.UpdateMapCompleted);
-        DataManager.instance.UnlockLevel(3);
         var queue = (List<string>)SceneBuild.Get(DataManager.instance, "queueTriggers");
+        Assert.Equal(new[] { "lv1.3" }, queue);
+        DataManager.instance.UnlockLevel(3);
         Assert.Equal(new[] { "lv1.3" }, queue);
         // The trigger server can't be reached: the key stays queued, not marked as pushed.
         Assert.True(Play.Until(() => SceneBuild.Get(DataManager.instance, "iePushTrigger") == null, 15));
