@@ -15,9 +15,10 @@ namespace Host
         public static void Register(PrefabCache cache)
         {
             var enemyIds = new HashSet<EnemyTypeID>();
-            for (int level = 1; level <= 10; level++)
+            var names = new List<string> { "level_story_1" };
+            for (int level = 1; level <= 10; level++) names.Add("level1-" + level);
+            foreach (var name in names)
             {
-                string name = "level1-" + level;
                 var info = Resources.Load<MapInformation>("Data/MapData/" + name);
                 if (info == null) continue;
                 Resources.Register("Maps/Zone1/Level/" + name, StoryMap(name, info));

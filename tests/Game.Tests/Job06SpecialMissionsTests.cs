@@ -50,6 +50,10 @@ public class Job06SpecialMissionsTests
         Play.Frames(1);
         Assert.Equal("level_story_1", GameManager.Instance.GetCurrentLevelName());
         Assert.Equal(0, PrefData.GetTotalSpecialTicket(Zone));
+        // The special map loads and play starts.
+        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        Assert.Equal(GameState.Playing, Global.Instance.GameState);
+        Assert.NotNull(UnityEngine.Object.FindObjectOfType<MapManager>());
     }
 
     [Fact]
