@@ -144,6 +144,8 @@ namespace Host
             anim.AddComponent<MeshRenderer>();
             anim.AddComponent<SkeletonAnimation>().skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
             Child(go.transform, "Collider").AddComponent<BoxCollider2D>();
+            // The ranged enemy's muzzle, found by name.
+            if (type == typeof(Enemy3)) Child(go.transform, "BulletSpawnPoint");
             var bar = Child(go.transform, "HealthBar");
             var hp = bar.AddComponent<HPBar>();
             SceneBuild.Fill(hp, 1);
