@@ -26,14 +26,8 @@ namespace Host
             Watch();
             if (!ready) return Fail("the splash never said \"Tap to play\"");
 
-            // The server's message comes as a notice once its answer arrives (frames are paced in
-            // real time here, as the answer comes over the network); the player taps OK.
-            var deadline = DateTime.UtcNow.AddSeconds(5);
-            while (ServerNotice() == null && DateTime.UtcNow < deadline)
-            {
-                Play.Frames(1);
-                System.Threading.Thread.Sleep(10);
-            }
+            // The server's message comes as a notice once its answer arrives; the player taps OK.
+            Play.Until(() => ServerNotice() != null, 5f);
             Watch();
             var notice = ServerNotice();
             if (notice == null) return Fail("no message from the server");

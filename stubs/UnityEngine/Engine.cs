@@ -349,7 +349,7 @@ namespace UnityEngine
                         co.wait = c;
                         return;
                     case AsyncOperation op:
-                        if (op.isDone) continue;
+                        // As in Unity, the coroutine waits at least until the next frame.
                         co.wait = op;
                         return;
                     case IEnumerator e:

@@ -1,6 +1,7 @@
 // Stand-in for WWW, WWWForm and UnityEngine.Networking.UnityWebRequest: each request hands on to
-// HttpClient in the background (5 s timeout) and reports isDone when it ends; with nothing answering
-// it reports a network error. WWW reads file:// URLs and plain paths from disk at once.
+// HttpClient in the background (5 s timeout); the first look at whether it is done waits for it, so a
+// request takes no game time however fast the frames are stepped. With nothing answering it reports a
+// network error. WWW reads file:// URLs and plain paths from disk at once.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -46,12 +47,22 @@ namespace UnityEngine
 
 namespace UnityEngine.Networking
 {
-    // One request, run on the thread pool; done is set last, after the results.
+    // One request, run on the thread pool; finished is set last, after the results.
     internal class WebRequestJob
     {
         private static readonly HttpClient client = new HttpClient { Timeout = TimeSpan.FromSeconds(5) };
 
-        public volatile bool done;
+        private volatile bool finished;
+        private Task task;
+
+        public bool done
+        {
+            get
+            {
+                if (!finished && task != null) task.Wait(TimeSpan.FromSeconds(6));
+                return finished;
+            }
+        }
         public string text;
         public string error;
         public long responseCode;
@@ -77,10 +88,10 @@ namespace UnityEngine.Networking
                     job.error = e.Message;
                     job.networkError = true;
                 }
-                job.done = true;
+                job.finished = true;
                 return job;
             }
-            Task.Run(() => job.Run(url, form));
+            job.task = Task.Run(() => job.Run(url, form));
             return job;
         }
 
@@ -103,7 +114,7 @@ namespace UnityEngine.Networking
                 networkError = true;
                 error = e is TaskCanceledException ? "Request timeout" : "Cannot connect to destination host";
             }
-            done = true;
+            finished = true;
         }
     }
 
