@@ -105,9 +105,8 @@ namespace Host
             }
         }
 
-        // The story map as the scene lays it out: four zones of nine levels, a boss and a special
-        // mission each, in a scroll view.
-        // The scene's map and the map data go together: as many zones as the data has.
+        // The story map as the scene lays it out: per zone of the map data, nine levels, a boss and a
+        // special mission, in a scroll view.
         static void BuildStoryMap(StoryMapSelection map)
         {
             var mapData = DataManager.instance != null ? DataManager.instance.MapData : null;

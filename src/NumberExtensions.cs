@@ -7,9 +7,4 @@ public static class NumberExtensions
     {
         return Utilities.GetDecision(rate);
     }
-
-    public static bool GetDecision(this int rate)
-    {
-        return Utilities.GetDecision(rate);
-    }
 }

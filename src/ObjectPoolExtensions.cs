@@ -72,11 +72,6 @@ public static class ObjectPoolExtensions
         return Spawn(prefab, parent, position, Quaternion.identity);
     }
 
-    public static GameObject Spawn(this GameObject prefab, Vector3 position, Quaternion rotation)
-    {
-        return Spawn(prefab, null, position, rotation);
-    }
-
     public static GameObject Spawn(this GameObject prefab, Vector3 position)
     {
         return Spawn(prefab, null, position, Quaternion.identity);
@@ -102,11 +97,6 @@ public static class ObjectPoolExtensions
         return Spawn(prefab, parent, position, Quaternion.identity);
     }
 
-    public static T Spawn<T>(this T prefab, Vector3 position, Quaternion rotation) where T : Component
-    {
-        return Spawn(prefab, null, position, rotation);
-    }
-
     public static T Spawn<T>(this T prefab, Vector3 position) where T : Component
     {
         return Spawn(prefab, null, position, Quaternion.identity);
@@ -115,11 +105,6 @@ public static class ObjectPoolExtensions
     public static T Spawn<T>(this T prefab, Transform parent) where T : Component
     {
         return Spawn(prefab, parent, Vector3.zero, Quaternion.identity);
-    }
-
-    public static T Spawn<T>(this T prefab) where T : Component
-    {
-        return Spawn(prefab, null, Vector3.zero, Quaternion.identity);
     }
 
     public static void Recycle(this GameObject obj)

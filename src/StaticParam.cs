@@ -1,15 +1,12 @@
-using System;
-
 /// <summary>
 /// Run-wide settings and counters.
 /// </summary>
 public static class StaticParam
 {
     /// <summary>
-    /// Address of the game server's setting request. A setting: read from the environment variable
-    /// GAME_SERVER_API when set, and settable by the host and the tests.
+    /// Address of the game server's setting request; the host points it at the server stand-in.
     /// </summary>
-    public static string ServerAPI = Environment.GetEnvironmentVariable("GAME_SERVER_API") ?? "http://127.0.0.1:5080/";
+    public static string ServerAPI = "http://127.0.0.1:5080/";
 
     /// <summary>
     /// Store ids; replaced by the server setting when it names them.

@@ -40,12 +40,7 @@ public static class Tracking
         Log("weapon", string.Format("id={0} level={1}", id, level));
     }
 
-    public static void LogProgress(EnemyMode mode, bool win)
-    {
-        LogProgress(mode, win, false);
-    }
-
-    public static void LogProgress(EnemyMode mode, bool win, bool firstWin)
+    public static void LogProgress(EnemyMode mode, bool win, bool firstWin = false)
     {
         Log("progress", string.Format("zone={0} level={1} mode={2} win={3} first_win={4}", PrefData.CurrentZone, PrefData.CurrentLevel, mode, win, firstWin));
     }

@@ -97,7 +97,7 @@ namespace Firebase.Database
                     node = (node as JObject)?[key];
                     if (node == null) break;
                 }
-                return new DoneTask<DataSnapshot>(new DataSnapshot(Key, node == null ? null : node.DeepClone()));
+                return new DoneTask<DataSnapshot>(new DataSnapshot(node == null ? null : node.DeepClone()));
             }
         }
 
@@ -145,15 +145,12 @@ namespace Firebase.Database
     {
         readonly JToken token;
 
-        internal DataSnapshot(string key, JToken token)
+        internal DataSnapshot(JToken token)
         {
-            Key = key;
             // As in Firebase, a node without data (null or an empty object) holds no value.
             bool empty = token == null || token.Type == JTokenType.Null || (token is JObject o && o.Count == 0);
             this.token = empty ? null : token;
         }
-
-        public string Key { get; private set; }
 
         // Objects come back as dictionaries, arrays as lists, numbers as long or double.
         public object Value { get { return token == null ? null : ToValue(token); } }

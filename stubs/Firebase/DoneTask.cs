@@ -14,8 +14,6 @@ namespace Firebase
         public T Result { get; private set; }
         public bool IsCompleted { get { return true; } }
         public bool IsFaulted { get { return false; } }
-        public bool IsCanceled { get { return false; } }
-        public AggregateException Exception { get { return null; } }
 
         public DoneTask<T> ContinueWith(Action<DoneTask<T>> continuation)
         {

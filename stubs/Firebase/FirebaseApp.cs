@@ -1,7 +1,6 @@
 // Stand-in for the Firebase app SDK (namespaces Firebase, Firebase.Extensions, Firebase.Unity.Editor),
-// written from the game's calls. Plain: dependencies are always available and tasks complete at once.
-using System;
-using System.Threading.Tasks;
+// written from the game's calls. Plain: dependencies are always available, and the lookup's answer is
+// there at once (see DoneTask).
 
 namespace Firebase
 {
@@ -22,18 +21,9 @@ namespace Firebase
 
 namespace Firebase.Extensions
 {
+    // The game's using names this namespace; nothing in it is called.
     public static class TaskExtension
     {
-        // The tasks here complete at once, so the continuation runs at once on the calling thread.
-        public static Task ContinueWithOnMainThread(this Task task, Action<Task> continuation)
-        {
-            return task.ContinueWith(continuation, TaskContinuationOptions.ExecuteSynchronously);
-        }
-
-        public static Task ContinueWithOnMainThread<T>(this Task<T> task, Action<Task<T>> continuation)
-        {
-            return task.ContinueWith(continuation, TaskContinuationOptions.ExecuteSynchronously);
-        }
     }
 }
 

@@ -53,16 +53,6 @@ namespace GameServer
             }
         }
 
-        public static void Stop()
-        {
-            lock (typeof(GameServerStandIn))
-            {
-                if (listener == null) return;
-                listener.Close();
-                listener = null;
-                baseUrl = null;
-            }
-        }
 
         static void Serve(HttpListener running)
         {

@@ -11,10 +11,6 @@ namespace Spine
     {
         public string name;
 
-        public EventData(string name)
-        {
-            this.name = name;
-        }
 
         public string Name { get { return name; } }
     }
@@ -23,10 +19,6 @@ namespace Spine
     {
         public EventData data;
 
-        public Event(EventData data)
-        {
-            this.data = data;
-        }
 
         public EventData Data { get { return data; } }
     }
@@ -41,7 +33,6 @@ namespace Spine
         public event AnimationState.TrackEntryDelegate End, Complete;
 
         public Animation Animation { get { return animation; } }
-        public bool Loop { get { return loop; } set { loop = value; } }
         public float TimeScale { get { return timeScale; } set { timeScale = value; } }
         public float TrackTime { get; set; }
 

@@ -129,7 +129,6 @@ namespace Spine.Unity
 
         SkeletonRuntime Runtime { get { return SkeletonRuntime.For(this, ref runtime, ref skeletonDataAsset, () => 1f); } }
 
-        public Skeleton Skeleton { get { return Runtime.skeleton; } }
         public AnimationState AnimationState { get { return Runtime.state; } }
     }
 

@@ -21,6 +21,5 @@ namespace UnityEngine
         public static void OpenURL(string url) { openedUrls.Add(url); }
 
         public static void Quit() { Engine.Quit(); }
-        public static void Quit(int exitCode) { Engine.Quit(); }
     }
 }

@@ -65,14 +65,8 @@ namespace UnityEngine
         Action<AsyncOperation> completedHandlers;
 
         public virtual bool isDone { get { return doneFlag; } }
-        public virtual float progress { get { return progressValue; } }
         public bool allowSceneActivation { get; set; } = true;
 
-        public event Action<AsyncOperation> completed
-        {
-            add { if (doneFlag) value(this); else completedHandlers += value; }
-            remove { completedHandlers -= value; }
-        }
 
         internal void Finish()
         {

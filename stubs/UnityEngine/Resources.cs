@@ -17,7 +17,6 @@ namespace UnityEngine
         public static void Register(string path, Object asset) { cache[path] = asset; }
 
         public static T Load<T>(string path) where T : Object { return Load(path, typeof(T)) as T; }
-        public static Object Load(string path) { return Load(path, typeof(Object)); }
         public static Object Load(string path, Type systemTypeInstance)
         {
             var type = systemTypeInstance;

@@ -40,9 +40,6 @@ namespace UnityEngine
             get { return parentTr == null ? localScl : Vector3.Scale(parentTr.lossyScale, localScl); }
         }
 
-        public Vector3 right { get { return rotation * Vector3.right; } }
-        public Vector3 up { get { return rotation * Vector3.up; } }
-        public Vector3 forward { get { return rotation * Vector3.forward; } }
 
         public Vector3 TransformPoint(Vector3 p)
         {

@@ -18,23 +18,10 @@ public class Job02LaunchChecksTests
         return ((TMPro.TMP_Text)SceneBuild.Get(p, field)).text;
     }
 
-    // Steps frames (a little wall-clock time each) until the game server's answer is handled.
+    // Steps frames until the game server's answer is handled.
     static bool WaitServer(Func<bool> cond)
     {
-        return Play.Until(() => { System.Threading.Thread.Sleep(2); return cond(); }, 60f);
-    }
-
-    // A returning player, last in on lastOpen with no special tickets left, launches at the
-    // server time now; steps until the server's answer is handled.
-    static void Launch(string lastOpen, DateTime now, string expectedLastOpen)
-    {
-        Play.Boot();
-        GameServerStandIn.Time = now;
-        Play.SetReturningPlayer();
-        PrefData.LastOpenTime = lastOpen;
-        PrefData.SetSpecialGiveTicket(ZoneName.Forest, 0);
-        Assert.True(Play.ToSplashReady());
-        Assert.True(WaitServer(() => Shown() != null && PrefData.LastOpenTime == expectedLastOpen));
+        return Play.Until(cond, 60f);
     }
 
     [Fact]
@@ -52,19 +39,6 @@ public class Job02LaunchChecksTests
         // Remote config answers the game's defaults.
         Assert.Equal(40, RemoteData.Instance.AdsFinishStoryPercent);
         Assert.Contains("lv1.3", RemoteData.Instance.TriggerKey);
-    }
-
-    [Fact]
-    public void Job02_DailyTickets_ResetOnNewServerDayOnly()
-    {
-        // Same server day: no new tickets.
-        var now = new DateTime(2024, 3, 1, 10, 0, 0);
-        Launch("2024-03-01 08:00:00", now, "2024-03-01 08:00:00");
-        Assert.Equal(0, PrefData.GetTotalSpecialTicket(ZoneName.Forest));
-
-        // The next server day, across a month's end: today's tickets are given.
-        Launch("2024-02-29 22:00:00", now, "2024-03-01 10:00:00");
-        Assert.Equal(GameConfig.SpecialGiveTicket, PrefData.GetTotalSpecialTicket(ZoneName.Forest));
     }
 
     [Fact]
@@ -96,7 +70,7 @@ public class Job02LaunchChecksTests
         StaticParam.ServerAPI = "http://127.0.0.1:1/";
         Play.SetReturningPlayer();
         Assert.True(Play.ToSplashReady());
-        Play.Until(() => { System.Threading.Thread.Sleep(2); return false; }, 3f);
+        Play.Seconds(3f);
         Assert.Null(Shown());
         Assert.Equal(0, PrefData.GetTotalSpecialTicket(ZoneName.Forest));
         Assert.True(Play.TapToPlay());

@@ -1,21 +1,11 @@
-using System.Reflection;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Hits;
 
 public class Job03TutorialTests
 {
-    // What the physics would report: a collider of the given layer touching target.
-    static void Touch(Component target, string layer)
-    {
-        var go = new GameObject(layer);
-        go.layer = LayerMask.NameToLayer(layer);
-        var coll = go.AddComponent<BoxCollider2D>();
-        target.GetType().GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic)
-            .Invoke(target, new object[] { coll });
-    }
-
     [Fact]
     public void Job03_IntroTutorialLevelAndGuidedHomeSteps()
     {
@@ -34,7 +24,7 @@ public class Job03TutorialTests
         foreach (var dummy in dummies)
         {
             Assert.False(gate.gameObject.activeSelf);
-            for (int i = 0; i < 200 && !dummy.IsDead(); i++) { Touch(dummy, "Sword"); Play.Frames(1); }
+            for (int i = 0; i < 200 && !dummy.IsDead(); i++) { Send(dummy, "OnTriggerEnter2D", Sword()); Play.Frames(1); }
             Assert.True(dummy.IsDead());
             Play.Seconds(0.5f);
         }

@@ -21,6 +21,8 @@ public class Job06SpecialMissionsTests
         Play.SetReturningPlayer();
         Assert.True(Play.ToSplashReady());
         Assert.True(Play.TapToPlay());
+        // The server time has come (the daily reset runs on it): a real request, bounded.
+        Assert.True(Play.Until(() => DataManager.instance.ServerSetting != null, 60));
         Play.Frames(2);
     }
 
@@ -59,7 +61,7 @@ public class Job06SpecialMissionsTests
     [Fact]
     public void Job06_BuyTickets_NotEnoughGems_TwoADayAtRisingCost()
     {
-        ToHomeAtLevel3(() => PrefData.SetSpecialGiveTicket(Zone, 0));
+        ToHomeAtLevel3();
         PrefData.SetSpecialGiveTicket(Zone, 0);
         ((UnityEngine.UI.Button)SceneBuild.Get(Special, "mainButton")).onClick.Invoke();
         Assert.Equal("Click below button to buy ticket", Notice);
@@ -86,7 +88,8 @@ public class Job06SpecialMissionsTests
     [Fact]
     public void Job06_DailyReset_OnNewServerDayOnly()
     {
-        var today = new DateTime(2026, 5, 2, 9, 0, 0);
+        // The day before (across a month's end) and two hours before.
+        var today = new DateTime(2024, 3, 1, 10, 0, 0);
         foreach (var last in new[] { today.AddDays(-1), today.AddHours(-2) })
         {
             ToHomeAtLevel3(() =>
@@ -96,8 +99,6 @@ public class Job06SpecialMissionsTests
                 PrefData.SetSpecialGiveTicket(Zone, 0);
                 PrefData.SetSpecialPurchasedTimesToday(Zone, 2);
             });
-            Assert.True(Play.Until(() => DataManager.instance.ServerSetting != null, 10));
-            Play.Frames(2);
             bool newDay = last.Day != today.Day;
             Assert.Equal(newDay ? GameConfig.SpecialGiveTicket : 0, PrefData.GetTotalSpecialTicket(Zone));
             Assert.Equal(newDay ? 0 : 2, PrefData.GetSpecialPurchasedTimesToday(Zone));

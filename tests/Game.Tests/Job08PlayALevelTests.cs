@@ -1,16 +1,10 @@
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Hits;
 
 public class Job08PlayALevelTests
 {
-    // What the physics would send: a Unity message (trigger or collision) on the object hit.
-    static void Send(Component target, string message, object arg)
-    {
-        target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, new[] { arg });
-    }
-
     static Collider2D Thing(string tag)
     {
         var go = new GameObject(tag);

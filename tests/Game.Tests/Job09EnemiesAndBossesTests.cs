@@ -1,27 +1,12 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Host;
 using Sydelio.Common;
 using UnityEngine;
 using Xunit;
+using static Hits;
 
 public class Job09EnemiesAndBossesTests
 {
-    static void Send(Component target, string message, object arg)
-    {
-        target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, new[] { arg });
-    }
-
-    // The hero's sword box as the physics reports it: a trigger on the "Sword" layer.
-    static Collider2D Sword()
-    {
-        var go = new GameObject("R_Hand_Sword_Box");
-        go.layer = LayerMask.NameToLayer("Sword");
-        var c = go.AddComponent<BoxCollider2D>();
-        c.isTrigger = true;
-        return c;
-    }
-
     static void EnterLevel()
     {
         Assert.True(Play.ToHome());

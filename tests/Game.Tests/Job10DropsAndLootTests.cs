@@ -1,23 +1,11 @@
 using System.Linq;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Hits;
 
 public class Job10DropsAndLootTests
 {
-    static void Send(Component target, string message, object arg)
-    {
-        target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, new[] { arg });
-    }
-
-    static Collider2D Sword()
-    {
-        var go = new GameObject("R_Hand_Sword_Box");
-        go.layer = LayerMask.NameToLayer("Sword");
-        return go.AddComponent<BoxCollider2D>();
-    }
-
     static void EnterLevel()
     {
         Assert.True(Play.ToHome());

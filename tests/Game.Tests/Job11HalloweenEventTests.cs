@@ -1,16 +1,11 @@
 using System.Linq;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Hits;
 
 public class Job11HalloweenEventTests
 {
-    static void Send(Component target, string message, object arg)
-    {
-        target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, new[] { arg });
-    }
-
     static T[] Drops<T>(string tag) where T : Component
     {
         return DropItemSystem.Instance.GetComponentsInChildren<T>().Where(d => d.gameObject.activeSelf && d.CompareTag(tag)).ToArray();

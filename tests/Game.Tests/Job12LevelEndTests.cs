@@ -1,17 +1,12 @@
-using System.Reflection;
 using Host;
 using Sydelio.Common;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Hits;
 
 public class Job12LevelEndTests
 {
-    static void Send(Component target, string message, object arg)
-    {
-        target.GetType().GetMethod(message, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(target, new[] { arg });
-    }
-
     static PlayerController EnterLevel(int gems)
     {
         Assert.True(Play.ToHome());

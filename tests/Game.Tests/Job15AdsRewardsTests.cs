@@ -1,18 +1,11 @@
 using System.Collections.Generic;
-using System.Reflection;
 using Host;
 using UnityEngine;
 using Xunit;
+using static Hits;
 
 public class Job15AdsRewardsTests
 {
-    // What the physics would report: the sword's collider entering the box.
-    static void Hit(AdsBox box, GameObject sword)
-    {
-        typeof(AdsBox).GetMethod("OnTriggerEnter2D", BindingFlags.Instance | BindingFlags.NonPublic)
-            .Invoke(box, new object[] { sword.GetComponent<Collider2D>() });
-    }
-
     // A box placed in a level: each sword hit counts down, the last one plays the rewarded video
     // (the stand-in reports it finished) and drops an egg, and the box goes.
     [Fact]
@@ -24,14 +17,12 @@ public class Job15AdsRewardsTests
         var prefab = SceneBuild.Prefab<AdsBox>("AdsBox");
         SceneBuild.Set(prefab, "_eggPrefab", egg.gameObject);
         var box = Object.Instantiate(prefab);
-        var sword = new GameObject("Sword");
-        sword.layer = LayerMask.NameToLayer("Sword");
-        sword.AddComponent<BoxCollider2D>();
+        var sword = Sword();
 
-        Hit(box, sword);
-        Hit(box, sword);
+        Send(box, "OnTriggerEnter2D", sword);
+        Send(box, "OnTriggerEnter2D", sword);
         Assert.Null(Object.FindObjectOfType<AdsEgg>());
-        Hit(box, sword);
+        Send(box, "OnTriggerEnter2D", sword);
         var dropped = Object.FindObjectOfType<AdsEgg>();
         Assert.NotNull(dropped);
         Assert.Equal(new Vector2(0, 6), dropped.GetComponent<Rigidbody2D>().velocity);

@@ -85,12 +85,17 @@ public class Job17UpgradeWeaponAndSkinsTests
         Assert.Equal(0, PrefData.CurrentGem);
         Assert.Equal(3, SavedSkin);
 
+        // Upgrade from the stats tab with a spell short, then a material short: nothing spent.
+        var extend = (WeaponExtendContent)SceneBuild.Get(Object.FindObjectOfType<WeaponCraftContent>(), "_weaponExtendContent");
+        extend.BtnTabs[0].onClick.Invoke();
+        var upgrade = (ButtonBase)SceneBuild.Get(extend.StatsContent, "btnUpgrade");
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 5);
         PrefData.UpdateSpellsSword(19);
-        Assert.False(DataManager.instance.UpgradeWeapon(Sword));
+        upgrade.onClick.Invoke();
+        Assert.Equal(0, Sword.currentLevel);
         PrefData.UpdateSpellsSword(1);
         DataManager.instance.OwnedMaterials.DecreaseAmount("m1-1", 1);
-        Assert.False(DataManager.instance.UpgradeWeapon(Sword));
+        upgrade.onClick.Invoke();
         Assert.Equal("Not enough material", Notice);
         Assert.Equal(0, Sword.currentLevel);
         Assert.Equal(20, PrefData.CurrentSpellsSword);

@@ -62,7 +62,7 @@ public class Job18HeroesTests
     [Fact]
     public void Job18_Heroes_NotEnoughCoinsGemsOrSpells()
     {
-        OpenBag();
+        var bag = OpenBag();
         PrefData.UpdateCoin(7999 - PrefData.CurrentCoin);
         PrefData.UpdateGem(119 - PrefData.CurrentGem);
         Assert.False(DataManager.instance.UnLockCharacter(Mira, SMCurreny.Coin));
@@ -73,11 +73,14 @@ public class Job18HeroesTests
         Assert.Equal(7999, PrefData.CurrentCoin);
         Assert.Equal(119, PrefData.CurrentGem);
 
-        // Unlocked with coins; the next level wants 30 hero spells (29 owned) or 1500 coins.
+        // Unlocked with coins; the next level wants 30 hero spells (29 owned, her stats tab's
+        // upgrade button) or 1500 coins.
         PrefData.UpdateCoin(1);
         Assert.True(DataManager.instance.UnLockCharacter(Mira, SMCurreny.Coin));
+        ((ButtonBase)SceneBuild.Get(bag.InventoryCharacterInfo, "btnnextInventory")).onClick.Invoke();
+        Play.Seconds(1);
         PrefData.UpdateSpellsHero(29);
-        Assert.False(DataManager.instance.UpgradeCharacter(Mira, SMCurreny.CSpells));
+        ((ButtonBase)SceneBuild.Get(bag.CharacterExtendContent.StatsContent, "btnUpgrade")).onClick.Invoke();
         Assert.Equal("YOU HAVEN'T GOT ENOUGH HERO SPELLS!", Notice);
         Assert.False(DataManager.instance.UpgradeCharacter(Mira, SMCurreny.Coin));
         Assert.Equal(0, Mira.currentLevel);

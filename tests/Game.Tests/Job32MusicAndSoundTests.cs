@@ -1,10 +1,21 @@
 using Host;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class Job32MusicAndSoundTests
 {
     static AudioSource Bgm { get { return (AudioSource)SceneBuild.Get(SoundManager.instance, "bgmSource"); } }
+
+    static T Part<T>(SettingPanel panel, string field) { return (T)SceneBuild.Get(panel, field); }
+
+    // The home menu's settings, open (its Start wires the controls).
+    static SettingPanel HomeSettings()
+    {
+        Menu.Instance.ShowSettingPanel();
+        Play.Frames(1);
+        return Menu.Instance.SettingPanel;
+    }
 
     static AudioClip Clip(string field)
     {
@@ -23,8 +34,8 @@ public class Job32MusicAndSoundTests
         Assert.True(Play.Until(() => Global.Instance.GameState == GameState.HomeUIs && Bgm.clip == Clip("lobbyBgm"), 10));
         Assert.True(Bgm.isPlaying);
 
-        // Music switched off: it stops, stays off in the next level, and the choice is saved.
-        SoundManager.instance.SetBgmStatus(false);
+        // Music switched off in the settings: it stops, stays off in the next level, and the choice is saved.
+        Part<Toggle>(HomeSettings(), "toggleMusic").isOn = false;
         Assert.False(Bgm.isPlaying);
         Global.Instance.GoGameScene(GameMode.NormalMode);
         Assert.True(Play.Until(() => Global.Instance.GameState == GameState.Playing, 10));
@@ -32,9 +43,16 @@ public class Job32MusicAndSoundTests
         Assert.False(Bgm.isPlaying);
         Assert.Equal(0, PlayerPrefs.GetInt("BackgroundMusicEnable", 1));
 
-        // Switched on again: the music resumes at the saved volume.
-        SoundManager.instance.SetBGMVolume(0.4f);
-        SoundManager.instance.SetBgmStatus(true);
+        // Switched on again from the pause menu's settings: the music resumes at the chosen volume.
+        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        GameManager.Instance.ButtonController.OnButtonPauseClicked();
+        Play.Frames(1);
+        var pause = (GamePausePanel)SceneBuild.Get(MenuEndGame.Instance, "GamePausePanel");
+        ((ButtonBase)SceneBuild.Get(pause, "btnSetting")).onClick.Invoke();
+        Play.Frames(1);
+        var ingame = (SettingPanel)SceneBuild.Get(pause, "settingIngamePanel");
+        Part<Slider>(ingame, "sliderMusic").value = 0.4f;
+        Part<Toggle>(ingame, "toggleMusic").isOn = true;
         Assert.True(Bgm.isPlaying);
         Assert.Equal(0.4f, Bgm.volume);
     }
@@ -43,9 +61,10 @@ public class Job32MusicAndSoundTests
     public void Job32_Sound_SettingsSurviveARestart()
     {
         Assert.True(Play.ToHome());
-        SoundManager.instance.SetSeStatus(false);
-        SoundManager.instance.SetSEVolume(0.3f);
-        SoundManager.instance.SetBgmStatus(false);
+        var settings = HomeSettings();
+        Part<Toggle>(settings, "toggleSound").isOn = false;
+        Part<Slider>(settings, "sliderSound").value = 0.3f;
+        Part<Toggle>(settings, "toggleMusic").isOn = false;
         // A new sound manager (the next launch) reads the saved choices.
         var next = new GameObject("SoundManager").AddComponent<SoundManager>();
         Assert.False(next.SoundEffectEnable);

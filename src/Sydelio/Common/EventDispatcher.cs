@@ -46,8 +46,7 @@ namespace Sydelio.Common
             foreach (var listener in list.ToArray())
             {
                 if (listener is Action action) action();
-                else if (listener is Action<object> withData) withData(data);
-                else listener.DynamicInvoke(data);
+                else ((Action<object>)listener)(data);
             }
         }
 

@@ -12,11 +12,8 @@ namespace UnityEngine
     {
         internal int hash;
 
-        public float length { get { return 0f; } }
         // Nothing plays, so a state counts as already finished.
         public float normalizedTime { get { return 1f; } }
-        public int shortNameHash { get { return hash; } }
-        public bool IsName(string name) { return Animator.StringToHash(name) == hash; }
     }
 
     public class Animator : Behaviour
@@ -26,8 +23,6 @@ namespace UnityEngine
         readonly HashSet<string> triggers = new HashSet<string>();
         int stateHash;
 
-        public float speed { get; set; } = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController { get; set; }
 
         public static int StringToHash(string name) { return name == null ? 0 : name.GetHashCode(); }
 
@@ -36,11 +31,7 @@ namespace UnityEngine
         public void Play(int stateNameHash) { if (stateNameHash != 0) stateHash = stateNameHash; }
 
         public void SetTrigger(string name) { triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool b) && b; }
-        public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0f; }
 
         public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo { hash = stateHash }; }
         public bool IsInTransition(int layerIndex) { return false; }

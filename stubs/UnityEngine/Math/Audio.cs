@@ -15,18 +15,12 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
-        public bool playOnAwake { get; set; } = true;
         public float time { get; set; }
         public bool isPlaying { get { return playing; } }
 
         public void Play() { playing = clip != null; time = 0f; }
-        public void PlayOneShot(AudioClip clip) { }
         public void PlayOneShot(AudioClip clip, float volumeScale) { }
         public void Stop() { playing = false; time = 0f; }
-        public void Pause() { playing = false; }
-        public void UnPause() { playing = clip != null; }
     }
 }

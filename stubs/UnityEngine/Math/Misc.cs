@@ -1,6 +1,9 @@
 // Stand-in for UnityEngine.GUI/GUIStyle (immediate-mode debug GUI: draws nothing, no button is ever
-// pressed), the clipboard (GUIUtility/TextEditor, kept in memory for the run) and SystemInfo (fixed plain answers describing this machine as a generic handheld).
+// pressed), the clipboard (GUIUtility/TextEditor, kept in memory for the run) and SystemInfo (this machine's
+// own answers, with no graphics device).
 using System;
+using System.IO;
+using System.Runtime.InteropServices;
 
 namespace UnityEngine
 {
@@ -13,7 +16,6 @@ namespace UnityEngine
     {
         public GUIStyleState normal { get; set; } = new GUIStyleState();
         public int fontSize { get; set; }
-        public bool richText { get; set; }
     }
 
     public static class GUI
@@ -21,7 +23,6 @@ namespace UnityEngine
         public static Color backgroundColor { get; set; } = Color.white;
 
         public static bool Button(Rect position, string text) { return false; }
-        public static void Label(Rect position, string text) { }
         public static void Label(Rect position, string text, GUIStyle style) { }
     }
 
@@ -39,22 +40,31 @@ namespace UnityEngine
         public void Copy() { GUIUtility.systemCopyBuffer = text; }
     }
 
-    public enum DeviceType { Unknown = 0, Handheld = 1, Console = 2, Desktop = 3 }
+    public enum DeviceType { Desktop = 3 }
 
+    // What this machine reports; there is no graphics device, so the graphics answers are those of
+    // Unity's null device (no memory, no textures, no shaders, no support).
     public static class SystemInfo
     {
-        public static string deviceModel { get { return "Stand-in Device"; } }
-        public static DeviceType deviceType { get { return DeviceType.Handheld; } }
-        public static string operatingSystem { get { return Environment.OSVersion.ToString(); } }
-        public static int systemMemorySize { get { return 4096; } }
+        public static string deviceModel
+        {
+            get
+            {
+                const string dmi = "/sys/class/dmi/id/product_name";
+                return File.Exists(dmi) ? File.ReadAllText(dmi).Trim() : "n/a";
+            }
+        }
+        public static DeviceType deviceType { get { return DeviceType.Desktop; } }
+        public static string operatingSystem { get { return RuntimeInformation.OSDescription; } }
+        public static int systemMemorySize { get { return (int)(GC.GetGCMemoryInfo().TotalAvailableMemoryBytes / (1024 * 1024)); } }
         public static string graphicsDeviceName { get { return "Null Device"; } }
         public static string graphicsDeviceVersion { get { return "NULL 1.0 [1.0]"; } }
-        public static int graphicsMemorySize { get { return 1024; } }
-        public static int maxTextureSize { get { return 8192; } }
-        public static int graphicsShaderLevel { get { return 50; } }
+        public static int graphicsMemorySize { get { return 0; } }
+        public static int maxTextureSize { get { return 0; } }
+        public static int graphicsShaderLevel { get { return 0; } }
         public static bool supportsComputeShaders { get { return false; } }
         public static int processorCount { get { return Environment.ProcessorCount; } }
-        public static string processorType { get { return "Stand-in CPU"; } }
+        public static string processorType { get { return RuntimeInformation.ProcessArchitecture.ToString(); } }
         public static bool supports3DTextures { get { return false; } }
         public static bool supportsShadows { get { return false; } }
     }

@@ -14,7 +14,6 @@ namespace UnityEngine
         internal bool loopValue = true;
 
         public bool isPlaying { get { return playing; } }
-        public bool isPaused { get { return paused; } }
         public bool isStopped { get { return !playing && !paused; } }
         public MainModule main { get { return new MainModule(this); } }
 
@@ -25,8 +24,6 @@ namespace UnityEngine
         public void Stop(bool withChildren) { ForEach(withChildren, p => { p.playing = false; p.paused = false; }); }
         public void Pause() { Pause(true); }
         public void Pause(bool withChildren) { ForEach(withChildren, p => { if (p.playing) { p.playing = false; p.paused = true; } }); }
-        public void Clear() { }
-        public void Clear(bool withChildren) { }
 
         void ForEach(bool withChildren, Action<ParticleSystem> act)
         {
@@ -52,7 +49,6 @@ namespace UnityEngine
 
             public MinMaxGradient startColor { get { return system.startColorValue; } set { system.startColorValue = value.color; } }
             public float startLifetimeMultiplier { get { return system.startLifetimeMultiplierValue; } set { system.startLifetimeMultiplierValue = value; } }
-            public float duration { get { return system.durationValue; } set { system.durationValue = value; } }
             public bool loop { get { return system.loopValue; } set { system.loopValue = value; } }
         }
     }

@@ -1,5 +1,5 @@
 // Stand-in for Unity's 2D physics: bodies and colliders hold their values, queries find nothing
-// (no hits, no contacts), and nothing is simulated. MovePosition moves the transform at once.
+// (no hits, no contacts), and nothing is simulated.
 using System;
 
 namespace UnityEngine
@@ -22,13 +22,9 @@ namespace UnityEngine
     public static class Physics2D
     {
         public static Vector2 gravity = new Vector2(0f, -9.81f);
-        public static bool queriesStartInColliders = true;
-        public const int DefaultRaycastLayers = -5;
 
         static readonly RaycastHit2D[] none = new RaycastHit2D[0];
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction) { return default(RaycastHit2D); }
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance) { return default(RaycastHit2D); }
         public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return default(RaycastHit2D); }
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) { return none; }
         public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth) { return none; }
@@ -42,10 +38,6 @@ namespace UnityEngine
     {
         public Collider2D collider { get; set; }
         public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
-        public float distance { get; set; }
-        public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 
         public static implicit operator bool(RaycastHit2D hit) { return hit.collider != null; }
     }
@@ -53,21 +45,14 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity { get; set; }
-        public float angularVelocity { get; set; }
         public float gravityScale { get; set; } = 1f;
         public float mass { get; set; } = 1f;
-        public bool simulated { get; set; } = true;
         public RigidbodyConstraints2D constraints { get; set; }
         public RigidbodyType2D bodyType { get; set; }
         public bool isKinematic
         {
             get { return bodyType == RigidbodyType2D.Kinematic; }
             set { bodyType = value ? RigidbodyType2D.Kinematic : RigidbodyType2D.Dynamic; }
-        }
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
         }
 
         // Impulse changes the velocity at once; a force is left to the (absent) simulation.
@@ -77,15 +62,10 @@ namespace UnityEngine
             if (mode == ForceMode2D.Impulse && mass > 0f) velocity += force / mass;
         }
 
-        public void MovePosition(Vector2 position) { this.position = position; }
-        public void Sleep() { }
-        public void WakeUp() { }
     }
 
     public class PhysicsMaterial2D : Object
     {
-        public float friction { get; set; } = 0.4f;
-        public float bounciness { get; set; }
     }
 
     public class Collider2D : Behaviour
@@ -109,9 +89,6 @@ namespace UnityEngine
 
         internal virtual Vector2 LocalSize() { return Vector2.zero; }
 
-        public bool IsTouching(Collider2D collider) { return false; }
-        public bool IsTouchingLayers() { return false; }
-        public bool IsTouchingLayers(int layerMask) { return false; }
         public bool OverlapPoint(Vector2 point) { return false; }
     }
 
@@ -130,7 +107,6 @@ namespace UnityEngine
 
     public class EdgeCollider2D : Collider2D
     {
-        public Vector2[] points { get; set; } = { new Vector2(-0.5f, 0f), new Vector2(0.5f, 0f) };
         public float edgeRadius { get; set; }
     }
 
@@ -140,24 +116,14 @@ namespace UnityEngine
 
     public struct ContactPoint2D
     {
-        public Vector2 point { get; set; }
-        public Vector2 normal { get; set; }
-        public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
     }
 
     // Handed to OnCollision*2D; the stand-in never sends those, but tests may build one.
     public class Collision2D
     {
         public Collider2D collider { get; set; }
-        public Collider2D otherCollider { get; set; }
-        public Rigidbody2D rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
         public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
         public Transform transform { get { return collider != null ? collider.transform : null; } }
-        public Vector2 relativeVelocity { get; set; }
-        public ContactPoint2D[] contacts { get; set; } = new ContactPoint2D[0];
-        public int contactCount { get { return contacts.Length; } }
-        public ContactPoint2D GetContact(int index) { return contacts[index]; }
     }
 
     public struct Ray

@@ -11,7 +11,6 @@ namespace UnityEngine
         // Stand-in and Unity: sets the seed so a test can repeat a run.
         public static void InitState(int seed) { rng = new System.Random(seed); }
 
-        public static float value { get { return (float)rng.NextDouble(); } }
 
         // Inclusive of both ends.
         public static float Range(float min, float max) { return min + (max - min) * (float)rng.NextDouble(); }
@@ -31,16 +30,5 @@ namespace UnityEngine
             }
         }
 
-        public static Vector2 insideUnitCircle
-        {
-            get
-            {
-                while (true)
-                {
-                    Vector2 v = new Vector2(Range(-1f, 1f), Range(-1f, 1f));
-                    if (v.sqrMagnitude <= 1f) return v;
-                }
-            }
-        }
     }
 }

@@ -13,10 +13,8 @@ namespace UnityEngine
         int matsOwner;     // instance id of the renderer that owns the copies (a copied renderer gets a new id)
 
         public bool enabled { get; set; } = true;
-        public bool isVisible { get { return false; } }
         public int sortingOrder { get; set; }
         public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
 
         // As in Unity, material/materials give this renderer its own copies on first use (a copied
         // renderer shares its original's until then); the shared ones are handed out as they are.
@@ -52,9 +50,6 @@ namespace UnityEngine
     {
         public Sprite sprite { get; set; }
         public Color color { get; set; } = Color.white;
-        public bool flipX { get; set; }
-        public bool flipY { get; set; }
-        public SpriteMaskInteraction maskInteraction { get; set; }
 
         public Vector2 size
         {
@@ -73,11 +68,6 @@ namespace UnityEngine
     {
         Vector3[] points = new Vector3[0];
 
-        public bool useWorldSpace { get; set; } = true;
-        public float startWidth { get; set; } = 1f;
-        public float endWidth { get; set; } = 1f;
-        public Color startColor { get; set; } = Color.white;
-        public Color endColor { get; set; } = Color.white;
 
         public int positionCount
         {
@@ -86,7 +76,6 @@ namespace UnityEngine
         }
 
         public void SetPosition(int index, Vector3 position) { points[index] = position; }
-        public Vector3 GetPosition(int index) { return points[index]; }
     }
 
     public struct SortingLayer
@@ -95,8 +84,6 @@ namespace UnityEngine
         public static SortingLayer[] layers { get { return new[] { new SortingLayer { name = "Default" } }; } }
 
         public string name { get; private set; }
-        public int id { get { return 0; } }
-        public int value { get { return 0; } }
     }
 
     public class Texture : Object
@@ -110,19 +97,15 @@ namespace UnityEngine
     public class Texture2D : Texture
     {
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
-        public Texture2D(int width, int height, TextureFormat textureFormat, bool mipChain) : this(width, height) { }
 
-        public void Apply() { }
     }
 
     public sealed class Sprite : Object
     {
         public Texture2D texture { get; private set; }
         public Rect rect { get; private set; }
-        public Rect textureRect { get { return rect; } }
         public Vector2 pivot { get; private set; }
         public float pixelsPerUnit { get; private set; } = 100f;
-        public Bounds bounds { get { return new Bounds(Vector3.zero, new Vector3(rect.width / pixelsPerUnit, rect.height / pixelsPerUnit, 0f)); } }
 
         // pivot is given normalised (0..1) as in Unity, stored in pixels.
         public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot, float pixelsPerUnit = 100f)
@@ -138,11 +121,6 @@ namespace UnityEngine
         // Any name finds a blank shader of that name.
         public static Shader Find(string name) { return new Shader { name = name }; }
 
-        public static int PropertyToID(string name)
-        {
-            if (!ids.TryGetValue(name, out int id)) ids[name] = id = ids.Count + 1;
-            return id;
-        }
     }
 
     // Keeps the values set on it by property name so a test can read back what the game set.
@@ -169,9 +147,7 @@ namespace UnityEngine
 
         public void SetColor(string name, Color value) { colors[name] = value; }
         public Color GetColor(string name) { return colors.TryGetValue(name, out Color c) ? c : Color.white; }
-        public bool HasProperty(string name) { return colors.ContainsKey(name) || floats.ContainsKey(name) || textures.ContainsKey(name); }
         public void SetFloat(string name, float value) { floats[name] = value; }
-        public float GetFloat(string name) { return floats.TryGetValue(name, out float f) ? f : 0f; }
         public void SetTexture(string name, Texture value) { textures[name] = value; }
         public Texture GetTexture(string name) { return textures.TryGetValue(name, out Texture t) ? t : null; }
     }

@@ -1,10 +1,8 @@
-// Stand-in for UnityEngine.Rendering.SortingGroup: a plain holder of its sorting values; nothing is drawn.
+// Stand-in for UnityEngine.Rendering: the game's using names this namespace and uses nothing in it, so
+// SortingGroup is here with no members.
 namespace UnityEngine.Rendering
 {
     public sealed class SortingGroup : Behaviour
     {
-        public int sortingOrder { get; set; }
-        public string sortingLayerName { get; set; } = "Default";
-        public int sortingLayerID { get; set; }
     }
 }

@@ -161,7 +161,6 @@ namespace UnityEngine.Networking
 
         public bool isNetworkError => done && job.networkError;
         public bool isHttpError => done && !job.networkError && job.responseCode >= 400;
-        public string error => done ? job.error : null;
         public DownloadHandler downloadHandler => new DownloadHandler(job);
 
         public void Dispose() { }
