@@ -67,7 +67,7 @@ namespace Host
             menu.gameObject.AddComponent<Canvas>();
             BuildStoryMap(menu.MapSelection);
             // The weapon bag's craft view (with its stats and skins tabs), held under the bag.
-            SceneBuild.Make<WeaponCraftContent>("WeaponCraftContent", menu.WeaponBagPanel.transform);
+            var craft = SceneBuild.Make<WeaponCraftContent>("WeaponCraftContent", menu.WeaponBagPanel.transform);
             // Which bag each bag panel is.
             SceneBuild.Set(SceneBuild.Get(menu, "CharacterBagPanel"), "inventoryPageType", InventoryPageType.Hero);
             SceneBuild.Set(SceneBuild.Get(menu, "PetBagPanel"), "inventoryPageType", InventoryPageType.Pet);
@@ -82,17 +82,42 @@ namespace Host
             SceneBuild.Set(menu.SettingPanel, "UtilitiesPanel", SceneBuild.Prefab<UtilitiesPanel>("UtilitiesPanel").gameObject);
             SceneBuild.Make<HomeScene>("HomeScene", ui.transform);
 
-            // The guided home steps: an arrow (its first child bobs) and the targets, home buttons that
-            // carry ButtonTutorial; the mail icon's button also opens the mail box.
-            var tutorial = SceneBuild.Make<TutorialControlUI>("TutorialControlUI", ui.transform);
+            // The guided home steps: an arrow (its first child bobs) and the targets, which carry
+            // ButtonTutorial and a Canvas: the home icons (their buttons open the mail box and the
+            // bags) and the panels' own buttons. A canvas root of its own over the home root, so it
+            // stays on when the last step's button starts the level and the home root hides.
+            var tutorial = SceneBuild.Make<TutorialControlUI>("TutorialControlUI");
+            tutorial.gameObject.AddComponent<Canvas>();
             SceneBuild.Objects((RectTransform)SceneBuild.Get(tutorial, "arrowDirect"), "Arrow", 1)[0].AddComponent<UnityEngine.UI.Image>();
-            foreach (var target in new[] { "mailBoxIcon", "claimGiftIcon", "closeMailBox", "btnplay" })
+            var icons = new System.Collections.Generic.Dictionary<string, UnityEngine.Events.UnityAction> {
+                { "mailBoxIcon", menu.ShowMailBoxPanel }, { "bagIcon", () => menu.ShowMaterialBagPanel() }, { "weaponBagIcon", menu.ShowSwordBagPanel } };
+            foreach (var icon in icons)
             {
-                var go = ((Canvas)SceneBuild.Get(tutorial, target)).gameObject;
-                go.AddComponent<UnityEngine.UI.Button>();
+                var go = ((Canvas)SceneBuild.Get(tutorial, icon.Key)).gameObject;
+                go.AddComponent<UnityEngine.UI.Button>().onClick.AddListener(icon.Value);
                 go.AddComponent<ButtonTutorial>();
             }
-            ((Canvas)SceneBuild.Get(tutorial, "mailBoxIcon")).GetComponent<UnityEngine.UI.Button>().onClick.AddListener(menu.ShowMailBoxPanel);
+            var showUp = menu.MaterialBagPanel.showUpPanel;
+            var extract = SceneBuild.Get(showUp, "leftExtractPanel");
+            var level11 = ((StoryMapNormalItem[])SceneBuild.Get(menu.MapSelection, "normalMapItems"))[0];
+            var buttons = new System.Collections.Generic.Dictionary<string, object> {
+                { "claimGiftIcon", SceneBuild.Get(menu.MailBoxPanel.mailContent, "btnClaimGift") },
+                { "closeMailBox", SceneBuild.Get(menu.MailBoxPanel, "closeButton") },
+                { "extractDetail", SceneBuild.Get(showUp.detailMaterialPanel, "btnExtract") },
+                { "btnWeaponSpells", ((ButtonBase[])SceneBuild.Get(extract, "tabs"))[0] },
+                { "extractField", SceneBuild.Get(extract, "btnExtract") },
+                { "closeRefund", SceneBuild.Get(extract, "btnSuccessOK") },
+                { "closeMaterialBag", SceneBuild.Get(menu.MaterialBagPanel, "closeButton") },
+                { "craftWeapon", SceneBuild.Get(craft, "btnCraft") },
+                { "closeWeaponBag", SceneBuild.Get(menu.WeaponBagPanel, "closeButton") },
+                { "btnLevel11", SceneBuild.Get(level11, "mainButton") },
+                { "btnplay", SceneBuild.Get(SceneBuild.Get(menu, "EquipmentPanel"), "btnStartBattle") } };
+            foreach (var button in buttons)
+            {
+                var go = ((Component)button.Value).gameObject;
+                go.AddComponent<ButtonTutorial>();
+                SceneBuild.Set(tutorial, button.Key, go.GetComponent<Canvas>() ?? go.AddComponent<Canvas>());
+            }
 
             // The home screen's top bar: coin, gem and spell counters (taps open the shop or the bag).
             var top = SceneBuild.Objects(ui.transform, "TopGroup", 1)[0].transform;

@@ -33,6 +33,10 @@ namespace Host
             var defend = ScriptableObject.CreateInstance<MapInformation>();
             defend.Type = MapType.MINIMODE_DEFEND;
             Resources.Register("Maps/Minimode/Level/Minimode_defend", StoryMap("Minimode_defend", defend));
+            // The matrix map picks 11 of its sections and the jump map one season JumpSections
+            // entry per section (3): one section more than that, a few spawn points each.
+            Resources.Register("Maps/Minimode/Level/Minimode_labyrinth", MiniMap("Minimode_labyrinth", MapType.MINIMODE_MATRIX, 12, 2));
+            Resources.Register("Maps/Minimode/Level/Minimode_jump", MiniMap("Minimode_jump", MapType.MINIMODE_JUMP, 3, 4));
 
             var enemies = new List<GameObject>(cache.Enemies);
             foreach (var id in enemyIds)
@@ -66,6 +70,28 @@ namespace Host
                 }
             }
             if (info.Type == MapType.BOSS) Child(go.transform, "Boss");
+            return go;
+        }
+
+        // A collect mini map (matrix, jump): its start point, the finish gate it holds, and sections
+        // whose "Collectibles_spawn" child gets the targets dropped at the saved spawn points.
+        static GameObject MiniMap(string name, MapType type, int sections, int spawners)
+        {
+            var info = ScriptableObject.CreateInstance<MapInformation>();
+            info.Name = name;
+            info.Type = type;
+            for (int s = 0; s < sections; s++)
+            {
+                var section = new AreaInfo { Name = "Section" + (s + 1) };
+                for (int i = 0; i < spawners; i++) section.MiniModeSpawners.Add(new Vector2(10 * s + 3 * i, 1));
+                info.Sections.Add(section);
+            }
+            var go = StoryMap(name, info);
+            foreach (var section in info.Sections) Child(go.transform.Find(section.Name), "Collectibles_spawn");
+            Child(go.transform, "StartPoint");
+            var gate = Gate("FinishGate", GateType.Finish, go.transform);
+            gate.tag = "FinishGate";
+            gate.transform.localPosition = new Vector3(10 * sections, 1, 0);
             return go;
         }
 

@@ -39,17 +39,67 @@ public class Job03TutorialTests
         var mailIcon = (Canvas)SceneBuild.Get(guide, "mailBoxIcon");
         Assert.True(mailIcon.overrideSorting);
 
-        // Tapping the mail box opens it with the newbie gift.
-        mailIcon.GetComponent<Button>().onClick.Invoke();
-        Play.Frames(2);
-        Assert.True(Menu.Instance.MailBoxPanel.gameObject.activeSelf);
-        var items = Menu.Instance.MailBoxPanel.mailContent.listMailBoxItem;
-        Assert.Single(items);
-        Assert.False(PrefData.PlayedTutorial);
+        // Each step's target is tapped as the player would, then the guide's wait runs out.
+        void Tap(string target, float wait = 0.2f)
+        {
+            ((Component)SceneBuild.Get(guide, target)).GetComponent<Button>().onClick.Invoke();
+            Play.Seconds(wait);
+        }
+        bool Raised(string target) { return ((Canvas)SceneBuild.Get(guide, target)).overrideSorting; }
 
-        // The last step (play) ends the tutorial for good.
-        ((Canvas)SceneBuild.Get(guide, "btnplay")).GetComponent<Button>().onClick.Invoke();
-        Play.Frames(2);
+        // The mail box opens with the newbie gift; claiming it grants its coins and materials.
+        Tap("mailBoxIcon");
+        Assert.True(Menu.Instance.MailBoxPanel.gameObject.activeSelf);
+        Assert.Single(Menu.Instance.MailBoxPanel.mailContent.listMailBoxItem);
+        Tap("mailItem");
+        Assert.True(Raised("claimGiftIcon"));
+        int coin = PrefData.CurrentCoin;
+        Tap("claimGiftIcon");
+        Assert.Equal(coin + 3000, PrefData.CurrentCoin);
+        Assert.Equal(10, DataManager.instance.GetOwnedMaterialCount("m1-1"));
+        Assert.True(Menu.Instance.MailBoxPanel.mailContent.listMailBoxItem[0].MailInfo.IsClaim);
+        Tap("closeMailBox");
+        Assert.False(Menu.Instance.MailBoxPanel.gameObject.activeSelf);
+        Assert.Equal(TutorialStep.DirectBag, guide.CurrentStep);
+
+        // The material bag: the ten m1-1 go to the extract field and come out as sword spells.
+        Random.InitState(3);
+        Tap("bagIcon", 1.2f);
+        Tap("material11");
+        Tap("extractDetail");
+        Tap("btnWeaponSpells");
+        Tap("extractField");
+        Assert.Equal(0, DataManager.instance.GetOwnedMaterialCount("m1-1"));
+        Assert.InRange(PrefData.CurrentSpellsSword, 1, 1000);
+        Assert.True(PrefData.CurrentCoin < coin + 3000);
+        Tap("closeRefund", 2.2f);
+        Tap("closeMaterialBag");
+        Assert.False(Menu.Instance.MaterialBagPanel.gameObject.activeSelf);
+        Assert.Equal(TutorialStep.CraftBommerang, guide.CurrentStep);
+
+        // The weapon bag: the boomerang (weapon 6) is crafted from the gift's other materials.
+        Tap("weaponBagIcon", 0.6f);
+        // What the weapon list (missing from the project) does when it centres the boomerang.
+        Object.FindObjectOfType<WeaponCraftContent>().OnUpdateWeaponInfo(DataManager.instance.GetWeapon(6));
+        Tap("craftWeapon");
+        Assert.True(PrefData.HasWeaponCrafting(6));
+        Assert.Equal(0, DataManager.instance.GetOwnedMaterialCount("m3-2"));
+        // The craft's 3 s pass on the clock it reads, and the guide's wait runs out.
+        PrefData.SetWeaponCrafting(6, Utilities.GetCurrentUnixTime() - 4);
+        Play.Seconds(3.4f);
+        Assert.True(DataManager.instance.IsOwnedWeapon(6));
+        Tap("closeWeaponBag");
+        Assert.True(Raised("btnLevel11"));
+
+        // Level 1-1 is picked and played: the tutorial is over, saved here and in the cloud.
+        Tap("btnLevel11");
+        Assert.True(Raised("btnplay"));
+        Assert.False(PrefData.PlayedTutorial);
+        Tap("btnplay", 1f);
         Assert.True(PrefData.PlayedTutorial);
+        Assert.Equal(1, PrefData.CurrentZone);
+        Assert.Equal(1, PrefData.CurrentLevel);
+        var raw = Firebase.Database.FirebaseDatabase.GetInstance("https://game-main.example").RootReference.Child(Social.localUser.id).GetValueAsync().Result.GetRawJsonValue();
+        Assert.True(new Sydelio.CloudData.CloudData().FromJson(raw).MaxVersion.PlayedTut);
     }
 }

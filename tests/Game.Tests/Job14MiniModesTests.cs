@@ -57,6 +57,37 @@ public class Job14MiniModesTests
     }
 
     [Fact]
+    public void Job14_MiniModes_MatrixFinishGate_SeasonAmountSaved()
+    {
+        ToMinimodePanel();
+        Button(Panel, "btnMatrixMode").onClick.Invoke();
+        Play.Frames(1);
+        Button((EquipmentPanel)SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnStartBattle").onClick.Invoke();
+        Assert.True(Play.Until(() => GameManager.Instance.CurrentMapManager != null, 10));
+        Assert.Equal("Minimode_labyrinth", GameManager.Instance.GetCurrentLevelName());
+        Play.Seconds(2);
+
+        // The targets the map dropped, landed and touched (the trigger the physics would send).
+        var map = GameManager.Instance.CurrentMapManager;
+        var items = map.GetComponentsInChildren<DropItem>();
+        Assert.Equal(11, items.Length);
+        foreach (var item in items)
+        {
+            item.isFalling = false;
+            PlayerController.Instance.OnTriggerStay2D(item.GetComponent<Collider2D>());
+        }
+        Assert.Equal(11, PlayerController.Instance.GetCurrentValue());
+
+        PlayerController.Instance.OnTriggerEnter2D(map.GetComponentInChildren<LevelGate>().GetComponent<Collider2D>());
+        Play.Seconds(0.5f);
+
+        Assert.Equal(11, PrefData.GetCurrentSeasonAmount("TARGET2_AMOUNT"));
+        Assert.Equal(0, PrefData.GetCurrentSeasonAmount("TARGET3_AMOUNT"));
+        var result = (MiniResultPanel)SceneBuild.Get(MenuEndGame.Instance, "MiniResultPanel");
+        Assert.True(result.gameObject.activeInHierarchy);
+    }
+
+    [Fact]
     public void Job14_SeasonChest_ClaimOnlyWhenAllTargetsMet_ExtraCarriesOver()
     {
         var season = ToMinimodePanel();
