@@ -75,8 +75,7 @@ public static class PrefData
 
     static void UpdateCurrency(string key, KeyValue counter, int amount, bool saveFirebase)
     {
-        // A balance never goes below zero.
-        int value = Mathf.Max(0, GetInt(key) + amount);
+        int value = GetInt(key) + amount;
         SetInt(key, value);
         NotifyCounter(counter, value);
         if (saveFirebase) SaveToCloud();

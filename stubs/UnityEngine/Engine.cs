@@ -53,6 +53,7 @@ namespace UnityEngine
             Ticked?.Invoke(Time.deltaTime);
             foreach (var b in list) if (b.started && Live(b)) Send(b, "LateUpdate");
             FlushDestroy();
+            Input.EndFrame();
         }
 
         // Tests: destroy every object, clear PlayerPrefs, time to 0.
@@ -70,6 +71,7 @@ namespace UnityEngine
             quitRequested = false;
             building = false;
             Application.openedUrls.Clear();
+            Input.EndFrame();
         }
 
         // Sends OnApplicationPause(paused) to the active behaviours.

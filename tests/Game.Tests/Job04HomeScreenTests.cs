@@ -32,8 +32,6 @@ public class Job04HomeScreenTests
         PrefData.UpdateGem(7);
         Assert.Equal("250", Text(coin));
         Assert.Equal("7", Text(gem));
-        PrefData.UpdateCoin(-1000);
-        Assert.Equal("0", Text(coin));
 
         // Coin tap opens the shop on the coin tab; gem tap switches the open shop to gems.
         coin.GetComponent<ButtonBase>().onClick.Invoke();

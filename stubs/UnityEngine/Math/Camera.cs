@@ -4,8 +4,6 @@ using System;
 
 namespace UnityEngine
 {
-    public enum CameraClearFlags { Skybox = 1, SolidColor = 2, Depth = 3, Nothing = 4 }
-
     public class Camera : Behaviour
     {
         // The camera tagged "MainCamera", else the first enabled camera in the scene.

@@ -1,5 +1,7 @@
-// Stand-in for UnityEngine.Input: no keyboard, mouse or touch; every key and button is up.
+// Stand-in for UnityEngine.Input: no keyboard, mouse or touch of its own. A key or mouse button is down only for the
+// one frame that the host or a test presses it (Engine.Step clears it); every other key and button is up.
 using System;
+using System.Collections.Generic;
 
 namespace UnityEngine
 {
@@ -11,17 +13,25 @@ namespace UnityEngine
         A = 97, C = 99, D = 100, G = 103, H = 104, K = 107, L = 108, Q = 113, R = 114, W = 119,
         Keypad1 = 257, Keypad2 = 258,
         UpArrow = 273, RightArrow = 275, LeftArrow = 276,
+        Mouse0 = 323, Mouse1 = 324,
     }
 
     public static class Input
     {
+        static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+
         public static Vector3 mousePosition { get { return Vector3.zero; } }
 
-        public static bool GetKey(KeyCode key) { return false; }
-        public static bool GetKeyDown(KeyCode key) { return false; }
-        public static bool GetKeyUp(KeyCode key) { return false; }
-        public static bool GetMouseButton(int button) { return false; }
-        public static bool GetMouseButtonDown(int button) { return false; }
+        // Stand-in only: the key (or mouse button, as KeyCode.Mouse0 + button) is pressed and let go on the next frame.
+        public static void Press(KeyCode key) { pressed.Add(key); }
+
+        internal static void EndFrame() { pressed.Clear(); }
+
+        public static bool GetKey(KeyCode key) { return pressed.Contains(key); }
+        public static bool GetKeyDown(KeyCode key) { return pressed.Contains(key); }
+        public static bool GetKeyUp(KeyCode key) { return pressed.Contains(key); }
+        public static bool GetMouseButton(int button) { return pressed.Contains(KeyCode.Mouse0 + button); }
+        public static bool GetMouseButtonDown(int button) { return pressed.Contains(KeyCode.Mouse0 + button); }
         public static float GetAxis(string axisName) { return 0f; }
     }
 }

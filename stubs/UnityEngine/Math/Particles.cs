@@ -10,7 +10,6 @@ namespace UnityEngine
         bool paused;
         internal Color startColorValue = Color.white;
         internal float startLifetimeMultiplierValue = 1f;
-        internal float durationValue = 5f;
         internal bool loopValue = true;
 
         public bool isPlaying { get { return playing; } }

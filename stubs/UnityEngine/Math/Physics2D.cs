@@ -114,10 +114,6 @@ namespace UnityEngine
     {
     }
 
-    public struct ContactPoint2D
-    {
-    }
-
     // Handed to OnCollision*2D; the stand-in never sends those, but tests may build one.
     public class Collision2D
     {
