@@ -496,6 +496,9 @@ public class DataManager : MonoBehaviour {
         {
             var achievementData = Resources.Load<Sydelio.SwordMan.UI.AchievementData>("Data/AchievementData");
             AchievementData = Instantiate(achievementData) as Sydelio.SwordMan.UI.AchievementData;
+            AchievementData.Load();
+            // Listened to for the whole run: every count an achievement follows sends it.
+            EventDispatcher.AddListener(EventKey.OnUpdateAchievement, AchievementData.UpdateProgress);
  
         }
    

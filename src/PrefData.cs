@@ -174,6 +174,13 @@ public static class PrefData
     public static string MailBox { get { return GetString("MailBox"); } set { SetString("MailBox", value); } }
 
     /// <summary>
+    /// Achievement progress and claimed tier counts, as "id:value" pairs.
+    /// </summary>
+    public static string Achievements { get { return GetString("Achievements"); } set { SetString("Achievements", value); } }
+
+    public static string PassedAchievements { get { return GetString("PassedAchievements"); } set { SetString("PassedAchievements", value); } }
+
+    /// <summary>
     /// Push trigger keys, each followed by '|'.
     /// </summary>
     public static string PushedTrigger { get { return GetString("PushedTrigger"); } set { SetString("PushedTrigger", value); } }

@@ -1,32 +1,75 @@
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
 
-// The game holds no achievement progress or claim code: the panel opens from the menu, and the
-// home badge shows while a done tier waits to be claimed.
 public class Job25AchievementsTests
 {
+    const int Axe = 2; // m1-1 x12 + m1-2 x4, 30 sword spells
+
+    static AchievementItem[] Rows()
+    {
+        Menu.Instance.ShowAchievementPanel();
+        return Menu.Instance.AchievementPanel.GetComponentsInChildren<AchievementItem>();
+    }
+
+    static string Progress(AchievementItem row) { return ((TMPro.TMP_Text)SceneBuild.Get(row, "txtProgress")).text; }
+
+    static ButtonBase Claim(AchievementItem row) { return (ButtonBase)SceneBuild.Get(row, "btnClaim"); }
+
     [Fact]
-    public void Job25_Achievements_PanelAndClaimableBadge()
+    public void Job25_Achievements_DoneClaimedOnceAndKept()
     {
         Assert.True(Play.ToHome());
         var badge = (GameObject)SceneBuild.Get(HomeScene.Instance, "achievementNoti");
-        Menu.Instance.ShowAchievementPanel();
-        Assert.True(Menu.Instance.AchievementPanel.gameObject.activeSelf);
-        Menu.Instance.AchievementPanel.Hide();
         Assert.False(badge.activeSelf);
 
-        // A tier done and not claimed: closing a panel lights the badge.
-        var tier = DataManager.instance.AchievementData.lsAchievementInfor[1].lsState[0];
-        tier.IsDone = true;
-        Menu.Instance.ShowAchievementPanel();
-        Menu.Instance.AchievementPanel.Hide();
+        // 16 materials collected, then the axe crafted from them (the third sword).
+        DataManager.instance.OwnedMaterials.AddItem("m1-1", 12);
+        DataManager.instance.OwnedMaterials.AddItem("m1-2", 4);
+        PrefData.UpdateSpellsSword(30);
+        Menu.Instance.ShowSwordBagPanel();
+        Play.Frames(2);
+        var craft = Object.FindObjectOfType<WeaponCraftContent>();
+        craft.OnUpdateWeaponInfo(DataManager.instance.GetWeapon(Axe));
+        ((ButtonBase)SceneBuild.Get(craft, "btnCraft")).onClick.Invoke();
+        PrefData.SetWeaponCrafting(Axe, Utilities.GetCurrentUnixTime() - 601);
+        Play.Frames(2);
+        Assert.True(DataManager.instance.IsOwnedWeapon(Axe));
+        Menu.Instance.WeaponBagPanel.Hide();
         Assert.True(badge.activeSelf);
 
-        // Claimed: the badge goes out.
-        tier.IsClaimed = true;
-        Menu.Instance.ShowAchievementPanel();
+        // Collector (10 materials: 500 coins) and Blacksmith (3 swords: 10 gems) are done; Sharp Blade is not.
+        var rows = Rows();
+        Assert.Equal(4, rows.Length);
+        Assert.Equal(new[] { "10/10", "3/3", "0/2", "0/2" }, rows.Select(Progress));
+        Assert.Equal(new[] { true, true, false, false }, rows.Select(r => Claim(r).gameObject.activeSelf));
+        int coin = PrefData.CurrentCoin, gem = PrefData.CurrentGem;
+        Claim(rows[1]).onClick.Invoke();
+        Claim(rows[1]).onClick.Invoke();
+        Claim(rows[2]).onClick.Invoke();
+        Assert.Equal(gem + 10, PrefData.CurrentGem);
+        Assert.Equal(coin, PrefData.CurrentCoin);
+        Assert.Equal("3/5", Progress(rows[1]));
+        Assert.False(Claim(rows[1]).gameObject.activeSelf);
+        Menu.Instance.AchievementPanel.Hide();
+        Assert.True(badge.activeSelf);
+        Claim(Rows()[0]).onClick.Invoke();
+        Assert.Equal(coin + 500, PrefData.CurrentCoin);
         Menu.Instance.AchievementPanel.Hide();
         Assert.False(badge.activeSelf);
+
+        // A new device restores the cloud save: the progress and the claims come back.
+        string progress = PrefData.Achievements, passed = PrefData.PassedAchievements;
+        Play.Boot();
+        PrefData.Achievements = progress;
+        PrefData.PassedAchievements = passed;
+        Play.SetReturningPlayer();
+        PrefData.Achievements = PrefData.PassedAchievements = "";
+        PrefData.DataVersion = 0;
+        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
+        rows = Rows();
+        Assert.Equal(new[] { "16/50", "3/5", "0/2", "0/2" }, rows.Select(Progress));
+        Assert.DoesNotContain(rows, r => Claim(r).gameObject.activeSelf);
     }
 }
