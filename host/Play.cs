@@ -24,6 +24,8 @@ namespace Host
             GameServer.GameServerStandIn.Reset();
             GooglePlayGames.PlayGamesLocalUser.Refuse = false;
             StaticParam.ServerAPI = serverUrl;
+            StaticParam.GiftCodeAPI = serverUrl + GameServer.GameServerStandIn.GiftCodePath;
+            StaticParam.TriggerAPI = serverUrl + GameServer.GameServerStandIn.TriggerPath;
             Scenes.Register();
             UnityEngine.SceneManagement.SceneManager.LoadScene((int)SceneDefined.Index.Logo);
         }

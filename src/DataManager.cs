@@ -1267,7 +1267,7 @@ public class DataManager : MonoBehaviour {
         }
         form.AddField("key", key);
 
-        using (UnityWebRequest ww = UnityWebRequest.Post("https://triggers.example/api/swordman/trigger", form))       
+        using (UnityWebRequest ww = UnityWebRequest.Post(StaticParam.TriggerAPI, form))       
         {
             yield return ww.SendWebRequest();
 

@@ -30,7 +30,7 @@ public class PanelGiftCode : MonoBehaviour
         if (GameCenter.Instance != null && GameCenter.Instance.IsAuthencated())
             form.AddField("device", GameCenter.Instance.GetUserId());
         form.AddField("code", giftcode);
-        using (UnityWebRequest www = UnityWebRequest.Post("https://v2.gamestudio.example/api/swordman/giftcode", form))
+        using (UnityWebRequest www = UnityWebRequest.Post(StaticParam.GiftCodeAPI, form))
         {
 
             yield return www.SendWebRequest();

@@ -1,8 +1,12 @@
 // Stand-in only (not the game's code): the game's server, as a plain local HttpListener on 127.0.0.1.
 // It answers the server-setting request (a GET of StaticParam.ServerAPI) with the JSON ServerSetting
-// reads: this machine's current time and plain default values (a test may set another). Other paths
-// answer 404.
+// reads: this machine's current time and plain default values (a test may set another). The gift-code
+// post (StaticParam.GiftCodeAPI) is answered from the table GiftCodes.json beside this file: a listed
+// code with its entry, once per device (the form's "device"; then Status -1), an unlisted one with
+// Status 0. The trigger post (StaticParam.TriggerAPI) is accepted. Other paths answer 404.
 using System;
+using System.Collections.Generic;
+using System.IO;
 using System.Net;
 using System.Net.Sockets;
 using System.Text;
@@ -22,11 +26,19 @@ namespace GameServer
         public static bool ForceUpdate;
         public static DateTime? Time;
 
+        // Paths of the gift-code and trigger posts under the base URL.
+        public const string GiftCodePath = "giftcode";
+        public const string TriggerPath = "trigger";
+
+        // The codes each device has used, by device id.
+        static readonly Dictionary<string, HashSet<string>> usedCodes = new Dictionary<string, HashSet<string>>();
+
         public static void Reset()
         {
             OfferedVersion = Version;
             ForceUpdate = false;
             Time = null;
+            lock (usedCodes) usedCodes.Clear();
         }
 
         static HttpListener listener;
@@ -72,12 +84,16 @@ namespace GameServer
             var response = context.Response;
             try
             {
-                if (context.Request.Url.AbsolutePath != "/")
+                string path = context.Request.Url.AbsolutePath, json;
+                if (path == "/") json = SettingJson(Time ?? DateTime.Now);
+                else if (path == "/" + GiftCodePath) json = GiftCodeJson(context.Request);
+                else if (path == "/" + TriggerPath) json = "{}";
+                else
                 {
                     response.StatusCode = 404;
                     return;
                 }
-                var body = Encoding.UTF8.GetBytes(SettingJson(Time ?? DateTime.Now));
+                var body = Encoding.UTF8.GetBytes(json);
                 response.ContentType = "application/json; charset=utf-8";
                 response.ContentLength64 = body.Length;
                 response.OutputStream.Write(body, 0, body.Length);
@@ -89,6 +105,24 @@ namespace GameServer
             {
                 try { response.Close(); } catch (HttpListenerException) { } catch (ObjectDisposedException) { }
             }
+        }
+
+        // The table's entry for the posted code (Status, Data as GiftCodeRewardData has them).
+        static string GiftCodeJson(HttpListenerRequest request)
+        {
+            string form;
+            using (var reader = new StreamReader(request.InputStream, Encoding.UTF8)) form = reader.ReadToEnd();
+            var fields = System.Web.HttpUtility.ParseQueryString(form);
+            string code = fields["code"] ?? "", device = fields["device"] ?? "";
+            var table = Newtonsoft.Json.Linq.JObject.Parse(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "GameServer", "GiftCodes.json")));
+            var entry = table[code];
+            if (entry == null) return "{\"Status\":0}";
+            lock (usedCodes)
+            {
+                if (!usedCodes.ContainsKey(device)) usedCodes[device] = new HashSet<string>();
+                if (!usedCodes[device].Add(code)) return "{\"Status\":-1}";
+            }
+            return entry.ToString(Newtonsoft.Json.Formatting.None);
         }
 
         // Field names as ServerSetting has them (ShopSeting and Minimode spelled so); times in a

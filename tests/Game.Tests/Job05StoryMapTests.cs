@@ -41,6 +41,8 @@ public class Job05StoryMapTests
     {
         Assert.True(Play.ToHome());
         Assert.Contains("lv1.3", RemoteData.Instance.TriggerKey);
+        // The trigger server answers an error.
+        StaticParam.TriggerAPI = StaticParam.ServerAPI + "missing";
         PrefData.CurrentLevel = 1;
         EventDispatcher.Dispatch(EventKey.UpdateMapCompleted);
         EventDispatcher.Dispatch(EventKey.UpdateMapCompleted);
@@ -54,7 +56,7 @@ public class Job05StoryMapTests
         Assert.Equal(new[] { "lv1.3" }, queue);
         DataManager.instance.UnlockLevel(3);
         Assert.Equal(new[] { "lv1.3" }, queue);
-        // The trigger server can't be reached: the key stays queued, not marked as pushed.
+        // The push failed: the key stays queued, not marked as pushed.
         Assert.True(Play.Until(() => SceneBuild.Get(DataManager.instance, "iePushTrigger") == null, 15));
         Assert.Equal(new[] { "lv1.3" }, queue);
         Assert.DoesNotContain("lv1.3", PrefData.PushedTrigger);

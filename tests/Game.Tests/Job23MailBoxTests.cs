@@ -92,6 +92,21 @@ public class Job23MailBoxTests
         Assert.Empty(Saved());
     }
 
+    // Level 1-3 started: its listed trigger key goes to the trigger server, which accepts it; the
+    // key leaves the queue, and the gift the server put in the player's record is fetched.
+    [Fact]
+    public void Job23_TriggerGift()
+    {
+        Assert.True(Play.ToHome());
+        Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child(GameCenter.Instance.GetUserId() + "/message")
+            .SetRawJsonValueAsync("{\"Data\":[" + Gift + "]}");
+        PrefData.UnlockedLevel = PrefData.CurrentLevel = 3;
+        Global.Instance.GoGameScene();
+        Assert.True(Play.Until(() => PrefData.PushedTrigger.Contains("lv1.3"), 5));
+        Assert.Empty((List<string>)SceneBuild.Get(DataManager.instance, "queueTriggers"));
+        Assert.True(Play.Until(() => PrefData.UnreadMail.Contains("\"g1\""), 1));
+    }
+
     // The mail titles in the list's shown order.
     static string Order(MailContentPanel mail)
     {

@@ -5,7 +5,7 @@ using Xunit;
 public class Job27GiftCodeTests
 {
     // The settings' second tab holds the gift-code form.
-    static PanelGiftCode Form()
+    internal static PanelGiftCode Form()
     {
         Assert.True(Play.ToHome());
         Menu.Instance.ShowSettingPanel();
@@ -19,17 +19,34 @@ public class Job27GiftCodeTests
 
     static string Notice() { return NotificationText.Instance.Text.text; }
 
-    // A code goes to the gift-code server; it isn't there, so the game's network-error path
-    // shows "Invalid GiftCode" and the loading icon goes away.
+    // Types a code and sends it.
+    internal static void Send(PanelGiftCode form, string code)
+    {
+        ((TMPro.TMP_InputField)SceneBuild.Get(form, "inputCode")).text = code;
+        ((ButtonBase)SceneBuild.Get(form, "btnOK")).onClick.Invoke();
+    }
+
+    // The game-server stand-in answers from its code table: the reward code gives its popup and
+    // reward once, then "already used"; an unknown code is invalid. The loading icon goes away.
     [Fact]
     public void Job27_GiftCode()
     {
         var form = Form();
-        ((TMPro.TMP_InputField)SceneBuild.Get(form, "inputCode")).text = "GIFT2026";
-        ((ButtonBase)SceneBuild.Get(form, "btnOK")).onClick.Invoke();
+        int coin = PrefData.CurrentCoin;
+        Send(form, "GIFT2026");
         Assert.True(LoadingIcon.Instance.gameObject.activeSelf);
-        Assert.True(Play.Until(() => Notice() == "Invalid GiftCode", 30f));
+        Assert.True(Play.Until(() => Object.FindObjectOfType<GiftCodeRewardPopup>() != null, 5f));
         Assert.False(LoadingIcon.Instance.gameObject.activeSelf);
+        Assert.Equal(coin + 500, PrefData.CurrentCoin);
+        Assert.Equal(string.Empty, ((TMPro.TMP_InputField)SceneBuild.Get(form, "inputCode")).text);
+        ((ButtonBase)SceneBuild.Get(Object.FindObjectOfType<GiftCodeRewardPopup>(), "closeButton")).onClick.Invoke();
+        Play.Frames(1);
+
+        Send(form, "GIFT2026");
+        Assert.True(Play.Until(() => Notice() == "This code already used!", 5f));
+        Assert.Equal(coin + 500, PrefData.CurrentCoin);
+        Send(form, "NOCODE");
+        Assert.True(Play.Until(() => Notice() == "Invalid GiftCode", 5f));
         Assert.Equal(Color.red, NotificationText.Instance.Text.color);
     }
 
@@ -37,9 +54,7 @@ public class Job27GiftCodeTests
     [Fact]
     public void Job27_EmptyField_NothingSent()
     {
-        var form = Form();
-        ((TMPro.TMP_InputField)SceneBuild.Get(form, "inputCode")).text = string.Empty;
-        ((ButtonBase)SceneBuild.Get(form, "btnOK")).onClick.Invoke();
+        Send(Form(), string.Empty);
         Assert.False(LoadingIcon.Instance.gameObject.activeSelf);
         Play.Seconds(1f);
         Assert.NotEqual("Invalid GiftCode", Notice());

@@ -15,14 +15,16 @@ public class Job34DebugPanelTests
         Part<Button>(panel, button).onClick.Invoke();
     }
 
-    // The settings' debug button, shown as the gift-code answer "developer" (status 2) shows it:
-    // the first commit's gift-code address has no server here, so that branch's own call is made.
+    // The settings' debug button, hidden until the gift-code server answers the developer code
+    // (status 2).
     static UtilitiesPanel OpenDebugPanel()
     {
-        Menu.Instance.ShowSettingPanel();
-        Play.Frames(1);
-        Menu.Instance.SettingPanel.EnableDebug(true);
-        ((ButtonBase)SceneBuild.Get(Menu.Instance.SettingPanel, "btnDebug")).onClick.Invoke();
+        var form = Job27GiftCodeTests.Form();
+        var btnDebug = (ButtonBase)SceneBuild.Get(Menu.Instance.SettingPanel, "btnDebug");
+        Assert.False(btnDebug.gameObject.activeSelf);
+        Job27GiftCodeTests.Send(form, "DEV2026");
+        Assert.True(Play.Until(() => btnDebug.gameObject.activeSelf, 5f));
+        btnDebug.onClick.Invoke();
         Play.Frames(1);
         return Object.FindObjectOfType<UtilitiesPanel>();
     }
@@ -30,7 +32,6 @@ public class Job34DebugPanelTests
     [Fact]
     public void Job34_DebugPanel_CurrencyMaterialsUnlockDailyReset()
     {
-        Assert.True(Play.ToHome());
         var panel = OpenDebugPanel();
         Assert.NotNull(panel);
 
