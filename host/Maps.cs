@@ -28,11 +28,10 @@ namespace Host
                     if (section.Boss != null) enemyIds.Add(section.Boss.Id);
                 }
             }
+            // Level 1-8 is the Halloween map.
+            Halloween(Resources.Load<GameObject>("Maps/Zone1/Level/level1-8"));
             Resources.Register("Maps/Tutorial/level-tutorial", TutorialMap());
-            // The defend mini mode's map: its ground only (no sections, no enemies placed).
-            var defend = ScriptableObject.CreateInstance<MapInformation>();
-            defend.Type = MapType.MINIMODE_DEFEND;
-            Resources.Register("Maps/Minimode/Level/Minimode_defend", StoryMap("Minimode_defend", defend));
+            Resources.Register("Maps/Minimode/Level/Minimode_defend", DefendMap());
             // The matrix map picks 11 of its sections and the jump map one season JumpSections
             // entry per section (3): one section more than that, a few spawn points each.
             Resources.Register("Maps/Minimode/Level/Minimode_labyrinth", MiniMap("Minimode_labyrinth", MapType.MINIMODE_MATRIX, 12, 2));
@@ -69,7 +68,7 @@ namespace Host
                     enemy.transform.localScale = e.Scale;
                 }
             }
-            if (info.Type == MapType.BOSS) Child(go.transform, "Boss");
+            if (info.Type == MapType.BOSS) MapBoss(go.transform, info);
             return go;
         }
 
@@ -92,6 +91,69 @@ namespace Host
             var gate = Gate("FinishGate", GateType.Finish, go.transform);
             gate.tag = "FinishGate";
             gate.transform.localPosition = new Vector3(10 * sections, 1, 0);
+            return go;
+        }
+
+        // A boss map's boss: the boss of its data as the "Boss" child MapManager takes, and the
+        // finish gate that Boss.Start finds by its tag and hides until the boss dies.
+        static void MapBoss(Transform map, MapInformation info)
+        {
+            var data = info.Sections[0].Boss;
+            var game = typeof(Global).Assembly;
+            var boss = Boss(game.GetType("Boss" + data.Id) ?? game.GetType(data.Id + "Hallo"), data.Id, map);
+            boss.name = "Boss";
+            boss.transform.localPosition = data.Position;
+            UnityEngine.Object.DestroyImmediate(boss.FinishGate);
+            boss.FinishGate = null;
+            var gate = Gate("FinishGate", GateType.Finish, map);
+            gate.tag = "FinishGate";
+            gate.transform.localPosition = info.FinishGatePoint;
+        }
+
+        // The Halloween map: Halo enemies placed in its first section, and its Hallo boss, whose
+        // prefab sets the Halloween event (its death drops candy).
+        static void Halloween(GameObject map)
+        {
+            var enemies = map.transform.Find(map.GetComponent<MapManager>().MapInfo.Sections[0].Name).Find("Enemies");
+            Enemy(typeof(E1Halo), EnemyTypeID.E1, "E1Halo", enemies).transform.localPosition = new Vector3(8, 1, 0);
+            Enemy(typeof(E7_Madpine), EnemyTypeID.E7, "E7_Madpine", enemies).transform.localPosition = new Vector3(12, 3, 0);
+            var lapis = Enemy(typeof(E38Lapis), EnemyTypeID.E38, "E38Lapis", enemies);
+            lapis.transform.localPosition = new Vector3(16, 1, 0);
+            SceneBuild.Set(lapis, "_animDead", new[] { "Dead_01" });
+            SceneBuild.Set(lapis, "_child", null);
+            SceneBuild.Set(lapis, "_totalHit", 9);
+            SceneBuild.Set(lapis, "_lifeTime", 30f);
+            map.transform.Find("Boss").GetComponent<Boss>().bossType = BossEventType.Halloween;
+        }
+
+        // The defend mini mode's map: a section, the bear beside it cooking cakes at its spawn
+        // point (angered by the enemies' hits), and a spawner sending a short wave of mini-mode
+        // enemies from both sides into the section.
+        static GameObject DefendMap()
+        {
+            var info = ScriptableObject.CreateInstance<MapInformation>();
+            info.Name = "Minimode_defend";
+            info.Type = MapType.MINIMODE_DEFEND;
+            info.Sections.Add(new AreaInfo { Name = "Section1" });
+            var go = StoryMap(info.Name, info);
+            var bear = Child(go.transform, "GrumpyBear").AddComponent<GrumpyBear>();
+            bear.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            SceneBuild.Set(bear, "_reward", Engine.Prefab("Cake"));
+            SceneBuild.Set(bear, "_cookDuration", 5f);
+            SceneBuild.Set(bear, "_angryDuration", 2f);
+            SceneBuild.Fill(bear, 3);
+            ((SkeletonAnimation)SceneBuild.Get(bear, "_animation")).skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
+            ((Transform)SceneBuild.Get(bear, "_rewardSpawnPoint")).localPosition = new Vector3(1, 2, 0);
+            var spawner = Child(go.transform, "MinimodeEnemySpawner").AddComponent<MinimodeEnemySpawner>();
+            var points = new[] { Child(go.transform, "SpawnLeft").transform, Child(go.transform, "SpawnRight").transform };
+            points[0].localPosition = new Vector3(-10, 1, 0);
+            points[1].localPosition = new Vector3(10, 1, 0);
+            SceneBuild.Set(spawner, "_spawnPoints", points);
+            SceneBuild.Set(spawner, "_parentTranform", go.transform.Find("Section1").Find("Enemies"));
+            SceneBuild.Set(spawner, "StartDelay", 2f);
+            var enemies = new[] { Enemy(typeof(MiniMode.E4Minimode), EnemyTypeID.E4, "E4Minimode", null).gameObject, Enemy(typeof(MiniMode.E9Minimode), EnemyTypeID.E9, "E9Minimode", null).gameObject };
+            var turn = new MinimodeEnemyTurn { Enemies = enemies, Amount = 2, DelayTime = 1, LimitTime = 20 };
+            SceneBuild.Set(spawner, "WaveSetting", new MinimodeEnemyWave { Turns = new[] { turn }, DelayTime = 1 });
             return go;
         }
 

@@ -1,10 +1,11 @@
+using System.Collections;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
 /// Story dialog over the level: the hero's and the boss's portraits and the current line; the one
-/// not speaking is dimmed.
+/// not speaking is dimmed. With isBoss on it is the boss's appearance: its portrait and name.
 /// </summary>
 public class CanvasBossAppear : MonoBehaviour
 {
@@ -20,6 +21,16 @@ public class CanvasBossAppear : MonoBehaviour
         SetPortrait(this.imgCharacter, imgCharacter, characterTalking);
         SetPortrait(this.imgBoss, imgBoss, !characterTalking);
         txtLine.text = line;
+    }
+
+    // The boss's appearance for a moment, then the boss enters.
+    public IEnumerator ShowBoss(Boss boss)
+    {
+        isBoss = true;
+        SetUpDialog(string.Empty, "boss_" + boss.id.ToString().ToLower(), boss.info.Name, false);
+        yield return new WaitForSeconds(2f);
+        Hide();
+        boss.DoPrepare(0);
     }
 
     public void Hide()

@@ -625,6 +625,9 @@ public class GameManager : MonoBehaviour
         // assets can be released before gameplay starts.
         Resources.UnloadUnusedAssets();
          GC.Collect();
+
+        // A boss map shows its boss's appearance, then the boss enters.
+        if (MapData != null && MapData.Boss) yield return SpawnBossCanvas().ShowBoss(MapData.Boss.GetComponent<Boss>());
     }
 
     void OnApplicationFocus(bool hasFocus)

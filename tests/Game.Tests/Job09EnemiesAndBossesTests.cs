@@ -36,18 +36,70 @@ public class Job09EnemiesAndBossesTests
         Send(slime, "OnTriggerEnter2D", sword);
         Assert.Equal(new object[] { slime }, killed);
         Assert.Contains(GameStats.instance.GetEnemyStat(), s => s.id == "E1" && s.count == 1);
+    }
 
-        // A boss: its name on the boss HP bar, and the bar shrinks with its HP.
-        var boss = Maps.Boss(typeof(E41Hallo), EnemyTypeID.E41, GameManager.Instance.CurrentMapManager.transform);
-        Play.Frames(2);
-        boss.DoPrepare(0);
+    // A returning player who has reached a level of zone 1: its node on the map screen, then the
+    // pre-battle start. The map's boss (under "Boss") once the map is loaded.
+    internal static Boss PlayLevel(int level)
+    {
+        Play.Boot();
+        PrefData.UnlockedLevel = level;
+        Play.SetReturningPlayer();
+        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
+        ((UnityEngine.UI.Button)SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, level), "mainButton")).onClick.Invoke();
+        Play.Frames(1);
+        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnStartBattle")).onClick.Invoke();
+        Assert.True(Play.Until(() => GameManager.Instance.MapData != null, 10));
+        Play.Frames(1);
+        return GameManager.Instance.MapData.Boss.GetComponent<Boss>();
+    }
+
+    // Hits with the sword until the boss dies (it takes them only while it can be hit).
+    internal static void KillBoss(Boss boss)
+    {
+        var sword = Sword();
+        for (int i = 0; i < 500 && !boss.IsDead; i++)
+        {
+            Send(boss, "OnTriggerEnter2D", sword);
+            Play.Frames(3);
+        }
+        Assert.True(boss.IsDead);
+    }
+
+    [Fact]
+    public void Job09_BossLevel_AppearsFightsAndOpensTheGate()
+    {
+        var boss = PlayLevel(10);
+        Assert.IsType<BossE0>(boss);
+        var gate = GameManager.Instance.CurrentMapManager.transform.Find("FinishGate").gameObject;
+
+        // The boss's appearance: its name on the boss canvas; then it enters and the gate is hidden.
+        var canvas = Object.FindObjectOfType<CanvasBossAppear>();
+        Assert.True(canvas.isBoss);
+        Assert.Equal("Old Root", ((TMPro.TMP_Text)SceneBuild.Get(canvas, "txtLine")).text);
+        Assert.False(gate.activeSelf);
+        Play.Seconds(8);
+        Assert.False(canvas.gameObject.activeSelf);
+
+        // The hero walks up to it: the boss HP bar shows its name and falls with a hit.
+        var buttons = GameManager.Instance.ButtonController;
+        buttons.OnButtonRightClicked();
+        Assert.True(Play.Until(() => boss.State != BossState.RUNNING && MenuEndGame.Instance.IngamePanel.BossHPBar.gameObject.activeSelf, 10));
+        buttons.OnButtonRightUp();
         var bar = MenuEndGame.Instance.IngamePanel.BossHPBar;
         Assert.Equal(boss.info.Name, ((TMPro.TMP_Text)SceneBuild.Get(bar, "_textName")).text);
-        Send(boss, "OnTriggerEnter2D", sword);
+        Assert.True(Play.Until(() => boss.State == BossState.IDLE, 10));
+        Send(boss, "OnTriggerEnter2D", Sword());
         Play.Seconds(1);
         var width = ((UnityEngine.UI.Image)SceneBuild.Get(bar, "_currentImage")).rectTransform.sizeDelta.x;
         Assert.Equal(400f * boss._currentHp / boss.info.CurrentMode.Hp, width, 1);
         Assert.InRange(boss.GetHPPercent, 1, 99);
+
+        // Its death opens the gate and drops its coins.
+        KillBoss(boss);
+        Play.Seconds(2);
+        Assert.True(gate.activeSelf);
+        Assert.NotEmpty(DropItemSystem.Instance.GetComponentsInChildren<CoinItem>());
     }
 
     [Fact]

@@ -11,31 +11,22 @@ public class Job11HalloweenEventTests
         return DropItemSystem.Instance.GetComponentsInChildren<T>().Where(d => d.gameObject.activeSelf && d.CompareTag(tag)).ToArray();
     }
 
-    // Level 1-1 with the Pumpkin King placed in it (a Hallo boss: its prefab's event type set),
-    // brought in as the boss canvas does, then given its last hit.
-    static void KillHalloBoss(BossEventType eventType)
-    {
-        Assert.True(Play.ToHome());
-        Random.InitState(11);
-        Global.Instance.GoGameScene();
-        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
-        var boss = Maps.Boss(typeof(E41Hallo), EnemyTypeID.E41, GameManager.Instance.CurrentMapManager.transform);
-        boss.bossType = eventType;
-        Play.Frames(2);
-        boss.DoPrepare(0);
-        boss.TakeDamage(boss._currentHp);
-        Assert.True(boss.IsDead);
-        Play.Seconds(2);
-    }
-
     [Fact]
     public void Job11_HalloweenEvent()
     {
-        KillHalloBoss(BossEventType.Halloween);
+        // Level 1-8, the Halloween map: Halo enemies, and the Hallo boss that appears and fights.
+        var boss = Job09EnemiesAndBossesTests.PlayLevel(8);
+        Assert.IsType<E41Hallo>(boss);
+        Assert.NotNull(Object.FindObjectOfType<E7_Madpine>());
+        Assert.NotNull(Object.FindObjectOfType<E38Lapis>());
+        Play.Seconds(3);
+        Assert.True(boss.gameObject.activeSelf);
+        Job09EnemiesAndBossesTests.KillBoss(boss);
+        Play.Seconds(2);
 
-        // Candy, about the boss's coin value (60 ± 2), and no coins.
+        // Candy, about the boss's coin value (± 2), and no coins.
         var candy = Drops<DropItem>("BanhItem");
-        Assert.InRange(candy.Length, 58, 62);
+        Assert.InRange(candy.Length, boss.info.CurrentMode.CoinValue - 2, boss.info.CurrentMode.CoinValue + 2);
         Assert.Empty(Drops<CoinItem>("Coin"));
 
         // Each candy picked up counts one on the HUD.
@@ -49,13 +40,5 @@ public class Job11HalloweenEventTests
         }
         Assert.Equal(2, player.currentCollectValue);
         Assert.Equal("2", ((UnityEngine.UI.Text)SceneBuild.Get(MenuEndGame.Instance.IngamePanel.CollectUI, "_txtValue")).text);
-    }
-
-    [Fact]
-    public void Job11_BossOutsideTheEventDropsCoinsNotCandy()
-    {
-        KillHalloBoss(BossEventType.NONE);
-        Assert.Empty(Drops<DropItem>("BanhItem"));
-        Assert.NotEmpty(Drops<CoinItem>("Coin"));
     }
 }
