@@ -25,7 +25,7 @@ public class Job14MiniModesTests
     }
 
     [Fact]
-    public void Job14_MiniModes_DefendPlayedToTimeOut_SeasonAmountSaved()
+    public void Job14_MiniModes_DefendCakesCookedAndCollected_SeasonTargetMet()
     {
         var season = ToMinimodePanel();
         Assert.Equal("0/" + season.Target1No, Text(Panel, "txtTarget1"));
@@ -39,18 +39,26 @@ public class Job14MiniModesTests
         Assert.True(Play.Until(() => GameManager.Instance.CurrentMapManager != null, 10));
         Assert.Equal(GameMode.MiniMode, Global.Instance.GameMode);
         Assert.Equal("Minimode_defend", GameManager.Instance.GetCurrentLevelName());
-        Play.Seconds(2);
 
-        // One cake picked up (the trigger the physics would send), then the time runs out.
-        var cake = new GameObject("Cake") { layer = LayerMask.NameToLayer("DropItem"), tag = "BanhItem" };
-        var drop = cake.AddComponent<DropItem>();
-        drop.Type = DropItemType.MINIMODE_ITEM;
-        drop.isFalling = false; // landed
-        PlayerController.Instance.OnTriggerStay2D(cake.AddComponent<BoxCollider2D>());
-        Assert.Equal(1, PlayerController.Instance.GetCurrentValue());
+        // The bear cooks cakes while the spawner's enemies come; the hero picks up the landed cakes
+        // (the messages the physics would send) up to the season's target 1, then the time runs out.
+        var map = GameManager.Instance.CurrentMapManager.transform;
+        var ground = new GameObject("Ground") { layer = LayerMask.NameToLayer("Ground") }.AddComponent<BoxCollider2D>();
+        Assert.True(Play.Until(() => map.GetComponentsInChildren<DropItem>().Length > 0, 10));
+        Assert.True(Play.Until(() => map.GetComponentsInChildren<Enemy>().Length > 0, 10));
+        Assert.True(Play.Until(() =>
+        {
+            foreach (var cake in map.GetComponentsInChildren<DropItem>())
+            {
+                Hits.Send(cake, "OnCollisionEnter2D", new Collision2D { collider = ground });
+                PlayerController.Instance.OnTriggerStay2D(cake.GetComponent<Collider2D>());
+            }
+            return PlayerController.Instance.GetCurrentValue() >= season.Target1No;
+        }, 60));
         for (int i = 0; i < season.DefendDuration + 2; i++) Engine.Step(1f);
 
-        Assert.Equal(1, PrefData.GetCurrentSeasonAmount("TARGET1_AMOUNT"));
+        Assert.Equal(PlayerController.Instance.GetCurrentValue(), PrefData.GetCurrentSeasonAmount("TARGET1_AMOUNT"));
+        Assert.True(PrefData.GetCurrentSeasonAmount("TARGET1_AMOUNT") >= season.Target1No);
         Assert.Equal(0, PrefData.GetCurrentSeasonAmount("TARGET2_AMOUNT"));
         var result = (MiniResultPanel)SceneBuild.Get(MenuEndGame.Instance, "MiniResultPanel");
         Assert.True(result.gameObject.activeInHierarchy);
