@@ -83,6 +83,7 @@ namespace UnityEngine
                 if (c is Transform || c.destroyed) continue;
                 var nc = (Component)Activator.CreateInstance(c.GetType(), true);
                 nc.go = n;
+                if (c is Behaviour b) ((Behaviour)nc).enabledFlag = b.enabledFlag;
                 n.components.Add(nc);
                 map[c] = nc;
             }

@@ -28,7 +28,7 @@ namespace UnityEngine
 
     public class Behaviour : Component
     {
-        bool enabledFlag = true;
+        internal bool enabledFlag = true;
         internal bool enableSent;     // OnEnable sent and OnDisable not yet
 
         public bool enabled
