@@ -68,6 +68,19 @@ namespace Host
             BuildStoryMap(menu.MapSelection);
             // The weapon bag's craft view (with its stats and skins tabs), held under the bag.
             var craft = SceneBuild.Make<WeaponCraftContent>("WeaponCraftContent", menu.WeaponBagPanel.transform);
+            // The bag's weapon list shows its centred weapon in this craft view and its tabs; its cards
+            // are copies of the card prefab. The bare parts these fields were filled with make way.
+            var weapons = menu.WeaponBagPanel.ScrollListInventory;
+            var card = SceneBuild.Prefab<InventoryWeaponItem>("InventoryWeaponItem");
+            card.gameObject.AddComponent<RectTransform>();
+            card.gameObject.AddComponent<ButtonBase>();
+            foreach (var (owner, field, value) in new (object, string, Object)[] { (weapons, "btnInventory", card.gameObject), (weapons, "weaponCraftContent", craft),
+                (weapons, "weaponExtendContent", (Object)SceneBuild.Get(craft, "_weaponExtendContent")), (craft, "scrollListInventory", weapons) })
+            {
+                var bare = SceneBuild.Get(owner, field);
+                Object.DestroyImmediate(bare as GameObject ?? ((Component)bare).gameObject);
+                SceneBuild.Set(owner, field, value);
+            }
             // Which bag each bag panel is.
             SceneBuild.Set(SceneBuild.Get(menu, "CharacterBagPanel"), "inventoryPageType", InventoryPageType.Hero);
             SceneBuild.Set(SceneBuild.Get(menu, "PetBagPanel"), "inventoryPageType", InventoryPageType.Pet);

@@ -1,11 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Skin tab of the hero bag: one card per skin of the shown hero; the unlock buttons buy the
-/// selected one.
+/// Skin tab of the hero bag: one card per skin of the shown hero; picking an owned one equips it,
+/// and the unlock buttons buy the selected one.
 /// </summary>
 public class CharacterSkinsContent : InventorySkinsContent
 {
+    [SerializeField] private CharacterBagPanel characterBagPanel;
     private CharacterInfor charInfo;
     private int currentSkinID = -1;
 
@@ -54,5 +55,11 @@ public class CharacterSkinsContent : InventorySkinsContent
         imgSelectedCard.gameObject.SetActive(true);
         btnUnlockCoin.gameObject.SetActive(!skin.IsOwn);
         btnUnlockGem.gameObject.SetActive(!skin.IsOwn);
+        // As the weapon skin tab: the preview shows the card, and an owned skin is equipped at once.
+        characterBagPanel.InventoryCharacterInfo.ChangeSkinInventory(charInfo.Name, skin.ImageName);
+        if (skin.IsOwn)
+        {
+            DataManager.instance.SaveCurrentSkin(charInfo.ID, skin.Id);
+        }
     }
 }

@@ -2,10 +2,12 @@ using UnityEngine;
 
 /// <summary>
 /// Stats tab of the hero bag: the support passive slots follow the hero's level, and the upgrade
-/// button raises the shown hero a level, paid in the currency its next level is priced in.
+/// button unlocks the shown hero or raises it a level, paid in the currency its next level is
+/// priced in.
 /// </summary>
 public class CharacterStatsContent : InventoryStatsContent<CharacterInfor>
 {
+    [SerializeField] private CharacterBagPanel characterBagPanel;
     private CharacterInfor data;
 
     public void OnChangeInventoryData(CharacterInfor charInfor)
@@ -22,7 +24,14 @@ public class CharacterStatsContent : InventoryStatsContent<CharacterInfor>
     protected override void OnUpgrade()
     {
         if (data == null || data.NextLevelInfor == null || data.NextLevelInfor.Price.Length == 0) return;
-        DataManager.instance.UpgradeCharacter(data, data.NextLevelInfor.Price[0].Currency);
+        var currency = data.NextLevelInfor.Price[0].Currency;
+        // A locked hero is unlocked, which also owns its default skin.
+        bool done = data.currentLevel == -1 ? DataManager.instance.UnLockCharacter(data, currency) : DataManager.instance.UpgradeCharacter(data, currency);
+        if (!done) return;
+        characterBagPanel.InventoryCharacterInfo.UpdateStars(data.currentLevel + 1);
+        characterBagPanel.ScrollListInventory.ReloadLockStateItem();
+        characterBagPanel.CharacterExtendContent.SkinsContent.OnChangeInventoryData(data);
+        OnChangeInventoryData(data);
     }
 
     protected override void SpawnBtnSupportPassive(int count)

@@ -140,7 +140,7 @@ public class ScrollListCharacter : ScrollListInventory<CharacterSkin>
         }
     }
 
-    private void ReloadLockStateItem()
+    public void ReloadLockStateItem()
     {
         foreach (var item in listBtnInventory)
         {

@@ -6,6 +6,8 @@ using UnityEngine;
 /// </summary>
 public class WeaponStatsContent : InventoryStatsContent<WeaponInfor>
 {
+    [SerializeField] private WeaponBagPanel weaponBagPanel;
+    [SerializeField] private WeaponCraftContent weaponCraftContent;
     private WeaponInfor data;
 
     public void OnChangeInventoryData(WeaponInfor weaponInfor)
@@ -21,7 +23,11 @@ public class WeaponStatsContent : InventoryStatsContent<WeaponInfor>
 
     protected override void OnUpgrade()
     {
-        if (data != null) DataManager.instance.UpgradeWeapon(data);
+        if (data == null || !DataManager.instance.UpgradeWeapon(data)) return;
+        // The new level's stars, next-level stats and passive slots.
+        weaponBagPanel.InventoryLeftPanelInfo.UpdateStars(data.currentLevel + 1);
+        weaponCraftContent.OnUpdateWeaponInfo(data);
+        OnChangeInventoryData(data);
     }
 
     protected override void SpawnBtnSupportPassive(int count)

@@ -12,18 +12,13 @@ public class Job17UpgradeWeaponAndSkinsTests
 
     static int SavedSkin { get { return DataManager.instance.OwnedWeapons.Weapons.Find(w => w.n_Id == 1).currentSkin; } }
 
-    // The weapon bag open on the sword, on its skins tab; the skin cards.
+    // The weapon bag open on the sword (its list's first card, centred), on its skins tab; the skin cards.
     static (WeaponSkinsContent, List<ButtonBase>) OpenSkins()
     {
         Assert.True(Play.ToHome());
         Menu.Instance.ShowSwordBagPanel();
-        Play.Frames(2);
-        var craft = Object.FindObjectOfType<WeaponCraftContent>();
-        var extend = (WeaponExtendContent)SceneBuild.Get(craft, "_weaponExtendContent");
-        // What the weapon list calls when the player picks the sword.
-        craft.OnUpdateWeaponInfo(Sword);
-        extend.StatsContent.OnChangeInventoryData(Sword);
-        extend.SkinsContent.OnChangeInventoryData(Sword);
+        Play.Seconds(0.5f);
+        var extend = (WeaponExtendContent)SceneBuild.Get(Object.FindObjectOfType<WeaponCraftContent>(), "_weaponExtendContent");
         extend.BtnTabs[1].onClick.Invoke();
         Play.Frames(1);
         return (extend.SkinsContent, (List<ButtonBase>)SceneBuild.Get(extend.SkinsContent, "listBtnSkinItem"));
@@ -49,14 +44,17 @@ public class Job17UpgradeWeaponAndSkinsTests
         cards[0].onClick.Invoke();
         Assert.Equal(1, SavedSkin);
 
-        // Upgrade from the stats tab: spells and materials spent, one level up.
+        // Upgrade from the stats tab: spells and materials spent, one level up, and the craft view
+        // now shows what the next level adds.
         Random.InitState(1);
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 5);
         PrefData.UpdateSpellsSword(20);
-        var extend = (WeaponExtendContent)SceneBuild.Get(Object.FindObjectOfType<WeaponCraftContent>(), "_weaponExtendContent");
+        var craft = Object.FindObjectOfType<WeaponCraftContent>();
+        var extend = (WeaponExtendContent)SceneBuild.Get(craft, "_weaponExtendContent");
         extend.BtnTabs[0].onClick.Invoke();
         ((ButtonBase)SceneBuild.Get(extend.StatsContent, "btnUpgrade")).onClick.Invoke();
         Assert.Equal(1, Sword.currentLevel);
+        Assert.Equal("+" + Sword.LevelInfors[2].DmgMin + " DMG", ((TMPro.TextMeshProUGUI[])SceneBuild.Get(craft, "weaponInfo"))[0].text);
         Assert.Equal(0, PrefData.CurrentSpellsSword);
         Assert.Equal(0, DataManager.instance.GetOwnedMaterialCount("m1-1"));
         Assert.Equal(1, DataManager.instance.OwnedWeapons.Weapons.Find(w => w.n_Id == 1).currentLevel);
