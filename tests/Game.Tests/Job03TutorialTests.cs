@@ -77,10 +77,11 @@ public class Job03TutorialTests
         Assert.False(Menu.Instance.MaterialBagPanel.gameObject.activeSelf);
         Assert.Equal(TutorialStep.CraftBommerang, guide.CurrentStep);
 
-        // The weapon bag: the boomerang (weapon 6) is crafted from the gift's other materials.
+        // The weapon bag opens on the sword; its next arrow brings the boomerang (weapon 6), crafted
+        // from the gift's other materials.
         Tap("weaponBagIcon", 0.6f);
-        // What the weapon list (missing from the project) does when it centres the boomerang.
-        Object.FindObjectOfType<WeaponCraftContent>().OnUpdateWeaponInfo(DataManager.instance.GetWeapon(6));
+        ((ButtonBase)SceneBuild.Get(Menu.Instance.WeaponBagPanel.InventoryLeftPanelInfo, "btnnextInventory")).onClick.Invoke();
+        Play.Seconds(0.5f);
         Tap("craftWeapon");
         Assert.True(PrefData.HasWeaponCrafting(6));
         Assert.Equal(0, DataManager.instance.GetOwnedMaterialCount("m3-2"));

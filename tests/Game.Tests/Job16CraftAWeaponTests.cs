@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -14,10 +15,11 @@ public class Job16CraftAWeaponTests
         PrefData.UpdateSpellsSword(spells);
         Menu.Instance.ShowSwordBagPanel();
         Play.Frames(2);
-        var craft = Object.FindObjectOfType<WeaponCraftContent>();
-        // What the weapon list calls when the player picks a weapon.
-        craft.OnUpdateWeaponInfo(DataManager.instance.GetWeapon(Axe));
-        return craft;
+        // The axe's card in the bag's weapon list is tapped: it moves to the centre and is shown.
+        var cards = (List<RectTransform>)SceneBuild.Get(Menu.Instance.WeaponBagPanel.ScrollListInventory, "listBtnInventory");
+        cards.Find(c => c.GetComponent<InventoryWeaponItem>().Data.n_Id == Axe).GetComponent<ButtonBase>().onClick.Invoke();
+        Play.Seconds(0.5f);
+        return Object.FindObjectOfType<WeaponCraftContent>();
     }
 
     static void Click(WeaponCraftContent craft, string button)

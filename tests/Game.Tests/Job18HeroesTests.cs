@@ -5,38 +5,45 @@ using Xunit;
 
 public class Job18HeroesTests
 {
-    // Mira (hero 2): unlock 8000 coins or 120 gems; level 1: 30 hero spells or 1500 coins; skin 2: 4000 coins.
+    // Mira (hero 2): unlock 8000 coins (or 120 gems); level 1: 30 hero spells or 1500 coins; skin 2: 4000 coins.
     static CharacterInfor Mira { get { return DataManager.instance.GetCharacter(2); } }
 
     static string Notice { get { return NotificationText.Instance.Text.text; } }
 
-    static CharacterBagPanel OpenBag()
+    // The hero bag open, its next arrow tapped: Mira is centred.
+    static CharacterBagPanel OpenBagOnMira()
     {
         Assert.True(Play.ToHome());
         Menu.Instance.ShowCharacterBagPanel();
         Play.Seconds(1);
-        return Object.FindObjectOfType<CharacterBagPanel>();
+        var bag = Object.FindObjectOfType<CharacterBagPanel>();
+        ((ButtonBase)SceneBuild.Get(bag.InventoryCharacterInfo, "btnnextInventory")).onClick.Invoke();
+        Play.Seconds(1);
+        return bag;
+    }
+
+    static void Upgrade(CharacterBagPanel bag)
+    {
+        ((ButtonBase)SceneBuild.Get(bag.CharacterExtendContent.StatsContent, "btnUpgrade")).onClick.Invoke();
     }
 
     [Fact]
     public void Job18_Heroes()
     {
-        var bag = OpenBag();
-        PrefData.UpdateGem(120 - PrefData.CurrentGem);
-        Assert.True(DataManager.instance.UnLockCharacter(Mira, SMCurreny.Diamond));
-        Assert.Equal(0, PrefData.CurrentGem);
+        // Her stats tab's button unlocks her for 8000 coins (her first price), with her default skin;
+        // again, it pays her next level in hero spells.
+        var bag = OpenBagOnMira();
+        PrefData.UpdateCoin(8000 - PrefData.CurrentCoin);
+        Upgrade(bag);
+        Assert.Equal(0, PrefData.CurrentCoin);
         Assert.Equal(0, Mira.currentLevel);
         Assert.True(Mira.ListSkin[0].IsOwn);
-
-        // The bag's next arrow brings Mira to the centre; her stats tab's upgrade button pays her
-        // next level in hero spells, and her skins tab buys skin 2 with coins.
-        ((ButtonBase)SceneBuild.Get(bag.InventoryCharacterInfo, "btnnextInventory")).onClick.Invoke();
-        Play.Seconds(1);
         PrefData.UpdateSpellsHero(30);
-        ((ButtonBase)SceneBuild.Get(bag.CharacterExtendContent.StatsContent, "btnUpgrade")).onClick.Invoke();
+        Upgrade(bag);
         Assert.Equal(1, Mira.currentLevel);
         Assert.Equal(0, PrefData.CurrentSpellsHero);
 
+        // Her skins tab buys skin 2 with coins (which equips it); picking the default card equips it again.
         var skins = bag.CharacterExtendContent.SkinsContent;
         bag.CharacterExtendContent.BtnTabs[1].onClick.Invoke();
         var cards = (List<ButtonBase>)SceneBuild.Get(skins, "listBtnSkinItem");
@@ -46,7 +53,8 @@ public class Job18HeroesTests
         Assert.Equal(0, PrefData.CurrentCoin);
         Assert.True(Mira.ListSkin[1].IsOwn);
         Assert.Equal(2, Mira.CurrentSkinId);
-        Assert.Contains("\"CurrentSkinId\":2", PrefData.OwnedCharacterData);
+        cards[0].onClick.Invoke();
+        Assert.Equal(1, Mira.CurrentSkinId);
 
         // A new launch with the same save reads Mira back as she was.
         var save = PrefData.OwnedCharacterData;
@@ -55,34 +63,27 @@ public class Job18HeroesTests
         Play.SetReturningPlayer();
         Assert.True(Play.ToSplashReady());
         Assert.Equal(1, Mira.currentLevel);
-        Assert.Equal(2, Mira.CurrentSkinId);
+        Assert.Equal(1, Mira.CurrentSkinId);
         Assert.True(Mira.ListSkin[1].IsOwn);
     }
 
     [Fact]
-    public void Job18_Heroes_NotEnoughCoinsGemsOrSpells()
+    public void Job18_Heroes_NotEnoughCoinsOrSpells()
     {
-        var bag = OpenBag();
+        var bag = OpenBagOnMira();
         PrefData.UpdateCoin(7999 - PrefData.CurrentCoin);
-        PrefData.UpdateGem(119 - PrefData.CurrentGem);
-        Assert.False(DataManager.instance.UnLockCharacter(Mira, SMCurreny.Coin));
+        Upgrade(bag);
         Assert.Equal("YOU HAVEN'T GOT ENOUGH COINS!", Notice);
-        Assert.False(DataManager.instance.UnLockCharacter(Mira, SMCurreny.Diamond));
-        Assert.Equal("YOU HAVEN'T GOT ENOUGH GEMS!", Notice);
         Assert.Equal(-1, Mira.currentLevel);
+        Assert.False(Mira.ListSkin[0].IsOwn);
         Assert.Equal(7999, PrefData.CurrentCoin);
-        Assert.Equal(119, PrefData.CurrentGem);
 
-        // Unlocked with coins; the next level wants 30 hero spells (29 owned, her stats tab's
-        // upgrade button) or 1500 coins.
+        // Unlocked; the next level wants 30 hero spells (29 owned).
         PrefData.UpdateCoin(1);
-        Assert.True(DataManager.instance.UnLockCharacter(Mira, SMCurreny.Coin));
-        ((ButtonBase)SceneBuild.Get(bag.InventoryCharacterInfo, "btnnextInventory")).onClick.Invoke();
-        Play.Seconds(1);
+        Upgrade(bag);
         PrefData.UpdateSpellsHero(29);
-        ((ButtonBase)SceneBuild.Get(bag.CharacterExtendContent.StatsContent, "btnUpgrade")).onClick.Invoke();
+        Upgrade(bag);
         Assert.Equal("YOU HAVEN'T GOT ENOUGH HERO SPELLS!", Notice);
-        Assert.False(DataManager.instance.UpgradeCharacter(Mira, SMCurreny.Coin));
         Assert.Equal(0, Mira.currentLevel);
         Assert.Equal(29, PrefData.CurrentSpellsHero);
     }
