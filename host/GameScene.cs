@@ -73,14 +73,25 @@ namespace Host
             SceneBuild.Set(SceneBuild.Get(menu, "PetBagPanel"), "inventoryPageType", InventoryPageType.Pet);
             var chestItem = (ChestItem)SceneBuild.Get(menu.ShopPanel, "chestItemPrefab");
             SceneBuild.Set(chestItem, "bgFrame", SceneBuild.Sprites("chest_frame_", System.Enum.GetValues(typeof(SMChestType)).Length));
-            // The shop's tab contents (chest, coin, gem) and its limited-pack tab; the gift-code form on
-            // the settings' second tab.
-            SceneBuild.Set(menu.ShopPanel, "tabContents", SceneBuild.Objects(menu.ShopPanel.transform, "TabContent", System.Enum.GetValues(typeof(ShopPanel.Tab)).Length));
-            SceneBuild.Make<LimitedPackTab>("LimitedPackTab", menu.ShopPanel.transform);
+            // The shop's tab buttons and contents (chest, coin, gem), each content holding its tab's tiles
+            // (the limited-pack tab on the chest tab); the gift-code form on the settings' second tab.
+            int shopTabs = System.Enum.GetValues(typeof(ShopPanel.Tab)).Length;
+            var tabContents = SceneBuild.Objects(menu.ShopPanel.transform, "TabContent", shopTabs);
+            SceneBuild.Set(menu.ShopPanel, "tabContents", tabContents);
+            SceneBuild.Set(menu.ShopPanel, "tabButtons", SceneBuild.Many<ButtonBase>(menu.ShopPanel.transform, "TabButton", shopTabs));
+            var shopContainers = new[] { "chestContainer", "coinContainer", "gemContainer" };
+            for (int i = 0; i < shopTabs; i++) ((Transform)SceneBuild.Get(menu.ShopPanel, shopContainers[i])).SetParent(tabContents[i].transform, false);
+            SceneBuild.Make<LimitedPackTab>("LimitedPackTab", tabContents[(int)ShopPanel.Tab.Chest].transform);
             SceneBuild.Make<PanelGiftCode>("PanelGiftCode", ((GameObject)SceneBuild.Get(menu.SettingPanel, "tab2Panel")).transform);
             // The debug button's panel, spawned from a prefab.
             SceneBuild.Set(menu.SettingPanel, "UtilitiesPanel", SceneBuild.Prefab<UtilitiesPanel>("UtilitiesPanel").gameObject);
             SceneBuild.Make<HomeScene>("HomeScene", ui.transform);
+            // The cat NPC: its speech line (with the reveal) and the cat's button, a child of the line.
+            var npcLine = SceneBuild.Make<TMPro.TextMeshProUGUI>("NPCDialog", ui.transform);
+            npcLine.gameObject.AddComponent<TextVisibleAnim>();
+            var npc = npcLine.gameObject.AddComponent<NPCDialog>();
+            SceneBuild.Set(npc, "_txtContent", npcLine);
+            SceneBuild.Fill(npc, 2);
 
             // The guided home steps: an arrow (its first child bobs) and the targets, which carry
             // ButtonTutorial and a Canvas: the home icons (their buttons open the mail box and the
@@ -175,6 +186,8 @@ namespace Host
             var go = new GameObject("Player");
             go.transform.SetParent(parent, false);
             go.tag = "Player";
+            // Saved inactive: GameManager.ResetPlayer enables it when a level starts.
+            go.SetActive(false);
             go.AddComponent<Rigidbody2D>();
             go.AddComponent<AudioSource>();
             var collider = go.AddComponent<BoxCollider2D>();

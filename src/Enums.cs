@@ -54,6 +54,8 @@ public enum BuffDebuffType
 
 public enum CoinGemType
 {
+    Coin,
+    Gem
 }
 
 /// <summary>

@@ -22,6 +22,11 @@ public class ShopPanel : MonoFrame
     [SerializeField] private Transform chestContainer;
     [SerializeField] private ChestItem chestItemPrefab;
 
+    [Header("Coin & Gem")]
+    [SerializeField] private Transform coinContainer;
+    [SerializeField] private Transform gemContainer;
+    [SerializeField] private ShopCoinGemItem coinGemItemPrefab;
+
     private readonly List<ChestItem> chestItems = new List<ChestItem>();
 
     private void Awake()
@@ -34,7 +39,7 @@ public class ShopPanel : MonoFrame
     }
 
     /// <summary>
-    /// Builds one chest tile per chest in the data.
+    /// Builds one chest tile per chest in the data, and one coin or gem tile per shown offer.
     /// </summary>
     public void LoadData()
     {
@@ -45,6 +50,13 @@ public class ShopPanel : MonoFrame
             var item = Instantiate(chestItemPrefab, chestContainer);
             item.Init(chest);
             chestItems.Add(item);
+        }
+        coinContainer.ClearChilds();
+        gemContainer.ClearChilds();
+        foreach (var offer in DataManager.instance.ShopBaseData.ListGemCoin)
+        {
+            if (!offer.isOn) continue;
+            Instantiate(coinGemItemPrefab, offer.type == CoinGemType.Coin ? coinContainer : gemContainer).Init(offer);
         }
     }
 
