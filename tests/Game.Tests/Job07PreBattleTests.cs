@@ -47,6 +47,15 @@ public class Job07PreBattleTests
         Click(heroes[1], "mainButton");
         Assert.Equal(2, PrefData.CurrentCharacter);
 
+        // Pet: the owned pet picked here is the one that joins the level.
+        DataManager.instance.OwnedMaterials.AddItem("m1-1", 5);
+        PrefData.UpdateSpellsPet(10);
+        Assert.True(DataManager.instance.CraftPet(1));
+        Click(Panel, "btnSelectPet");
+        Play.Frames(1);
+        Click(Items<EquipPetItem>(SceneBuild.Get(Menu.Instance, "EquipPetPanel"))[0], "mainButton");
+        Assert.Equal(1, PrefData.CurrentPetID);
+
         // The level's missions, shown for Ease.
         var rows = (MonsterItemEquipment[])SceneBuild.Get(SceneBuild.Get(Panel, "leftEquipmentPanel"), "monsters");
         Assert.Equal("<color=\"white\">Defeat</color>", ((TMPro.TMP_Text)SceneBuild.Get(rows[0], "content")).text);
@@ -65,6 +74,9 @@ public class Job07PreBattleTests
         Assert.Equal(GameState.Playing, Global.Instance.GameState);
         Assert.Equal(EnemyMode.Ease, Global.Instance.EnemyMode);
         Assert.Equal(2, PlayerController.Instance.charInfor.ID);
+        var pet = UnityEngine.Object.FindObjectOfType<PetBase>();
+        Assert.Same(PlayerController.Instance.transform, pet.Player);
+        Assert.NotNull(SceneBuild.Get(pet, "petAnim"));
     }
 
     [Fact]
