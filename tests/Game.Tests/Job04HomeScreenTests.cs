@@ -50,4 +50,40 @@ public class Job04HomeScreenTests
         Top<SpellInfo>("SpellInfoPet").GetComponent<ButtonBase>().onClick.Invoke();
         Assert.Equal(InventoryPageType.Pet, SceneBuild.Get(left, "spellsType"));
     }
+
+    [Fact]
+    public void Job04_HomeScreen_CatNpcAndBackKey()
+    {
+        Assert.True(Play.ToHome());
+        // The cat says a line of its dialog; once the reveal ends, a tap on the cat reveals a new one.
+        var npc = Object.FindObjectOfType<NPCDialog>();
+        var line = (TMPro.TMP_Text)SceneBuild.Get(npc, "_txtContent");
+        var lines = ((DialogData)SceneBuild.Get(npc, "_dataSource")).ListDialog;
+        Assert.Contains(line.text, lines);
+        Play.Seconds(3);
+        Assert.Equal(line.textInfo.characterCount, line.maxVisibleCharacters);
+        ((UnityEngine.UI.Button)SceneBuild.Get(npc, "_btnCatNPC")).onClick.Invoke();
+        Play.Frames(1);
+        Assert.Contains(line.text, lines);
+        Assert.True(line.maxVisibleCharacters < line.textInfo.characterCount);
+
+        // Back closes the open panels one by one; with none open, it asks whether to quit.
+        Menu.Instance.ShowShopPanel();
+        Play.Frames(1);
+        Input.Press(KeyCode.Escape);
+        Play.Frames(1);
+        Assert.False(Menu.Instance.ShopPanel.gameObject.activeSelf);
+        for (int i = 0; i < 3 && Menu.Instance.CurrentFrame != null; i++)
+        {
+            Input.Press(KeyCode.Escape);
+            Play.Frames(1);
+        }
+        Assert.Null(Menu.Instance.CurrentFrame);
+        Assert.Null(Popup.Instance.CurrentFrame);
+        Input.Press(KeyCode.Escape);
+        Play.Frames(1);
+        var confirm = (ConfirmPopup)SceneBuild.Get(Popup.Instance, "ConfirmPopup");
+        Assert.Same(confirm, Popup.Instance.CurrentFrame);
+        Assert.Equal("Are you sure?", ((TMPro.TMP_Text)SceneBuild.Get(confirm, "contentText")).text);
+    }
 }

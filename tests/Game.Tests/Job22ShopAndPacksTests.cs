@@ -58,7 +58,35 @@ public class Job22ShopAndPacksTests
         Assert.Equal(100, PrefData.CurrentGem);
         Assert.Equal(mats, Mat("m3-2"));
         Assert.False(PrefData.IsOwnedPack("limited_pack_2"));
-        Assert.True(((GameObject[])SceneBuild.Get(Menu.Instance.ShopPanel, "tabContents"))[(int)ShopPanel.Tab.Gem].activeSelf);
+        Assert.Equal(new[] { "gem_pack_1", "gem_pack_2" }, Offers(ShopPanel.Tab.Gem));
+    }
+
+    // The shown tab's coin or gem tiles, by offer id.
+    static string[] Offers(ShopPanel.Tab tab)
+    {
+        var content = ((GameObject[])SceneBuild.Get(Menu.Instance.ShopPanel, "tabContents"))[(int)tab];
+        Assert.True(content.activeSelf);
+        return content.GetComponentsInChildren<ShopCoinGemItem>().Select(o => ((SMShopCoinGem)SceneBuild.Get(o, "info")).Id).ToArray();
+    }
+
+    // The coin tab's button shows one tile per coin offer; buying one answers unpaid and credits
+    // nothing, a purchase the test marks paid credits its coins.
+    [Fact]
+    public void Job22_CoinOffers()
+    {
+        Assert.True(Play.ToHome());
+        Menu.Instance.ShowShopPanel();
+        ((ButtonBase[])SceneBuild.Get(Menu.Instance.ShopPanel, "tabButtons"))[(int)ShopPanel.Tab.Coin].onClick.Invoke();
+        Assert.Equal(new[] { "coin_pack_1", "coin_pack_2" }, Offers(ShopPanel.Tab.Coin));
+        int coins = PrefData.CurrentCoin;
+        var buy = (ButtonBase)SceneBuild.Get(Object.FindObjectOfType<ShopCoinGemItem>(), "btnBuy");
+        buy.onClick.Invoke();
+        Assert.Equal("Pucharse Failure!", Notice());
+        Assert.Equal(coins, PrefData.CurrentCoin);
+        StoreStandIn.MarkBought("coin_pack_1");
+        buy.onClick.Invoke();
+        Assert.Equal("Buy Pile of Coins Successfully", Notice());
+        Assert.Equal(coins + 5000, PrefData.CurrentCoin);
     }
 
     // A real-money pack: the store answers unpaid (failure notice, nothing granted); a purchase the
