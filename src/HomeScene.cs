@@ -54,13 +54,14 @@ public class HomeScene : MonoBehaviour
 
     /// <summary>
     /// On the first home visit of a new day (the last claim was before today) the daily reward
-    /// panel opens, once the tutorial is done.
+    /// panel opens, once the tutorial is done; after day 7 the count starts again at day 1.
     /// </summary>
     public void CheckDailyLogin()
     {
         if (!PrefData.PlayedTutorial || Menu.Instance == null) return;
         if (PrefData.DailyRewardCheckinDate.Date < DateTime.Now.Date)
         {
+            if (PrefData.DailyRewardChecked >= 7) PrefData.DailyRewardChecked = 0;
             Menu.Instance.ShowDailyRewardPanel();
         }
     }

@@ -233,9 +233,8 @@ public class MailContentPanel : MonoBehaviour
         for (int i = 0; i < listMailBoxItem.Count; i++)
         {
             listMailBoxItem[i].OnClaimed();
-            // Relies on list items and cache entries sharing the same index, which holds only
-            // while the list is unsorted.
-            listMailCache.Data[i].IsClaim = true;
+            // The cache entry of this item's own mail, whatever order the list is shown in.
+            listMailCache.Claim(listMailBoxItem[i].MailInfo);
         }
         btnClaimGift.SetState(false);
         if (giftIcon.gameObject.activeSelf)

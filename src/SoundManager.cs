@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Music and sound effects. Background music and effects each play on their own AudioSource; the
-/// on/off switches and volumes are saved in PlayerPrefs.
+/// on/off switches and volumes are saved in PlayerPrefs. The lobby music starts with the game.
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
@@ -54,6 +54,9 @@ public class SoundManager : MonoBehaviour
     public float BackgroundVolume { get; private set; }
     public float SoundEffectVolume { get; private set; }
 
+    // The track last asked for, also while music is off.
+    AudioClipInfor currentBgm;
+
     private void Awake()
     {
         if (instance == null)
@@ -67,6 +70,11 @@ public class SoundManager : MonoBehaviour
         SoundEffectVolume = PlayerPrefs.GetFloat(SeVolumeKey, 1f);
         if (bgmSource == null) bgmSource = gameObject.AddComponent<AudioSource>();
         if (seSource == null) seSource = gameObject.AddComponent<AudioSource>();
+    }
+
+    private void Start()
+    {
+        PlayLobbyBgm();
     }
 
     public void PlaySE(AudioClip clip)
@@ -101,6 +109,7 @@ public class SoundManager : MonoBehaviour
     void PlayBgm(AudioClipInfor info)
     {
         if (info == null) return;
+        currentBgm = info;
         bgmSource.PlayBGM(info);
     }
 
@@ -121,7 +130,7 @@ public class SoundManager : MonoBehaviour
     }
 
     /// <summary>
-    /// Turning music off stops it; turning it on again restarts the last track.
+    /// Turning music off stops it; turning it on again plays the track last asked for.
     /// </summary>
     public void SetBgmStatus(bool enable)
     {
@@ -129,11 +138,7 @@ public class SoundManager : MonoBehaviour
         PlayerPrefs.SetInt(BgmEnableKey, enable ? 1 : 0);
         PlayerPrefs.Save();
         if (!enable) bgmSource.Stop();
-        else if (bgmSource.clip != null && !bgmSource.isPlaying)
-        {
-            bgmSource.volume = BackgroundVolume;
-            bgmSource.Play();
-        }
+        else PlayBgm(currentBgm);
     }
 
     public void SetSeStatus(bool enable)

@@ -194,7 +194,7 @@ namespace DG.Tweening
         }
     }
 
-    // Keeps the running tweens and steps them each frame.
+    // Keeps the running tweens and steps them each frame; Engine.Reset drops them.
     static class TweenManager
     {
         static readonly List<Tween> tweens = new List<Tween>();
@@ -206,6 +206,7 @@ namespace DG.Tweening
             {
                 hooked = true;
                 Engine.Ticked += Update;
+                Engine.Resetting += tweens.Clear;
             }
             tweens.Add(t);
         }

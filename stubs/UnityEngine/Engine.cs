@@ -28,6 +28,9 @@ namespace UnityEngine
         // Plug-ins that advance with frames hook here; receives Time.deltaTime (scaled).
         public static event Action<float> Ticked;
 
+        // Plug-ins that keep running work (DOTween's tweens) hook here; Reset clears it.
+        internal static event Action Resetting;
+
         // While a scene builder runs, Awake/OnEnable wait until it returns (as Unity sets the fields of the scene's
         // objects before any Awake).
         internal static bool building;
@@ -63,6 +66,7 @@ namespace UnityEngine
             objects.Clear();
             coroutines.Clear();
             invokes.Clear();
+            Resetting?.Invoke();
             pendingDestroy.Clear();
             PlayerPrefs.DeleteAll();
             Time.Reset();

@@ -26,7 +26,8 @@ namespace Sydelio.Common
             get { return gameObject.activeSelf; }
         }
 
-        // Set on popups cloned from a prefab: they are recycled when hidden.
+        // Set on popups cloned from a prefab: they are destroyed when hidden, so each show is a
+        // fresh copy whose Start runs again.
         public bool IsInstance { get; set; }
 
         protected virtual void Start()
@@ -55,7 +56,7 @@ namespace Sydelio.Common
             }
             if (IsInstance && (wasActive || dismissed))
             {
-                gameObject.Recycle();
+                Destroy(gameObject);
             }
             dismissed = false;
             paused = false;
