@@ -24,6 +24,15 @@ public class Job21OpenChestsTests
         Btn(detail, button).onClick.Invoke();
     }
 
+    // Taps through the opened chest until it closes, then closes the chest's detail popup.
+    static void CloseChest()
+    {
+        var gray = (UnityEngine.UI.Button)SceneBuild.Get(Object.FindObjectOfType<OpenChestPopup>(), "btnGray");
+        Assert.True(Play.Until(() => { gray.onClick.Invoke(); return Object.FindObjectOfType<OpenChestPopup>() == null; }, 30));
+        Btn(Object.FindObjectOfType<ChestDetailPopup>(), "closeButton").onClick.Invoke();
+        Play.Frames(1);
+    }
+
     static int Count(MaterialType type)
     {
         return DataManager.instance.OwnedMaterials.items.Where(m => m.MatType == type).Sum(m => m.Count);
@@ -45,22 +54,17 @@ public class Job21OpenChestsTests
         Assert.Equal(b + 10, Count(MaterialType.B));
         Assert.Equal(a + 3, Count(MaterialType.A));
         Assert.Equal(s + 1, Count(MaterialType.S));
-    }
 
-    // The special chest 3 (120 gems) drops B 40, A 30, S 5 through DropSpecialMaterialChest.
-    [Fact]
-    public void Job21_SpecialChestMaterials()
-    {
-        Assert.True(Play.ToHome());
-        Random.InitState(3);
+        // A second chest in the same launch, the special chest 3 (120 gems): B 40, A 30, S 5
+        // through DropSpecialMaterialChest.
+        CloseChest();
         PrefData.UpdateGem(150);
-        int b = Count(MaterialType.B), a = Count(MaterialType.A), s = Count(MaterialType.S);
         Open(Tile(3), "btnBuy");
         Play.Seconds(2.5f);
         Assert.Equal(30, PrefData.CurrentGem);
-        Assert.Equal(b + 40, Count(MaterialType.B));
-        Assert.Equal(a + 30, Count(MaterialType.A));
-        Assert.Equal(s + 5, Count(MaterialType.S));
+        Assert.Equal(b + 10 + 40, Count(MaterialType.B));
+        Assert.Equal(a + 3 + 30, Count(MaterialType.A));
+        Assert.Equal(s + 1 + 5, Count(MaterialType.S));
     }
 
     // Not enough gems: the prompt, nothing spent or opened; its Yes opens the shop's gem tab.

@@ -68,7 +68,8 @@ public class Job23MailBoxTests
         Assert.Equal(3, Saved().Count);
     }
 
-    // Sort shows newest first and back; delete one and delete all, each after the confirm.
+    // Sort shows newest first and back; claim all while sorted grants each mail once; delete one
+    // and delete all, each after the confirm.
     [Fact]
     public void Job23_SortAndDelete()
     {
@@ -77,6 +78,11 @@ public class Job23MailBoxTests
         var mail = Open();
         Click(mail, "btnSort");
         Assert.Equal("News,Old,Gift", Order(mail));
+        int coin = PrefData.CurrentCoin;
+        Click(mail, "btnClaimAll");
+        Play.Frames(1);
+        Assert.Equal(coin + 100, PrefData.CurrentCoin);
+        Assert.True(Saved().TrueForAll(m => m.IsClaim));
         Click(mail, "btnSort");
         Assert.Equal("Gift,News,Old", Order(mail));
 

@@ -48,4 +48,19 @@ public class Job24DailyRewardTests
         Assert.Equal(1500, PrefData.CurrentCoin);
         Assert.Equal(2, PrefData.DailyRewardChecked);
     }
+
+    // Day 7 was claimed yesterday: today's launch starts a new week at day 1.
+    [Fact]
+    public void Job24_DailyReward_NewWeekAfterDay7()
+    {
+        Play.Boot();
+        PrefData.DailyRewardChecked = 7;
+        PrefData.DailyRewardCheckinDate = DateTime.Now.AddDays(-1);
+        Play.SetReturningPlayer();
+        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
+        var day1 = CurrentDay();
+        Claim(day1).onClick.Invoke();
+        Assert.Equal(500, PrefData.CurrentCoin);
+        Assert.Equal(1, PrefData.DailyRewardChecked);
+    }
 }

@@ -63,5 +63,10 @@ public class Job30RatePopupTests
         Assert.Contains("too%20hard", mail);
         Assert.Equal(10, PrefData.CurrentGem);
         Assert.True(PrefData.RatePopupDone);
+
+        // Rated again at a later showing: five stars now go to the store.
+        ((ButtonBase)SceneBuild.Get(popup, "confirmRefund")).onClick.Invoke();
+        OpenAndRate(5);
+        Assert.StartsWith("market://", Application.openedUrls[1]);
     }
 }

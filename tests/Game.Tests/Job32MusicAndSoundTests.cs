@@ -26,7 +26,10 @@ public class Job32MusicAndSoundTests
     public void Job32_Music_LobbyAndIngameBgm()
     {
         Assert.True(Play.ToHome());
-        // A level plays the in-game music; going home plays the lobby music.
+        // The lobby music plays from the first home screen; a level plays the in-game music;
+        // going home plays the lobby music.
+        Assert.True(Bgm.isPlaying);
+        Assert.Same(Clip("lobbyBgm"), Bgm.clip);
         Global.Instance.GoGameScene(GameMode.NormalMode);
         Assert.True(Play.Until(() => Global.Instance.GameState == GameState.Playing && Bgm.isPlaying, 10));
         Assert.Same(Clip("ingameBgm"), Bgm.clip);
@@ -43,7 +46,8 @@ public class Job32MusicAndSoundTests
         Assert.False(Bgm.isPlaying);
         Assert.Equal(0, PlayerPrefs.GetInt("BackgroundMusicEnable", 1));
 
-        // Switched on again from the pause menu's settings: the music resumes at the chosen volume.
+        // Switched on again from the pause menu's settings: the level's music plays at the chosen
+        // volume.
         Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
         GameManager.Instance.ButtonController.OnButtonPauseClicked();
         Play.Frames(1);
@@ -54,6 +58,7 @@ public class Job32MusicAndSoundTests
         Part<Slider>(ingame, "sliderMusic").value = 0.4f;
         Part<Toggle>(ingame, "toggleMusic").isOn = true;
         Assert.True(Bgm.isPlaying);
+        Assert.Same(Clip("ingameBgm"), Bgm.clip);
         Assert.Equal(0.4f, Bgm.volume);
     }
 
