@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 
 /// <summary>
-/// The home screen's badges (mail, achievements, weapon craft) and the daily login check.
+/// The home screen's lobby music, badges (mail, achievements, weapon craft) and the daily login check.
 /// </summary>
 public class HomeScene : MonoBehaviour
 {
@@ -19,6 +19,7 @@ public class HomeScene : MonoBehaviour
 
     private void Start()
     {
+        SoundManager.instance.PlayLobbyBgm();
         UpdateButtonNoti();
         CheckDailyLogin();
     }

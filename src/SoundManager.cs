@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Music and sound effects. Background music and effects each play on their own AudioSource; the
-/// on/off switches and volumes are saved in PlayerPrefs. The lobby music starts with the game.
+/// on/off switches and volumes are saved in PlayerPrefs.
 /// </summary>
 public class SoundManager : MonoBehaviour
 {
@@ -70,11 +70,6 @@ public class SoundManager : MonoBehaviour
         SoundEffectVolume = PlayerPrefs.GetFloat(SeVolumeKey, 1f);
         if (bgmSource == null) bgmSource = gameObject.AddComponent<AudioSource>();
         if (seSource == null) seSource = gameObject.AddComponent<AudioSource>();
-    }
-
-    private void Start()
-    {
-        PlayLobbyBgm();
     }
 
     public void PlaySE(AudioClip clip)
