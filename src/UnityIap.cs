@@ -37,9 +37,9 @@ public class UnityIap : MonoBehaviour, IStoreListener
         pendingId = id;
         pendingSuccess = onSuccess;
         pendingFail = onFail;
-        if (controller == null)
+        if (controller == null || controller.products.WithID(id) == null)
         {
-            // The store is set up with the product on first use; the purchase follows once ready.
+            // The store is set up with the product on its first use; the purchase follows once ready.
             var builder = ConfigurationBuilder.Instance(StandardPurchasingModule.Instance());
             builder.AddProduct(id, ProductType.Consumable);
             UnityPurchasing.Initialize(this, builder);

@@ -79,7 +79,8 @@ public class Job22ShopAndPacksTests
         ((ButtonBase[])SceneBuild.Get(Menu.Instance.ShopPanel, "tabButtons"))[(int)ShopPanel.Tab.Coin].onClick.Invoke();
         Assert.Equal(new[] { "coin_pack_1", "coin_pack_2" }, Offers(ShopPanel.Tab.Coin));
         int coins = PrefData.CurrentCoin;
-        var buy = (ButtonBase)SceneBuild.Get(Object.FindObjectOfType<ShopCoinGemItem>(), "btnBuy");
+        var tiles = Object.FindObjectsOfType<ShopCoinGemItem>();
+        var buy = (ButtonBase)SceneBuild.Get(tiles[0], "btnBuy");
         buy.onClick.Invoke();
         Assert.Equal("Pucharse Failure!", Notice());
         Assert.Equal(coins, PrefData.CurrentCoin);
@@ -87,6 +88,10 @@ public class Job22ShopAndPacksTests
         buy.onClick.Invoke();
         Assert.Equal("Buy Pile of Coins Successfully", Notice());
         Assert.Equal(coins + 5000, PrefData.CurrentCoin);
+        // A second product in the same run reaches the store too.
+        StoreStandIn.MarkBought("coin_pack_2");
+        ((ButtonBase)SceneBuild.Get(tiles[1], "btnBuy")).onClick.Invoke();
+        Assert.Equal(coins + 35000, PrefData.CurrentCoin);
     }
 
     // A real-money pack: the store answers unpaid (failure notice, nothing granted); a purchase the
