@@ -152,6 +152,14 @@ namespace Host
                 var spell = SceneBuild.Make<SpellInfo>("SpellInfo" + type, top);
                 SceneBuild.Set(spell, "spellType", type);
             }
+            // The home buttons the scene wires to the menu's panels (the mail box, material bag and
+            // weapon bag icons are the tutorial's targets above).
+            var homeButtons = new System.Collections.Generic.Dictionary<string, UnityEngine.Events.UnityAction> {
+                { "MonsterPediaButton", menu.ShowMonsterPediaPanel }, { "DailyRewardButton", menu.ShowDailyRewardPanel },
+                { "AchievementButton", menu.ShowAchievementPanel }, { "SettingButton", menu.ShowSettingPanel },
+                { "MinimodeButton", menu.ShowMinimodePanel }, { "PetBagButton", menu.ShowPetBagPanel },
+                { "HeroBagButton", menu.ShowCharacterBagPanel }, { "ShopButton", () => menu.ShowShopPanel() } };
+            foreach (var button in homeButtons) SceneBuild.Make<ButtonBase>(button.Key, top).onClick.AddListener(button.Value);
         }
 
         // The story map as the scene lays it out: per zone of the map data, nine levels, a boss and a

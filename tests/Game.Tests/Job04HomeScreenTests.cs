@@ -51,6 +51,25 @@ public class Job04HomeScreenTests
         Assert.Equal(InventoryPageType.Pet, SceneBuild.Get(left, "spellsType"));
     }
 
+    // Each home button opens its panel.
+    [Fact]
+    public void Job04_HomeScreen_Buttons()
+    {
+        Assert.True(Play.ToHome());
+        var panels = new System.Collections.Generic.Dictionary<string, string> {
+            { "MonsterPediaButton", "MonsterPediaPanel" }, { "DailyRewardButton", "DailyRewardPanel" }, { "AchievementButton", "AchievementPanel" },
+            { "SettingButton", "SettingPanel" }, { "MinimodeButton", "MinimodePanel" }, { "PetBagButton", "PetBagPanel" },
+            { "HeroBagButton", "CharacterBagPanel" }, { "ShopButton", "ShopPanel" } };
+        foreach (var p in panels)
+        {
+            Top<ButtonBase>(p.Key).onClick.Invoke();
+            Play.Frames(1);
+            var panel = (MonoFrame)SceneBuild.Get(Menu.Instance, p.Value);
+            Assert.True(panel.gameObject.activeSelf, p.Value);
+            panel.Hide();
+        }
+    }
+
     [Fact]
     public void Job04_HomeScreen_CatNpcAndBackKey()
     {
