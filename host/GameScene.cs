@@ -43,7 +43,7 @@ namespace Host
             gm._TargetOfEnemy = LayerMask.GetMask("TargetOfEnemy");
             gm._xRange = 20f;
             gm._yRange = 12f;
-            gm.CanvasBossPrefab = Engine.Prefab("CanvasBossAppear");
+            gm.CanvasBossPrefab = SceneBuild.Prefab<CanvasBossAppear>("CanvasBossAppear").gameObject;
 
             gm.playerController = MakePlayer(ingame.transform);
             gm.CanvasLoading = SceneBuild.Make<CanvasLoading>("CanvasLoading");

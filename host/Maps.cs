@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Spine.Unity;
 using UnityEngine;
 
@@ -43,6 +44,9 @@ namespace Host
                 if (cache.GetPrefab(cache.Enemies, id.ToString()) == null) enemies.Add(EnemyPrefab(id).gameObject);
             cache.Enemies = enemies.ToArray();
             if (cache.ItemFinishGate == null) cache.ItemFinishGate = Gate("ItemFinishGate", GateType.Finish, null).gameObject;
+            cache.Barrels = new[] { Barrel(BarrelType.BARREL1, "Barrel1", null).gameObject };
+            cache.Chests = new[] { Chest("chest1", null).gameObject };
+            cache.ChangeAreaGate = Door("ChangeAreaGate", null).gameObject;
         }
 
         // A story map: MapManager with its MapInformation, and per section the child groups that
@@ -54,6 +58,8 @@ namespace Host
             map.MapInfo = info;
             map.leftWall = Child(go.transform, "LeftWall").transform;
             map.rightWall = Child(go.transform, "RightWall").transform;
+            Child(go.transform, "StartPoint").transform.localPosition = info.StartPoint;
+            Ground(go.transform, info.StartPoint);
             // Boss and defend maps spawn their enemies from the data; the other maps hold them placed.
             bool placed = info.Type != MapType.BOSS && info.Type != MapType.DEFEND;
             foreach (var section in info.Sections)
@@ -67,10 +73,116 @@ namespace Host
                     enemy.transform.localPosition = e.Position;
                     enemy.transform.localRotation = e.Rotation;
                     enemy.transform.localScale = e.Scale;
+                    enemy.DropInfo = e.DropInfo;
+                    enemy.UseNewCoinValue = e.UseNewCoinValue;
+                    enemy.NewCoinValue = e.NewCoinValue;
                 }
+                foreach (var b in section.Barrels)
+                    Place(Barrel(b.Type, b.Name, area.transform.Find("Barrels")), b.Position, b.Rotation, b.Scale).RewardSetting = b.Setting;
+                foreach (var c in section.Chests)
+                    Place(Chest(c.Name, area.transform.Find("Chests")), c.Position, c.Rotation, c.Scale).RewardSetting = c.Setting;
             }
             if (info.Type == MapType.BOSS) Child(go.transform, "Boss");
+            // A level whose missions name a Discovery holds a door, and the gate it leads to.
+            var level = Resources.Load<SMMapMissionData>("Data/MissionData").ListMissionData.SelectMany(m => m.ListLevelMission).FirstOrDefault(l => name == $"level{l.zone}-{l.level}");
+            if (level != null && level.ListMission.Exists(m => m.Type == SMMissionType.Discovery))
+            {
+                var door = Door("Door", go.transform);
+                door.transform.localPosition = info.StartPoint + new Vector3(16, 0, 0);
+                door._nextGate = Door("DoorExit", go.transform);
+                door._nextGate.transform.localPosition = info.StartPoint + new Vector3(24, 0, 0);
+                door._nextGate._nextGate = door;
+            }
+            if (name == AdsMap) AdsBox(go.transform, info.StartPoint + new Vector3(26, 0, 0));
+            // A zone's special map holds the checkpoints of that zone's story dialogs, named by number.
+            if (name.StartsWith("level_story_"))
+            {
+                var dialogs = SceneBuild.Asset<ConversationStory>().Conversations[int.Parse(name.Substring(12)) - 1].Contents;
+                for (int i = 0; i < dialogs.Count; i++)
+                {
+                    var point = Child(go.transform, (i + 1).ToString());
+                    point.tag = "CheckPointStory";
+                    point.AddComponent<BoxCollider2D>().isTrigger = true;
+                    point.transform.localPosition = info.StartPoint + new Vector3(8 * (i + 1), 0, 0);
+                }
+            }
             return go;
+        }
+
+        // The story map that holds an ad box and its dialog.
+        const string AdsMap = "level1-1";
+
+        // The ground the map stands on: one wide box on the "Ground" layer whose top is the start point.
+        static void Ground(Transform map, Vector3 start)
+        {
+            var ground = Child(map, "Ground");
+            ground.layer = LayerMask.NameToLayer("Ground");
+            ground.AddComponent<BoxCollider2D>().size = new Vector2(200, 1);
+            ground.transform.localPosition = start + new Vector3(90, -0.5f, 0);
+        }
+
+        static T Place<T>(T c, Vector3 position, Quaternion rotation, Vector3 scale) where T : Component
+        {
+            c.transform.localPosition = position;
+            c.transform.localRotation = rotation;
+            c.transform.localScale = scale;
+            return c;
+        }
+
+        // A barrel ("Barrel1"): its sprite, the trigger the sword hits and the broken pieces it leaves.
+        static Barrel Barrel(BarrelType type, string name, Transform parent)
+        {
+            var go = parent == null ? Engine.Prefab(name) : Child(parent, name);
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<BoxCollider2D>().isTrigger = true;
+            var barrel = go.AddComponent<Barrel>();
+            barrel.Type = type;
+            var pieces = SceneBuild.Prefab<BrokeEffect>("BrokeEffect");
+            foreach (var piece in pieces.GetComponentsInChildren<Rigidbody2D>()) piece.gameObject.AddComponent<SpriteRenderer>();
+            barrel.BrokeEffect = pieces.gameObject;
+            return barrel;
+        }
+
+        // A chest ("chest1"): its closed and open sprites and the trigger the sword hits.
+        static Chest Chest(string name, Transform parent)
+        {
+            var go = parent == null ? Engine.Prefab(name) : Child(parent, name);
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<BoxCollider2D>().isTrigger = true;
+            var chest = go.AddComponent<Chest>();
+            var sprites = SceneBuild.Sprites(name + "_", 2);
+            chest.CloseSprite = sprites[0];
+            chest.OpenSprite = sprites[1];
+            return chest;
+        }
+
+        // A door (change-area gate) and the button over it that a tap takes (GateButton).
+        static LevelGate Door(string name, Transform parent)
+        {
+            var door = Gate(name, GateType.ChangeArea, parent);
+            UnityEngine.Object.DestroyImmediate(door._nextGate.gameObject);
+            door.GetInsideButton.AddComponent<BoxCollider2D>().isTrigger = true;
+            door.GetInsideButton.AddComponent<GateButton>();
+            return door;
+        }
+
+        // The ad box (its egg prefab drops coins) and, beside it, the ad dialog that offers a reward.
+        static void AdsBox(Transform map, Vector3 at)
+        {
+            var egg = SceneBuild.Prefab<AdsEgg>("AdsEgg");
+            egg.gameObject.AddComponent<Rigidbody2D>();
+            egg.gameObject.AddComponent<CircleCollider2D>();
+            egg.CoinValue = 5;
+            var box = SceneBuild.Make<AdsBox>("AdsBox", map);
+            box.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            box.transform.localPosition = at;
+            SceneBuild.Set(box, "_eggPrefab", egg.gameObject);
+            var dialog = SceneBuild.Make<AdsDialog>("AdsDialog", map);
+            dialog.gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
+            dialog.transform.localPosition = at + new Vector3(4, 0, 0);
+            SceneBuild.Set(dialog, "_rewardPrefab", egg.gameObject);
+            ((SkeletonAnimation)SceneBuild.Get(dialog, "_animation")).gameObject.AddComponent<MeshRenderer>();
+            ((GameObject)SceneBuild.Get(dialog, "_btnClaim")).AddComponent<BoxCollider2D>();
         }
 
         // A collect mini map (matrix, jump): its start point, the finish gate it holds, and sections
@@ -88,7 +200,6 @@ namespace Host
             }
             var go = StoryMap(name, info);
             foreach (var section in info.Sections) Child(go.transform.Find(section.Name), "Collectibles_spawn");
-            Child(go.transform, "StartPoint");
             var gate = Gate("FinishGate", GateType.Finish, go.transform);
             gate.tag = "FinishGate";
             gate.transform.localPosition = new Vector3(10 * sections, 1, 0);

@@ -1,3 +1,4 @@
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -31,6 +32,13 @@ public class Job08PlayALevelTests
         Assert.Equal(GameState.Playing, Global.Instance.GameState);
         Assert.Equal("level1-1", GameManager.Instance.GetCurrentLevelName());
         Assert.NotNull(Object.FindObjectOfType<Enemy1>());
+        Assert.Equal(GameManager.Instance.MapData.StartPoint, player.transform.position);
+
+        // The ground under the start point lets the hero jump: up at the jump speed, counted.
+        buttons.OnButtonJumpClicked();
+        Assert.Equal(1, GameStats.instance.playerJumpTimes);
+        Assert.Equal(18f, player.PlayerRigidbody.velocity.y);
+        Play.Frames(1);
 
         // Hold right for half a second: the hero runs right; the attack button starts its cooldown.
         float x = player.transform.position.x;
@@ -53,7 +61,7 @@ public class Job08PlayALevelTests
         Assert.Equal(full, HPText(player));
 
         // The finish gate: it closes behind the hero and the win panel shows.
-        var gate = Object.FindObjectOfType<LevelGate>();
+        var gate = Object.FindObjectsOfType<LevelGate>().First(g => g.Type == GateType.Finish);
         Send(player, "OnTriggerEnter2D", gate.GetComponent<Collider2D>());
         Play.Seconds(1);
         Assert.False(gate.gameObject.activeSelf);

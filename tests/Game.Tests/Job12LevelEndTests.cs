@@ -1,3 +1,4 @@
+using System.Linq;
 using Host;
 using Sydelio.Common;
 using UnityEngine;
@@ -51,7 +52,7 @@ public class Job12LevelEndTests
         var coin = DropItemSystem.Instance.GetComponentInChildren<CoinItem>();
         Send(coin, "OnCollisionEnter2D", new Collision2D { collider = new GameObject { layer = LayerMask.NameToLayer("Ground") }.AddComponent<BoxCollider2D>() });
         Send(player, "OnTriggerStay2D", coin.GetComponent<Collider2D>());
-        Send(player, "OnTriggerEnter2D", Object.FindObjectOfType<LevelGate>().GetComponent<Collider2D>());
+        Send(player, "OnTriggerEnter2D", Object.FindObjectsOfType<LevelGate>().First(g => g.Type == GateType.Finish).GetComponent<Collider2D>());
         Play.Seconds(1);
         var win = MenuEndGame.Instance.GameWinPanel;
         Assert.True(win.gameObject.activeInHierarchy);

@@ -1,6 +1,9 @@
-// Stand-in for Unity's 2D physics: bodies and colliders hold their values, queries find nothing
-// (no hits, no contacts), and nothing is simulated.
+// Stand-in for Unity's 2D physics: bodies and colliders hold their values and nothing is simulated
+// (no contacts). A cast or overlap query is a plain box test: it reports the enabled colliders on the
+// asked layers whose box the box (or point) swept along the cast crosses, nearest first.
 using System;
+using System.Collections.Generic;
+using System.Linq;
 
 namespace UnityEngine
 {
@@ -23,15 +26,36 @@ namespace UnityEngine
     {
         public static Vector2 gravity = new Vector2(0f, -9.81f);
 
-        static readonly RaycastHit2D[] none = new RaycastHit2D[0];
+        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return First(Cast(origin, Vector2.zero, direction, distance, layerMask)); }
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) { return Cast(origin, Vector2.zero, direction, distance, layerMask); }
+        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth)
+        {
+            return Cast(origin, Vector2.zero, direction, distance, layerMask).Where(h => h.collider.transform.position.z >= minDepth && h.collider.transform.position.z <= maxDepth).ToArray();
+        }
+        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) { return First(Cast(origin, size, direction, distance, layerMask)); }
+        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) { return Cast(origin, size, direction, distance, layerMask); }
+        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask) { return First(Cast(origin, Vector2.one * (2f * radius), direction, distance, layerMask)); }
+        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) { return Cast(point, Vector2.one * (2f * radius), Vector2.zero, 0f, layerMask).Select(h => h.collider).ToArray(); }
 
-        public static RaycastHit2D Raycast(Vector2 origin, Vector2 direction, float distance, int layerMask) { return default(RaycastHit2D); }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask) { return none; }
-        public static RaycastHit2D[] RaycastAll(Vector2 origin, Vector2 direction, float distance, int layerMask, float minDepth, float maxDepth) { return none; }
-        public static RaycastHit2D BoxCast(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) { return default(RaycastHit2D); }
-        public static RaycastHit2D[] BoxCastAll(Vector2 origin, Vector2 size, float angle, Vector2 direction, float distance, int layerMask) { return none; }
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance, int layerMask) { return default(RaycastHit2D); }
-        public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask) { return new Collider2D[0]; }
+        static RaycastHit2D First(RaycastHit2D[] hits) { return hits.Length > 0 ? hits[0] : default(RaycastHit2D); }
+
+        // The box at origin swept along direction for distance; boxes that only touch it do not count.
+        static RaycastHit2D[] Cast(Vector2 origin, Vector2 size, Vector2 direction, float distance, int layerMask)
+        {
+            direction.Normalize();
+            Vector2 end = origin + direction * distance, half = size * 0.5f;
+            Vector2 min = new Vector2(Math.Min(origin.x, end.x), Math.Min(origin.y, end.y)) - half;
+            Vector2 max = new Vector2(Math.Max(origin.x, end.x), Math.Max(origin.y, end.y)) + half;
+            var hits = new List<RaycastHit2D>();
+            foreach (var c in Object.FindObjectsOfType<Collider2D>())
+            {
+                if (!c.enabled || (layerMask & (1 << c.gameObject.layer)) == 0) continue;
+                Bounds b = c.bounds;
+                if (min.x >= b.max.x || b.min.x >= max.x || min.y >= b.max.y || b.min.y >= max.y) continue;
+                hits.Add(new RaycastHit2D { collider = c, point = new Vector2(Mathf.Clamp(origin.x, b.min.x, b.max.x), Mathf.Clamp(origin.y, b.min.y, b.max.y)) });
+            }
+            return hits.OrderBy(h => (h.point - origin).sqrMagnitude).ToArray();
+        }
     }
 
     public struct RaycastHit2D
