@@ -89,4 +89,50 @@ public class Job08PlayALevelTests
         Play.Seconds(2);
         Assert.Equal(full, HPText(player));
     }
+
+    static void Tap()
+    {
+        Input.Press(KeyCode.Mouse0);
+        Play.Frames(1);
+    }
+
+    // Zone 1's special map holds the story checkpoints: each shows its dialog, taps go through its
+    // lines and close it, and the last dialog's end finishes the map.
+    [Fact]
+    public void Job08_StoryDialog()
+    {
+        Play.Boot();
+        PrefData.UnlockedLevel = 3;
+        Play.SetReturningPlayer();
+        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
+        var special = ((StoryMapSpecialItem[])SceneBuild.Get(Menu.Instance.MapSelection, "specialMapItems"))[0];
+        ((UnityEngine.UI.Button)SceneBuild.Get(special, "mainButton")).onClick.Invoke();
+        Play.Frames(1);
+        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnStartBattle")).onClick.Invoke();
+        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        Assert.Equal("level_story_1", GameManager.Instance.GetCurrentLevelName());
+        var player = PlayerController.Instance;
+        var map = GameManager.Instance.CurrentMapManager.transform;
+
+        Send(player, "OnTriggerEnter2D", map.Find("1").GetComponent<Collider2D>());
+        var dialog = Object.FindObjectOfType<CanvasBossAppear>();
+        var line = (TMPro.TMP_Text)SceneBuild.Get(dialog, "txtLine");
+        Assert.Equal("Who is shaking the trees?", line.text);
+        Assert.Equal(0f, Time.timeScale);
+        Tap();
+        Assert.Equal("Show yourself!", line.text);
+        Tap();
+        Assert.Equal("I am the Old Root.", line.text);
+        for (int i = 0; i < 3; i++) Tap();
+        Assert.False(dialog.gameObject.activeSelf);
+        Assert.False(MenuEndGame.Instance.GameWinPanel.gameObject.activeInHierarchy);
+
+        Send(player, "OnTriggerEnter2D", map.Find("2").GetComponent<Collider2D>());
+        Assert.Equal("Your slimes are gone.", line.text);
+        for (int i = 0; i < 4; i++) Tap();
+        Assert.False(dialog.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Play.Seconds(1);
+        Assert.True(MenuEndGame.Instance.GameWinPanel.gameObject.activeInHierarchy);
+    }
 }

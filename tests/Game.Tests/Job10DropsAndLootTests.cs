@@ -9,7 +9,7 @@ public class Job10DropsAndLootTests
     static void EnterLevel()
     {
         Assert.True(Play.ToHome());
-        Random.InitState(10);
+        Random.InitState(3);
         Global.Instance.GoGameScene();
         Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
     }
@@ -17,15 +17,6 @@ public class Job10DropsAndLootTests
     static T[] Drops<T>() where T : Component
     {
         return DropItemSystem.Instance.GetComponentsInChildren<T>().Where(d => d.gameObject.activeSelf).ToArray();
-    }
-
-    // A barrel placed in the map, with its reward setting and its broken pieces.
-    static Barrel PlaceBarrel(RewardSetting reward)
-    {
-        var barrel = new GameObject("Barrel1").AddComponent<Barrel>();
-        barrel.BrokeEffect = SceneBuild.Prefab<BrokeEffect>("BrokeEffect").gameObject;
-        barrel.RewardSetting = reward;
-        return barrel;
     }
 
     // The item lands on the ground, then the hero walks over it.
@@ -43,37 +34,32 @@ public class Job10DropsAndLootTests
         var player = PlayerController.Instance;
         var sword = Sword();
 
-        // The slime's death drops its coin value (3) in bronze coins; picking one up counts 1 coin.
+        // The slime's death drops its coin value (3) in bronze coins and its material (m1-1, from the
+        // map data: 2 with this seed); picking them up counts 1 coin and the materials.
         var slime = Object.FindObjectOfType<Enemy1>();
         for (int i = 0; i < 10 && !slime.IsDead(); i++) { Send(slime, "OnTriggerEnter2D", sword); Play.Seconds(1); }
         var coins = Drops<CoinItem>();
         Assert.Equal(3, coins.Length);
         Collect(player, coins[0]);
         Assert.Equal(1, player.GetIntCoinTotal());
+        foreach (var m in Drops<DropItem>().Where(d => d.Type == DropItemType.MATERIAL)) Collect(player, m);
+        Assert.Equal(2, player.collectedDropItems.Single(m => m.Id == "m1-1").Count);
 
-        // A material drop picked up goes to the run's collected materials.
-        DropItemSystem.Instance.DropMaterials(player.transform.position, new System.Collections.Generic.List<MaterialDropInfo>
-            { new MaterialDropInfo { MaterialId = "m1-1", DropRates = 100, Quantity = 1, QuantityMin = 1 } });
-        Collect(player, Drops<DropItem>().Single(d => d.Type == DropItemType.MATERIAL));
-        Assert.Equal(1, player.collectedDropItems.Single(m => m.Id == "m1-1").Count);
-
-        // A barrel breaks on the third sword hit and drops its coin.
-        var barrel = PlaceBarrel(new RewardSetting { RewardType = BarrelRewardType.Coin });
+        // The map's barrel breaks on the third sword hit and drops its coins (2).
+        var barrel = Object.FindObjectOfType<Barrel>();
         int before = Drops<CoinItem>().Length;
         Send(barrel, "OnTriggerEnter2D", sword);
         Send(barrel, "OnTriggerEnter2D", sword);
         Assert.Equal(before, Drops<CoinItem>().Length);
         Send(barrel, "OnTriggerEnter2D", sword);
-        Assert.Equal(before + 1, Drops<CoinItem>().Length);
+        Assert.Equal(before + 2, Drops<CoinItem>().Length);
 
-        // A chest opens on its third hit, drops once, and takes no more hits.
-        var chest = new GameObject("chest1", typeof(SpriteRenderer), typeof(BoxCollider2D)).AddComponent<Chest>();
-        chest.OpenSprite = Sprite.Create(null, default, default);
-        chest.RewardSetting = new RewardSetting { RewardType = BarrelRewardType.Coin };
+        // The map's chest opens on its third hit, drops once (5 coins), and takes no more hits.
+        var chest = Object.FindObjectOfType<Chest>();
         for (int i = 0; i < 4; i++) Send(chest, "OnTriggerEnter2D", sword);
         Assert.False(chest.IsLive);
         Assert.Same(chest.OpenSprite, chest.Render.sprite);
-        Assert.Equal(before + 2, Drops<CoinItem>().Length);
+        Assert.Equal(before + 7, Drops<CoinItem>().Length);
 
         // A gold pile gives a coin on each hit (rate 100) until its hits run out, then goes.
         var gold = new GameObject("BigGold").AddComponent<BigGold>();

@@ -42,10 +42,11 @@ public class Job13LevelMissionsTests
         Assert.True(Play.ToHome());
         StartLevel11();
         KillE2();
-        var door = new GameObject("Door") { layer = LayerMask.NameToLayer("Gate") };
-        door.AddComponent<BoxCollider2D>().isTrigger = true;
-        door.AddComponent<LevelGate>().Type = GateType.AutoTranferArea;
-        Enter(door.GetComponent<LevelGate>());
+        // The level's door: its button's tap takes the hero through to the gate it leads to.
+        var door = Object.FindObjectsOfType<LevelGate>().First(g => g.Type == GateType.ChangeArea);
+        PlayerController.Instance.GoGate(door);
+        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        Assert.Equal(door._nextGate.transform.position.x, PlayerController.Instance.transform.position.x);
         Finish();
 
         // Discovery done (1 star); one of three kills counted.

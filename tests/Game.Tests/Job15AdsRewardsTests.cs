@@ -6,28 +6,31 @@ using static Hits;
 
 public class Job15AdsRewardsTests
 {
-    // A box placed in a level: each sword hit counts down, the last one plays the rewarded video
-    // (the stand-in reports it finished) and drops an egg, and the box goes.
+    // The level's ad box: each sword hit counts down, the last one plays the rewarded video (the
+    // stand-in reports it finished) and drops an egg, and the box goes; the egg lands and gives its
+    // coins.
     [Fact]
     public void Job15_AdsRewards()
     {
         Assert.True(Play.ToHome());
-        var egg = SceneBuild.Prefab<AdsEgg>("AdsEgg");
-        egg.gameObject.AddComponent<Rigidbody2D>();
-        var prefab = SceneBuild.Prefab<AdsBox>("AdsBox");
-        SceneBuild.Set(prefab, "_eggPrefab", egg.gameObject);
-        var box = Object.Instantiate(prefab);
+        Global.Instance.GoGameScene();
+        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        var box = Object.FindObjectOfType<AdsBox>();
         var sword = Sword();
 
         Send(box, "OnTriggerEnter2D", sword);
         Send(box, "OnTriggerEnter2D", sword);
         Assert.Null(Object.FindObjectOfType<AdsEgg>());
         Send(box, "OnTriggerEnter2D", sword);
-        var dropped = Object.FindObjectOfType<AdsEgg>();
-        Assert.NotNull(dropped);
-        Assert.Equal(new Vector2(0, 6), dropped.GetComponent<Rigidbody2D>().velocity);
+        var egg = Object.FindObjectOfType<AdsEgg>();
+        Assert.NotNull(egg);
+        Assert.Equal(new Vector2(0, 6), egg.GetComponent<Rigidbody2D>().velocity);
         Play.Seconds(0.5f);
-        Assert.True(box == null || !box.gameObject.activeSelf);
+        Assert.True(box == null);
+
+        var ground = GameManager.Instance.CurrentMapManager.transform.Find("Ground").GetComponent<Collider2D>();
+        Send(egg, "OnCollisionEnter2D", new Collision2D { collider = ground });
+        Assert.Equal(egg.CoinValue, DropItemSystem.Instance.GetComponentsInChildren<CoinItem>().Length);
     }
 
     // The win panel's ×2 button: the video finishes, the coins and materials are given once more,
