@@ -1,7 +1,7 @@
 using System.Reflection;
 using UnityEngine;
 
-// What the physics would report (the stand-in reports nothing): a Unity message sent to the object
+// What the physics would report (the stand-in sends no contact messages): a Unity message sent to the object
 // hit, and the hero's sword box, a trigger on the "Sword" layer.
 static class Hits
 {
