@@ -138,7 +138,7 @@ namespace Host
             var barrel = go.AddComponent<Barrel>();
             barrel.Type = type;
             var pieces = SceneBuild.Prefab<BrokeEffect>("BrokeEffect");
-            foreach (var piece in pieces.GetComponentsInChildren<Rigidbody2D>()) piece.gameObject.AddComponent<SpriteRenderer>();
+            foreach (var piece in pieces.GetComponentsInChildren<Rigidbody2D>(true)) piece.gameObject.AddComponent<SpriteRenderer>();
             barrel.BrokeEffect = pieces.gameObject;
             return barrel;
         }

@@ -45,7 +45,7 @@ public class Job10DropsAndLootTests
         foreach (var m in Drops<DropItem>().Where(d => d.Type == DropItemType.MATERIAL)) Collect(player, m);
         Assert.Equal(2, player.collectedDropItems.Single(m => m.Id == "m1-1").Count);
 
-        // The map's barrel breaks on the third sword hit and drops its coins (2).
+        // The map's barrel breaks on the third sword hit and drops its coins (2); its pieces fade and go.
         var barrel = Object.FindObjectOfType<Barrel>();
         int before = Drops<CoinItem>().Length;
         Send(barrel, "OnTriggerEnter2D", sword);
@@ -60,6 +60,9 @@ public class Job10DropsAndLootTests
         Assert.False(chest.IsLive);
         Assert.Same(chest.OpenSprite, chest.Render.sprite);
         Assert.Equal(before + 7, Drops<CoinItem>().Length);
+        // The barrel's broken pieces fade and go.
+        Play.Seconds(3);
+        Assert.Null(Object.FindObjectOfType<BrokeEffect>());
 
         // A gold pile gives a coin on each hit (rate 100) until its hits run out, then goes.
         var gold = new GameObject("BigGold").AddComponent<BigGold>();
