@@ -1,3 +1,4 @@
+using System.Linq;
 using Host;
 using UnityEngine;
 using Xunit;
@@ -31,6 +32,13 @@ public class Job08PlayALevelTests
         Assert.Equal(GameState.Playing, Global.Instance.GameState);
         Assert.Equal("level1-1", GameManager.Instance.GetCurrentLevelName());
         Assert.NotNull(Object.FindObjectOfType<Enemy1>());
+        Assert.Equal(GameManager.Instance.MapData.StartPoint, player.transform.position);
+
+        // The ground under the start point lets the hero jump: up at the jump speed, counted.
+        buttons.OnButtonJumpClicked();
+        Assert.Equal(1, GameStats.instance.playerJumpTimes);
+        Assert.Equal(18f, player.PlayerRigidbody.velocity.y);
+        Play.Frames(1);
 
         // Hold right for half a second: the hero runs right; the attack button starts its cooldown.
         float x = player.transform.position.x;
@@ -53,7 +61,7 @@ public class Job08PlayALevelTests
         Assert.Equal(full, HPText(player));
 
         // The finish gate: it closes behind the hero and the win panel shows.
-        var gate = Object.FindObjectOfType<LevelGate>();
+        var gate = Object.FindObjectsOfType<LevelGate>().First(g => g.Type == GateType.Finish);
         Send(player, "OnTriggerEnter2D", gate.GetComponent<Collider2D>());
         Play.Seconds(1);
         Assert.False(gate.gameObject.activeSelf);
@@ -80,5 +88,51 @@ public class Job08PlayALevelTests
         Send(player, "OnCollisionEnter2D", new Collision2D { collider = Thing("Trap") });
         Play.Seconds(2);
         Assert.Equal(full, HPText(player));
+    }
+
+    static void Tap()
+    {
+        Input.Press(KeyCode.Mouse0);
+        Play.Frames(1);
+    }
+
+    // Zone 1's special map holds the story checkpoints: each shows its dialog, taps go through its
+    // lines and close it, and the last dialog's end finishes the map.
+    [Fact]
+    public void Job08_StoryDialog()
+    {
+        Play.Boot();
+        PrefData.UnlockedLevel = 3;
+        Play.SetReturningPlayer();
+        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
+        var special = ((StoryMapSpecialItem[])SceneBuild.Get(Menu.Instance.MapSelection, "specialMapItems"))[0];
+        ((UnityEngine.UI.Button)SceneBuild.Get(special, "mainButton")).onClick.Invoke();
+        Play.Frames(1);
+        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnStartBattle")).onClick.Invoke();
+        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        Assert.Equal("level_story_1", GameManager.Instance.GetCurrentLevelName());
+        var player = PlayerController.Instance;
+        var map = GameManager.Instance.CurrentMapManager.transform;
+
+        Send(player, "OnTriggerEnter2D", map.Find("1").GetComponent<Collider2D>());
+        var dialog = Object.FindObjectOfType<CanvasBossAppear>();
+        var line = (TMPro.TMP_Text)SceneBuild.Get(dialog, "txtLine");
+        Assert.Equal("Who is shaking the trees?", line.text);
+        Assert.Equal(0f, Time.timeScale);
+        Tap();
+        Assert.Equal("Show yourself!", line.text);
+        Tap();
+        Assert.Equal("I am the Old Root.", line.text);
+        for (int i = 0; i < 3; i++) Tap();
+        Assert.False(dialog.gameObject.activeSelf);
+        Assert.False(MenuEndGame.Instance.GameWinPanel.gameObject.activeInHierarchy);
+
+        Send(player, "OnTriggerEnter2D", map.Find("2").GetComponent<Collider2D>());
+        Assert.Equal("Your slimes are gone.", line.text);
+        for (int i = 0; i < 4; i++) Tap();
+        Assert.False(dialog.gameObject.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Play.Seconds(1);
+        Assert.True(MenuEndGame.Instance.GameWinPanel.gameObject.activeInHierarchy);
     }
 }
