@@ -207,6 +207,7 @@ namespace Host
             var go = new GameObject("Player");
             go.transform.SetParent(parent, false);
             go.tag = "Player";
+            go.layer = LayerMask.NameToLayer("Character");
             // Saved inactive: GameManager.ResetPlayer enables it when a level starts.
             go.SetActive(false);
             go.AddComponent<Rigidbody2D>();

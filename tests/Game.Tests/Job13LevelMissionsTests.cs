@@ -42,9 +42,13 @@ public class Job13LevelMissionsTests
         Assert.True(Play.ToHome());
         StartLevel11();
         KillE2();
-        // The level's door: its button's tap takes the hero through to the gate it leads to.
-        var door = Object.FindObjectsOfType<LevelGate>().First(g => g.Type == GateType.ChangeArea);
-        PlayerController.Instance.GoGate(door);
+        // The level's door: with the hero at it, its button shows, and a tap on the button takes the hero
+        // through to the gate it leads to.
+        var door = Object.FindObjectsOfType<LevelGate>().First(g => g.Type == GateType.ChangeArea && g._nextGate.transform.position.x > g.transform.position.x);
+        PlayerController.Instance.transform.position = door.transform.position;
+        Assert.True(Play.Until(() => door.GetInsideButton.activeSelf, 2));
+        Input.Press(KeyCode.Mouse0, Camera.main.WorldToScreenPoint(door.GetInsideButton.transform.position));
+        Play.Frames(1);
         Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
         Assert.Equal(door._nextGate.transform.position.x, PlayerController.Instance.transform.position.x);
         Finish();

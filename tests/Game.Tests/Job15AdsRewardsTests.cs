@@ -31,6 +31,15 @@ public class Job15AdsRewardsTests
         var ground = GameManager.Instance.CurrentMapManager.transform.Find("Ground").GetComponent<Collider2D>();
         Send(egg, "OnCollisionEnter2D", new Collision2D { collider = ground });
         Assert.Equal(egg.CoinValue, DropItemSystem.Instance.GetComponentsInChildren<CoinItem>().Length);
+
+        // The ad dialog: the hero walks in, a tap on its claim button plays the video and drops its reward.
+        var dialog = Object.FindObjectOfType<AdsDialog>();
+        Send(dialog, "OnTriggerEnter2D", PlayerController.Instance._thisCollider);
+        Input.Press(KeyCode.Mouse0, Camera.main.WorldToScreenPoint(((GameObject)SceneBuild.Get(dialog, "_btnClaim")).transform.position));
+        Play.Frames(1);
+        Assert.NotNull(Object.FindObjectOfType<AdsEgg>());
+        Play.Seconds(0.5f);
+        Assert.True(dialog == null || !dialog.gameObject.activeInHierarchy);
     }
 
     // The win panel's ×2 button: the video finishes, the coins and materials are given once more,

@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Input: no keyboard, mouse or touch of its own. A key or mouse button is down only for the
-// one frame that the host or a test presses it (Engine.Step clears it); every other key and button is up.
+// one frame that the host or a test presses it (Engine.Step clears it), a mouse button at the screen point given;
+// every other key and button is up.
 using System;
 using System.Collections.Generic;
 
@@ -19,11 +20,13 @@ namespace UnityEngine
     public static class Input
     {
         static readonly HashSet<KeyCode> pressed = new HashSet<KeyCode>();
+        static Vector3 mouse;
 
-        public static Vector3 mousePosition { get { return Vector3.zero; } }
+        public static Vector3 mousePosition { get { return mouse; } }
 
-        // Stand-in only: the key (or mouse button, as KeyCode.Mouse0 + button) is pressed and let go on the next frame.
-        public static void Press(KeyCode key) { pressed.Add(key); }
+        // Stand-in only: the key (or mouse button, as KeyCode.Mouse0 + button, at the screen point mouseAt) is
+        // pressed and let go on the next frame.
+        public static void Press(KeyCode key, Vector3 mouseAt = default(Vector3)) { pressed.Add(key); mouse = mouseAt; }
 
         internal static void EndFrame() { pressed.Clear(); }
 

@@ -113,7 +113,11 @@ namespace UnityEngine
 
         internal virtual Vector2 LocalSize() { return Vector2.zero; }
 
-        public bool OverlapPoint(Vector2 point) { return false; }
+        public bool OverlapPoint(Vector2 point)
+        {
+            Bounds b = bounds;
+            return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
+        }
     }
 
     public class BoxCollider2D : Collider2D
