@@ -268,11 +268,13 @@ namespace Host
             return go;
         }
 
-        // The tutorial map: training dummies (Enemy0) and the exit gate they open.
+        // The tutorial map: its start point and ground, training dummies (Enemy0) and the exit gate they open.
         static GameObject TutorialMap()
         {
             var go = Engine.Prefab("level-tutorial");
             var tutorial = go.AddComponent<TutorialMap>();
+            Child(go.transform, "StartPoint");
+            Ground(go.transform, Vector3.zero);
             var dummies = new Enemy0[2];
             for (int i = 0; i < dummies.Length; i++)
             {
