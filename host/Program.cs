@@ -95,6 +95,8 @@ namespace Host
                 Console.WriteLine("[home] story map: zone " + node.data.zone + ", level " + node.data.level + " (" + node.name + ")");
             else
                 Console.WriteLine("[home] story map: no level selected");
+            var cat = UnityEngine.Object.FindObjectOfType<NPCDialog>();
+            if (cat != null) Console.WriteLine("[home] cat: " + ((TMPro.TMP_Text)SceneBuild.Get(cat, "_txtContent")).text);
             var open = Menu.Instance.CurrentFrame;
             if (open != null) Console.WriteLine("[home] open panel: " + open.GetType().Name);
             var intro = UnityEngine.Object.FindObjectOfType<CanvasIntro>();
