@@ -18,6 +18,12 @@ public class ScrollListWeapon : ScrollListInventory<WeaponInfor>
     {
         base.LoadItemData();
         SpawnBtnInventory(DataManager.instance.UserWeaponData.Datas);
+        // The tutorial's craft step crafts the boomerang (weapon 6): the list opens on its card.
+        if (Global.Instance.GameMode == GameMode.Tutorial)
+        {
+            int index = DataManager.instance.UserWeaponData.Datas.FindIndex(w => w.n_Id == 6);
+            foreach (var btn in listBtnInventory) btn.anchoredPosition -= new Vector2(index * (btn.sizeDelta.x + spacing), 0);
+        }
     }
 
     public void SpawnBtnInventory(List<WeaponInfor> weaponInfors)

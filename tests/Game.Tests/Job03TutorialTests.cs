@@ -77,11 +77,8 @@ public class Job03TutorialTests
         Assert.False(Menu.Instance.MaterialBagPanel.gameObject.activeSelf);
         Assert.Equal(TutorialStep.CraftBommerang, guide.CurrentStep);
 
-        // The weapon bag opens on the sword; its next arrow brings the boomerang (weapon 6), crafted
-        // from the gift's other materials.
+        // The weapon bag opens on the boomerang (weapon 6), crafted from the gift's other materials.
         Tap("weaponBagIcon", 0.6f);
-        ((ButtonBase)SceneBuild.Get(Menu.Instance.WeaponBagPanel.InventoryLeftPanelInfo, "btnnextInventory")).onClick.Invoke();
-        Play.Seconds(0.5f);
         Tap("craftWeapon");
         Assert.True(PrefData.HasWeaponCrafting(6));
         Assert.Equal(0, DataManager.instance.GetOwnedMaterialCount("m3-2"));
