@@ -1,4 +1,5 @@
 using System;
+using Sydelio.Common;
 using UnityEngine;
 
 /// <summary>
@@ -15,6 +16,8 @@ public class HomeScene : MonoBehaviour
     private void Awake()
     {
         Instance = this;
+        // A count an achievement follows has moved (also on the way home from a level).
+        EventDispatcher.AddListener(EventKey.OnUpdateAchievement, UpdateButtonNoti);
     }
 
     private void Start()
@@ -26,6 +29,7 @@ public class HomeScene : MonoBehaviour
 
     private void OnDestroy()
     {
+        EventDispatcher.RemoveListener(EventKey.OnUpdateAchievement, UpdateButtonNoti);
         if (Instance == this) Instance = null;
     }
 

@@ -8,7 +8,7 @@ public class Job16CraftAWeaponTests
     const int Axe = 2; // Great Axe: 600 s craft, m1-1 x12 + m1-2 x4, 30 sword spells
 
     // The materials and spells the axe takes, the weapon bag open on the axe.
-    static WeaponCraftContent OpenAxe(int spells = 30)
+    internal static WeaponCraftContent OpenAxe(int spells = 30)
     {
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 12);
         DataManager.instance.OwnedMaterials.AddItem("m1-2", 4);

@@ -24,20 +24,15 @@ public class Job25AchievementsTests
         var badge = (GameObject)SceneBuild.Get(HomeScene.Instance, "achievementNoti");
         Assert.False(badge.activeSelf);
 
-        // 16 materials collected, then the axe crafted from them (the third sword).
-        DataManager.instance.OwnedMaterials.AddItem("m1-1", 12);
-        DataManager.instance.OwnedMaterials.AddItem("m1-2", 4);
-        PrefData.UpdateSpellsSword(30);
-        Menu.Instance.ShowSwordBagPanel();
-        Play.Frames(2);
-        var craft = Object.FindObjectOfType<WeaponCraftContent>();
-        craft.OnUpdateWeaponInfo(DataManager.instance.GetWeapon(Axe));
+        // 16 materials collected, then the axe crafted from them (the third sword): the badge lights
+        // as soon as a count moves, with the bag still open.
+        var craft = Job16CraftAWeaponTests.OpenAxe();
         ((ButtonBase)SceneBuild.Get(craft, "btnCraft")).onClick.Invoke();
         PrefData.SetWeaponCrafting(Axe, Utilities.GetCurrentUnixTime() - 601);
         Play.Frames(2);
         Assert.True(DataManager.instance.IsOwnedWeapon(Axe));
-        Menu.Instance.WeaponBagPanel.Hide();
         Assert.True(badge.activeSelf);
+        Menu.Instance.WeaponBagPanel.Hide();
 
         // Collector (10 materials: 500 coins) and Blacksmith (3 swords: 10 gems) are done; Sharp Blade is not.
         var rows = Rows();
