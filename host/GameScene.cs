@@ -62,6 +62,9 @@ namespace Host
             endGame.gameObject.AddComponent<Canvas>();
             endGame.IngamePanel.BossHPBar.defautWidth = 400f;
             gm.ButtonController = SceneBuild.Make<PlayerButtonController>("PlayerButtonController", endGame.transform);
+            // Saved hidden, as the player, with no frame's background up: a level shows them.
+            gm.ButtonController.gameObject.SetActive(false);
+            ((UnityEngine.UI.Button)SceneBuild.Get(endGame, "background")).gameObject.SetActive(false);
 
             var menu = SceneBuild.Make<Menu>("Menu", ui.transform);
             menu.gameObject.AddComponent<Canvas>();

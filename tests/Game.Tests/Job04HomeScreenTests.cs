@@ -24,6 +24,8 @@ public class Job04HomeScreenTests
     public void Job04_HomeScreen_CountersAndTaps()
     {
         Assert.True(Play.ToHome());
+        // No level's controls over the home screen at launch.
+        Assert.False(GameManager.Instance.ButtonController.gameObject.activeInHierarchy);
         var coin = Top<CoinInfo>("CoinInfo");
         var gem = Top<GemInfo>("GemInfo");
 

@@ -74,6 +74,7 @@ public class Job07PreBattleTests
         Assert.Equal(GameState.Playing, Global.Instance.GameState);
         Assert.Equal(EnemyMode.Ease, Global.Instance.EnemyMode);
         Assert.Equal(2, PlayerController.Instance.charInfor.ID);
+        Assert.True(GameManager.Instance.ButtonController.gameObject.activeInHierarchy);
         var pet = UnityEngine.Object.FindObjectOfType<PetBase>();
         Assert.Same(PlayerController.Instance.transform, pet.Player);
         Assert.NotNull(SceneBuild.Get(pet, "petAnim"));
