@@ -23,9 +23,10 @@ public class CanvasBossAppear : MonoBehaviour
         txtLine.text = line;
     }
 
-    // The boss's appearance for a moment, then the boss enters.
+    // The boss's appearance for a moment once the loading screen is gone, then the boss enters.
     public IEnumerator ShowBoss(Boss boss)
     {
+        yield return new WaitUntil(() => !GameManager.Instance.IsUIBusy);
         isBoss = true;
         SetUpDialog(string.Empty, "boss_" + boss.id.ToString().ToLower(), boss.info.Name, false);
         yield return new WaitForSeconds(2f);

@@ -73,9 +73,11 @@ public class Job09EnemiesAndBossesTests
         Assert.IsType<BossE0>(boss);
         var gate = GameManager.Instance.CurrentMapManager.transform.Find("FinishGate").gameObject;
 
-        // The boss's appearance: its name on the boss canvas; then it enters and the gate is hidden.
+        // Once the loading screen is gone, the boss's appearance: its name on the boss canvas; then it
+        // enters and the gate is hidden.
         var canvas = Object.FindObjectOfType<CanvasBossAppear>();
-        Assert.True(canvas.isBoss);
+        Assert.True(Play.Until(() => canvas.isBoss && canvas.gameObject.activeSelf, 5));
+        Assert.False(CanvasLoading.Instance.gameObject.activeSelf);
         Assert.Equal("Old Root", ((TMPro.TMP_Text)SceneBuild.Get(canvas, "txtLine")).text);
         Assert.False(gate.activeSelf);
         Play.Seconds(8);

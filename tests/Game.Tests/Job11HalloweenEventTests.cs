@@ -19,8 +19,7 @@ public class Job11HalloweenEventTests
         Assert.IsType<E41Hallo>(boss);
         Assert.NotNull(Object.FindObjectOfType<E7_Madpine>());
         Assert.NotNull(Object.FindObjectOfType<E38Lapis>());
-        Play.Seconds(3);
-        Assert.True(boss.gameObject.activeSelf);
+        Assert.True(Play.Until(() => boss.gameObject.activeSelf, 8));
         Job09EnemiesAndBossesTests.KillBoss(boss);
         Play.Seconds(2);
 
@@ -31,7 +30,7 @@ public class Job11HalloweenEventTests
 
         // Each candy picked up counts one on the HUD.
         var player = PlayerController.Instance;
-        var ground = new GameObject("Ground") { layer = LayerMask.NameToLayer("Ground") }.AddComponent<BoxCollider2D>();
+        var ground = GameManager.Instance.CurrentMapManager.transform.Find("Ground").GetComponent<Collider2D>();
         foreach (var c in candy.Take(2))
         {
             Send(c, "OnCollisionEnter2D", new Collision2D { collider = ground });
