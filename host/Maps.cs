@@ -257,8 +257,8 @@ namespace Host
             ((Transform)SceneBuild.Get(bear, "_rewardSpawnPoint")).localPosition = new Vector3(1, 2, 0);
             var spawner = Child(go.transform, "MinimodeEnemySpawner").AddComponent<MinimodeEnemySpawner>();
             var points = new[] { Child(go.transform, "SpawnLeft").transform, Child(go.transform, "SpawnRight").transform };
-            points[0].localPosition = new Vector3(-10, 1, 0);
-            points[1].localPosition = new Vector3(10, 1, 0);
+            points[0].localPosition = new Vector3(-10, 0, 0);
+            points[1].localPosition = new Vector3(10, 0, 0);
             SceneBuild.Set(spawner, "_spawnPoints", points);
             SceneBuild.Set(spawner, "_parentTranform", go.transform.Find("Section1").Find("Enemies"));
             SceneBuild.Set(spawner, "StartDelay", 2f);
