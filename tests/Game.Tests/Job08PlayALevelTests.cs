@@ -13,12 +13,11 @@ public class Job08PlayALevelTests
         return go.AddComponent<BoxCollider2D>();
     }
 
-    // The home screen, then the pre-battle start (Global.GoGameScene) into level 1-1.
+    // The home screen, then level 1-1 from the map.
     static PlayerController EnterLevel()
     {
         Assert.True(Play.ToHome());
-        Global.Instance.GoGameScene();
-        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        Levels.Start(1);
         return PlayerController.Instance;
     }
 

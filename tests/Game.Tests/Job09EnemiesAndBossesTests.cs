@@ -11,8 +11,7 @@ public class Job09EnemiesAndBossesTests
     {
         Assert.True(Play.ToHome());
         Random.InitState(9);
-        Global.Instance.GoGameScene();
-        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        Levels.Start(1);
     }
 
     [Fact]
@@ -42,15 +41,8 @@ public class Job09EnemiesAndBossesTests
     // pre-battle start. The map's boss (under "Boss") once the map is loaded.
     internal static Boss PlayLevel(int level)
     {
-        Play.Boot();
-        PrefData.UnlockedLevel = level;
-        Play.SetReturningPlayer();
-        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
-        ((UnityEngine.UI.Button)SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, level), "mainButton")).onClick.Invoke();
-        Play.Frames(1);
-        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnStartBattle")).onClick.Invoke();
-        Assert.True(Play.Until(() => GameManager.Instance.MapData != null, 10));
-        Play.Frames(1);
+        Levels.Home(level);
+        Levels.Start(level);
         return GameManager.Instance.MapData.Boss.GetComponent<Boss>();
     }
 

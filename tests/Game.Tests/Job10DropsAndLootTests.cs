@@ -10,8 +10,7 @@ public class Job10DropsAndLootTests
     {
         Assert.True(Play.ToHome());
         Random.InitState(3);
-        Global.Instance.GoGameScene();
-        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        Levels.Start(1);
     }
 
     static T[] Drops<T>() where T : Component

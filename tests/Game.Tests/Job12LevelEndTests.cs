@@ -12,8 +12,7 @@ public class Job12LevelEndTests
     {
         Assert.True(Play.ToHome());
         PrefData.UpdateGem(gems - PrefData.CurrentGem);
-        Global.Instance.GoGameScene();
-        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        Levels.Start(1);
         return PlayerController.Instance;
     }
 

@@ -44,12 +44,12 @@ public class Job14MiniModesTests
         // (the messages the physics would send) up to the season's target 1, then the time runs out.
         var map = GameManager.Instance.CurrentMapManager.transform;
         var ground = map.Find("Ground").GetComponent<Collider2D>();
-        Assert.True(Play.Until(() => map.GetComponentsInChildren<DropItem>().Length > 0, 10));
         Assert.True(Play.Until(() => map.GetComponentsInChildren<Enemy>().Length > 0, 10));
         var enemy = map.GetComponentInChildren<Enemy>().transform;
         float away = Mathf.Abs(enemy.position.x);
         Play.Seconds(1);
         Assert.True(Mathf.Abs(enemy.position.x) < away);
+        Assert.True(Play.Until(() => map.GetComponentsInChildren<DropItem>().Length > 0, 10));
         Assert.True(Play.Until(() =>
         {
             foreach (var cake in map.GetComponentsInChildren<DropItem>())

@@ -13,8 +13,7 @@ public class Job15AdsRewardsTests
     public void Job15_AdsRewards()
     {
         Assert.True(Play.ToHome());
-        Global.Instance.GoGameScene();
-        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
+        Levels.Start(1);
         var box = Object.FindObjectOfType<AdsBox>();
         var sword = Sword();
 

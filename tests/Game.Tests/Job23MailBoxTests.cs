@@ -103,11 +103,10 @@ public class Job23MailBoxTests
     [Fact]
     public void Job23_TriggerGift()
     {
-        Assert.True(Play.ToHome());
+        Levels.Home(3);
         Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child(GameCenter.Instance.GetUserId() + "/message")
             .SetRawJsonValueAsync("{\"Data\":[" + Gift + "]}");
-        PrefData.UnlockedLevel = PrefData.CurrentLevel = 3;
-        Global.Instance.GoGameScene();
+        Levels.Start(3);
         Assert.True(Play.Until(() => PrefData.PushedTrigger.Contains("lv1.3"), 5));
         Assert.Empty((List<string>)SceneBuild.Get(DataManager.instance, "queueTriggers"));
         Assert.True(Play.Until(() => PrefData.UnreadMail.Contains("\"g1\""), 1));

@@ -1,0 +1,24 @@
+using Host;
+using Xunit;
+
+// A zone-1 level started as the player starts it: its node on the story map, then the pre-battle start button;
+// until the map is loaded and the loading screen is gone.
+static class Levels
+{
+    // A returning player who has reached the given level, at home.
+    public static void Home(int unlocked)
+    {
+        Play.Boot();
+        PrefData.UnlockedLevel = unlocked;
+        Play.SetReturningPlayer();
+        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
+    }
+
+    public static void Start(int level)
+    {
+        ((UnityEngine.UI.Button)SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, level), "mainButton")).onClick.Invoke();
+        Play.Frames(2);
+        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnStartBattle")).onClick.Invoke();
+        Assert.True(Play.Until(() => GameManager.Instance.MapData != null && !GameManager.Instance.IsUIBusy, 10));
+    }
+}
