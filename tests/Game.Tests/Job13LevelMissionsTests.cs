@@ -7,20 +7,17 @@ public class Job13LevelMissionsTests
 {
     static SMLevelMission Level11 => DataManager.instance.MissionData.ListMissionData[0].ListLevelMission[0];
 
-    // From the map: level 1-1, start battle, until the map is loaded.
-    static void StartLevel11()
-    {
-        ((UnityEngine.UI.Button)SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, 1), "mainButton")).onClick.Invoke();
-        Play.Frames(2);
-        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnStartBattle")).onClick.Invoke();
-        Assert.True(Play.Until(() => GameManager.Instance.CurrentMapManager != null && PlayerController.Instance.gameObject.activeInHierarchy, 10));
-        Play.Frames(2);
-    }
-
+    // Sword hits until the level's E2 dies.
     static void KillE2()
     {
         var e2 = Object.FindObjectsOfType<Enemy>().First(e => e.id == EnemyTypeID.E2);
-        e2.TakeDamage(100000);
+        var sword = Hits.Sword();
+        for (int i = 0; i < 20 && !e2.IsDead(); i++)
+        {
+            Hits.Send(e2, "OnTriggerEnter2D", sword);
+            Play.Seconds(1);
+        }
+        Assert.True(e2.IsDead());
     }
 
     // The player walks into a gate: the trigger the physics would send.
@@ -40,13 +37,14 @@ public class Job13LevelMissionsTests
     public void Job13_LevelMissionsAndStars_CountedSavedShownOnMap()
     {
         Assert.True(Play.ToHome());
-        StartLevel11();
+        Levels.Start(1);
         KillE2();
-        // The level's door: with the hero at it, its button shows, and a tap on the button takes the hero
-        // through to the gate it leads to.
+        // The level's door: the hero walks right to it, its button shows, and a tap on the button takes
+        // the hero through to the gate it leads to.
         var door = Object.FindObjectsOfType<LevelGate>().First(g => g.Type == GateType.ChangeArea && g._nextGate.transform.position.x > g.transform.position.x);
-        PlayerController.Instance.transform.position = door.transform.position;
-        Assert.True(Play.Until(() => door.GetInsideButton.activeSelf, 2));
+        GameManager.Instance.ButtonController.OnButtonRightClicked();
+        Assert.True(Play.Until(() => door.GetInsideButton.activeSelf, 10));
+        GameManager.Instance.ButtonController.OnButtonRightUp();
         Input.Press(KeyCode.Mouse0, Camera.main.WorldToScreenPoint(door.GetInsideButton.transform.position));
         Play.Frames(1);
         Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
@@ -71,7 +69,7 @@ public class Job13LevelMissionsTests
         Assert.True(Play.ToHome());
         var kill = Level11.ListMission.First(m => m.Type == SMMissionType.Kill);
         kill.SetCurrentAmount(EnemyMode.Ease, kill.GetTargetAmount(EnemyMode.Ease) - 1);
-        StartLevel11();
+        Levels.Start(1);
         KillE2();
         Finish();
         Assert.Equal(kill.GetTargetAmount(EnemyMode.Ease), kill.GetCurrentAmount(EnemyMode.Ease));
@@ -79,7 +77,7 @@ public class Job13LevelMissionsTests
 
         ((ButtonBase)SceneBuild.Get(MenuEndGame.Instance.GameWinPanel, "btnHome")).onClick.Invoke();
         Play.Frames(2);
-        StartLevel11();
+        Levels.Start(1);
         KillE2();
         Finish();
         Assert.Equal(kill.GetTargetAmount(EnemyMode.Ease), kill.GetCurrentAmount(EnemyMode.Ease));
