@@ -11,6 +11,9 @@ public class Job14MiniModesTests
 
     static ButtonBase Button(object owner, string field) => (ButtonBase)SceneBuild.Get(owner, field);
 
+    // The home screen's mini-mode button.
+    static ButtonBase ModesButton() => GameObject.Find("MinimodeButton").GetComponent<ButtonBase>();
+
     // Home, with the first season running now (the data's dates are made to hold today), then the
     // mini mode panel.
     static MiniModeSeason ToMinimodePanel()
@@ -19,7 +22,7 @@ public class Job14MiniModesTests
         var season = ((MiniModeData)SceneBuild.Get(DataManager.instance, "_data")).ListSeason[0];
         season.FromDate = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
         season.ToDate = DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss");
-        Menu.Instance.ShowMinimodePanel();
+        ModesButton().onClick.Invoke();
         Play.Frames(1);
         return season;
     }
@@ -106,11 +109,11 @@ public class Job14MiniModesTests
         PrefData.AddCurrentSeasonAmount("TARGET1_AMOUNT", season.Target1No + 2);
         PrefData.AddCurrentSeasonAmount("TARGET2_AMOUNT", season.Target2No);
         PrefData.AddCurrentSeasonAmount("TARGET3_AMOUNT", season.Target3No - 1);
-        Menu.Instance.ShowMinimodePanel();
+        ModesButton().onClick.Invoke();
         Assert.False(Button(Panel, "btnClaim").interactable);
 
         PrefData.AddCurrentSeasonAmount("TARGET3_AMOUNT", 1);
-        Menu.Instance.ShowMinimodePanel();
+        ModesButton().onClick.Invoke();
         Assert.True(Button(Panel, "btnClaim").interactable);
         Button(Panel, "btnClaim").onClick.Invoke();
         Play.Frames(1);
