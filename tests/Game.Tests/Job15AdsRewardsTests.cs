@@ -41,25 +41,38 @@ public class Job15AdsRewardsTests
         Assert.True(dialog == null || !dialog.gameObject.activeInHierarchy);
     }
 
-    // The win panel's ×2 button: the video finishes, the coins and materials are given once more,
-    // and the button hides so it can't be used twice.
+    // Level 1-1 won with the slime's coins and material picked up; the win panel's ×2 button: the
+    // video finishes, the coins and materials are given once more, and the button hides so it can't
+    // be used twice.
     [Fact]
     public void Job15_X2Reward()
     {
         Assert.True(Play.ToHome());
+        Random.InitState(3);
+        Levels.Start(1);
+        var player = PlayerController.Instance;
+        var slime = Object.FindObjectOfType<Enemy1>();
+        var sword = Sword();
+        for (int i = 0; i < 10 && !slime.IsDead(); i++) { Send(slime, "OnTriggerEnter2D", sword); Play.Seconds(1); }
+        var ground = GameManager.Instance.CurrentMapManager.transform.Find("Ground").GetComponent<Collider2D>();
+        foreach (var item in DropItemSystem.Instance.GetComponentsInChildren<DropItem>())
+        {
+            Send(item, "OnCollisionEnter2D", new Collision2D { collider = ground });
+            Send(player, "OnTriggerStay2D", item.GetComponent<Collider2D>());
+        }
+        int won = player.GetIntCoinTotal();
+        Assert.True(won > 0);
+        Send(player, "OnTriggerEnter2D", System.Array.Find(Object.FindObjectsOfType<LevelGate>(), g => g.Type == GateType.Finish).GetComponent<Collider2D>());
         var win = (GameWinPanel)SceneBuild.Get(MenuEndGame.Instance, "GameWinPanel");
-        win.gameObject.SetActive(true);
+        Assert.True(Play.Until(() => win.gameObject.activeInHierarchy, 5));
         Play.Frames(1);
-        var mat = DataManager.instance.MaterialBaseData.Datas[0];
-        var drop = JsonUtility.FromJson<MaterialInfor>(JsonUtility.ToJson(mat));
-        drop.Count = 3;
-        win.UpdateRewards(new List<MaterialInfor> { drop }, 40);
-        int coin = PrefData.CurrentCoin, count = DataManager.instance.OwnedMaterials.GetNoOfItem(mat.Id);
+
+        int coin = PrefData.CurrentCoin, count = DataManager.instance.OwnedMaterials.GetNoOfItem("m1-1");
         var x2 = (ButtonBase)SceneBuild.Get(win, "btnX2Reward");
         x2.onClick.Invoke();
-        Assert.Equal(coin + 40, PrefData.CurrentCoin);
-        Assert.Equal(count + 3, DataManager.instance.OwnedMaterials.GetNoOfItem(mat.Id));
-        Assert.Equal("80", ((TMPro.TMP_Text)SceneBuild.Get(win, "txtCoin")).text);
+        Assert.Equal(coin + won, PrefData.CurrentCoin);
+        Assert.Equal(count + 2, DataManager.instance.OwnedMaterials.GetNoOfItem("m1-1"));
+        Assert.Equal((2 * won).ToString(), ((TMPro.TMP_Text)SceneBuild.Get(win, "txtCoin")).text);
         Assert.False(x2.gameObject.activeSelf);
     }
 }
