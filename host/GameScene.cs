@@ -84,6 +84,13 @@ namespace Host
                 Object.DestroyImmediate(bare as GameObject ?? ((Component)bare).gameObject);
                 SceneBuild.Set(owner, field, value);
             }
+            // The bags' left panels: five stars, each with the overlay that covers it past the level.
+            foreach (var left in menu.GetComponentsInChildren<InventoryLeftPanelInfo>(true))
+            {
+                var stars = SceneBuild.Objects(left.transform, "Star", 5);
+                foreach (var star in stars) SceneBuild.Objects(star.transform, "Off", 1);
+                SceneBuild.Set(left, "listStar", new System.Collections.Generic.List<GameObject>(stars));
+            }
             // Which bag each bag panel is.
             SceneBuild.Set(SceneBuild.Get(menu, "CharacterBagPanel"), "inventoryPageType", InventoryPageType.Hero);
             SceneBuild.Set(SceneBuild.Get(menu, "PetBagPanel"), "inventoryPageType", InventoryPageType.Pet);

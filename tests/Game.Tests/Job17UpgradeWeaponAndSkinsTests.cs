@@ -55,6 +55,8 @@ public class Job17UpgradeWeaponAndSkinsTests
         ((ButtonBase)SceneBuild.Get(extend.StatsContent, "btnUpgrade")).onClick.Invoke();
         Assert.Equal(1, Sword.currentLevel);
         Assert.Equal("+" + Sword.LevelInfors[2].DmgMin + " DMG", ((TMPro.TextMeshProUGUI[])SceneBuild.Get(craft, "weaponInfo"))[0].text);
+        var stars = (List<GameObject>)SceneBuild.Get(Menu.Instance.WeaponBagPanel.InventoryLeftPanelInfo, "listStar");
+        Assert.Equal(2, stars.FindAll(s => !s.transform.GetChild(0).gameObject.activeSelf).Count);
         Assert.Equal(0, PrefData.CurrentSpellsSword);
         Assert.Equal(0, DataManager.instance.GetOwnedMaterialCount("m1-1"));
         Assert.Equal(1, DataManager.instance.OwnedWeapons.Weapons.Find(w => w.n_Id == 1).currentLevel);
