@@ -62,6 +62,8 @@ namespace Host
             endGame.gameObject.AddComponent<Canvas>();
             endGame.IngamePanel.BossHPBar.defautWidth = 400f;
             gm.ButtonController = SceneBuild.Make<PlayerButtonController>("PlayerButtonController", endGame.transform);
+            // The pause button's tap, wired in the scene's inspector.
+            gm.ButtonController.ButtonPause.onClick.AddListener(gm.ButtonController.OnButtonPauseClicked);
             // Saved hidden, as the player, with no frame's background up: a level shows them.
             gm.ButtonController.gameObject.SetActive(false);
             ((UnityEngine.UI.Button)SceneBuild.Get(endGame, "background")).gameObject.SetActive(false);

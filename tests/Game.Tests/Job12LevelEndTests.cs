@@ -32,8 +32,8 @@ public class Job12LevelEndTests
     {
         var player = EnterLevel(0);
 
-        // Pause: the pause panel, time stopped; resume: the tap-to-continue panel, then play again.
-        GameManager.Instance.ButtonController.OnButtonPauseClicked();
+        // The pause button: the pause panel, time stopped; resume: the tap-to-continue panel, then play again.
+        GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
         Play.Frames(1);
         var pause = Panel<GamePausePanel>("GamePausePanel");
         Assert.True(pause.gameObject.activeInHierarchy);
