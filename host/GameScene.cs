@@ -34,13 +34,9 @@ namespace Host
             gm.MainCamera = cam;
             gm.SettingData = SceneBuild.Asset<GameSettingData>();
             gm._groundMask = LayerMask.GetMask("Ground");
-            gm._characterSwordMask = LayerMask.GetMask("CharacterSword");
             gm._characterMask = LayerMask.GetMask("Character");
-            gm._enemyBodyMask = LayerMask.GetMask("EnemyBody");
-            gm._deadZone = LayerMask.GetMask("DeadZone");
-            gm._enemyDamageMask = LayerMask.GetMask("EnemyDamage");
-            gm._ItemsMask = LayerMask.GetMask("Items");
-            gm._TargetOfEnemy = LayerMask.GetMask("TargetOfEnemy");
+            // What hurts the hero: enemy and boss bodies, and enemy bullets.
+            gm._enemyDamageMask = LayerMask.GetMask("Enemy", "EnemyBullet");
             gm._xRange = 20f;
             gm._yRange = 12f;
             gm.CanvasBossPrefab = SceneBuild.Prefab<CanvasBossAppear>("CanvasBossAppear").gameObject;

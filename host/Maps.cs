@@ -307,11 +307,12 @@ namespace Host
             return Enemy(EnemyType(id), id, id.ToString(), null);
         }
 
-        // A boss as a map holds it (under "Boss" or in a wave): its skeleton child "Animation", a
-        // collider, and the fields of its class filled.
+        // A boss as a map holds it (under "Boss" or in a wave), tagged "Boss": its skeleton child
+        // "Animation", a body collider (as an enemy's) and the fields of its class filled.
         public static Boss Boss(Type type, EnemyTypeID id, Transform parent)
         {
             var go = Child(parent, type.Name);
+            go.tag = "Boss";
             go.SetActive(false);
             go.AddComponent<Rigidbody2D>();
             var anim = Child(go.transform, "Animation");
@@ -322,6 +323,8 @@ namespace Host
             boss.id = id;
             boss._animation = skeleton;
             boss._collider = Child(go.transform, "Collider").AddComponent<BoxCollider2D>();
+            boss._collider.gameObject.layer = LayerMask.NameToLayer("Enemy");
+            boss._collider.offset = new Vector2(0, 0.5f);
             SceneBuild.Fill(boss, 1);
             // Its animations, picked by name in the inspector (named here after their fields).
             foreach (var f in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
@@ -340,11 +343,15 @@ namespace Host
         static Enemy Enemy(Type type, EnemyTypeID id, string name, Transform parent)
         {
             var go = parent == null ? Engine.Prefab(name) : Child(parent, name);
+            go.tag = "Enemy";
             go.AddComponent<Rigidbody2D>();
             var anim = Child(go.transform, "Animation");
             anim.AddComponent<MeshRenderer>();
             anim.AddComponent<SkeletonAnimation>().skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
-            Child(go.transform, "Collider").AddComponent<BoxCollider2D>();
+            // The body collider: on the layer that hurts the hero, standing on the pivot (the feet).
+            var body = Child(go.transform, "Collider");
+            body.layer = LayerMask.NameToLayer("Enemy");
+            body.AddComponent<BoxCollider2D>().offset = new Vector2(0, 0.5f);
             // The ranged enemy's muzzle, found by name.
             if (type == typeof(Enemy3)) Child(go.transform, "BulletSpawnPoint");
             var bar = Child(go.transform, "HealthBar");

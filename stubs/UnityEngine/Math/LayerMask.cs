@@ -11,8 +11,7 @@ namespace UnityEngine
         {
             "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
             "Ground", "Character", "Enemy", "EnemyBullet", "Sword", "SwordEffectSkill", "DeadZone", "GroundDamage",
-            "Rock", "SkillItems", "Trap", "Gate", "DropItem", "EnemyWeapon", "Player",
-            "CharacterSword", "EnemyBody", "EnemyDamage", "Items", "TargetOfEnemy",
+            "Rock", "SkillItems", "Trap", "Gate", "DropItem", "EnemyWeapon",
         };
 
         int m_Mask;
