@@ -21,8 +21,13 @@ public class Job09EnemiesAndBossesTests
         var killed = new List<object>();
         EventDispatcher.AddListener(EventID.MONSTER_KILLED, (object e) => killed.Add(e));
 
-        // Sword hits wear the slime down until it dies; its death is dispatched once and counted.
+        // The hero walks up to the slime: standing beside it, its touch takes the slime's damage off the hero.
         var slime = Object.FindObjectOfType<Enemy1>();
+        var player = WalkUpTo(slime.transform);
+        Assert.True(Play.Until(() => player.CurrentHP < player._playerInfo.GetMaxHP1(), 1));
+        Assert.Equal(player._playerInfo.GetMaxHP1() - slime.enemyInfo.CurrentMode.Damage, player.CurrentHP);
+
+        // Sword hits wear the slime down until it dies; its death is dispatched once and counted.
         var sword = Sword();
         Send(slime, "OnTriggerEnter2D", sword);
         Assert.InRange(slime.GetHPPercent(), 1f, 99f);
@@ -44,6 +49,16 @@ public class Job09EnemiesAndBossesTests
         Levels.Home(level);
         Levels.Start(level);
         return GameManager.Instance.MapData.Boss.GetComponent<Boss>();
+    }
+
+    // The hero walks right with its own button until it stands beside the target.
+    internal static PlayerController WalkUpTo(Transform target)
+    {
+        var player = PlayerController.Instance;
+        GameManager.Instance.ButtonController.OnButtonRightClicked();
+        Assert.True(Play.Until(() => player.transform.position.x > target.position.x - 0.5f, 10));
+        GameManager.Instance.ButtonController.OnButtonRightUp();
+        return player;
     }
 
     // Hits with the sword until the boss dies (it takes them only while it can be hit).
@@ -75,12 +90,14 @@ public class Job09EnemiesAndBossesTests
         Play.Seconds(8);
         Assert.False(canvas.gameObject.activeSelf);
 
-        // The hero walks up to it: the boss HP bar shows its name and falls with a hit.
-        var buttons = GameManager.Instance.ButtonController;
-        buttons.OnButtonRightClicked();
-        Assert.True(Play.Until(() => boss.State != BossState.RUNNING && MenuEndGame.Instance.IngamePanel.BossHPBar.gameObject.activeSelf, 10));
-        buttons.OnButtonRightUp();
+        // The hero walks up to it: standing beside it, the boss's touch hurts the hero. The boss HP bar
+        // shows its name and falls with a hit.
+        var player = WalkUpTo(boss.transform);
+        float hp = player.CurrentHP;
+        Assert.True(Play.Until(() => player.CurrentHP < hp, 5));
+        Assert.Equal(hp - boss.info.CurrentMode.Damage, player.CurrentHP);
         var bar = MenuEndGame.Instance.IngamePanel.BossHPBar;
+        Assert.True(bar.gameObject.activeSelf);
         Assert.Equal(boss.info.Name, ((TMPro.TMP_Text)SceneBuild.Get(bar, "_textName")).text);
         Assert.True(Play.Until(() => boss.State == BossState.IDLE, 10));
         Send(boss, "OnTriggerEnter2D", Sword());

@@ -20,10 +20,12 @@ public class Job12LevelEndTests
 
     static Button Button(object owner, string field) { return (Button)SceneBuild.Get(owner, field); }
 
-    // A fatal hit; the game-over flow runs after the death animation.
+    // The hero stands beside the bat (walking up to it first) until its touches have taken all HP;
+    // the game-over flow runs after the death animation.
     static void Die(PlayerController player)
     {
-        player.TakeDamage(100000);
+        Job09EnemiesAndBossesTests.WalkUpTo(Object.FindObjectOfType<Enemy2>().transform);
+        Assert.True(Play.Until(() => player.CurrentHP <= 0, 30));
         Play.Seconds(2);
     }
 
@@ -78,7 +80,6 @@ public class Job12LevelEndTests
         Assert.Equal(player._playerInfo.GetMaxHP1(), player.CurrentHP);
 
         // Second death with fewer than 15 gems: no offer, the game-over panel.
-        Play.Seconds(4);
         Die(player);
         Assert.False(revive.gameObject.activeInHierarchy);
         Assert.True(Panel<GameOverPanel>("GameOverPanel").gameObject.activeInHierarchy);
@@ -87,22 +88,23 @@ public class Job12LevelEndTests
     [Fact]
     public void Job12_ReviveByVideoWithoutGems()
     {
+        // Left beside the bat, the hero loses HP and dies: the revive offer.
         var player = EnterLevel(0);
         Die(player);
         var revive = Panel<GameRevivePanel>("GameRevivePanel");
+        Assert.True(revive.gameObject.activeInHierarchy);
 
-        // Not enough gems: the gem button can't be tapped; the video revives for free.
+        // Not enough gems: the gem button can't be tapped; the video revives for free, where the hero fell.
         Assert.False(Button(revive, "btnGem").interactable);
         Button(revive, "btnVideoAds").onClick.Invoke();
         Assert.False(revive.gameObject.activeInHierarchy);
         Assert.Equal(GameState.Playing, Global.Instance.GameState);
-        Assert.True(player.CurrentHP > 0);
+        Assert.Equal(player._playerInfo.GetMaxHP1(), player.CurrentHP);
         Assert.Equal(0, PrefData.CurrentGem);
 
-        // Left alone, the offer runs out into the game-over panel.
-        Play.Seconds(4);
+        // Still beside the bat, the hero dies again: with no gems for a second revive, the game-over panel.
         Die(player);
-        Play.Seconds(6);
+        Assert.False(revive.gameObject.activeInHierarchy);
         Assert.True(Panel<GameOverPanel>("GameOverPanel").gameObject.activeInHierarchy);
     }
 }
