@@ -17,17 +17,31 @@ public class Job19PetsTests
         ((ButtonBase)SceneBuild.Get(Object.FindObjectOfType<PetBagPanel>(), "btnCraft")).onClick.Invoke();
     }
 
+    // The home screen's pet bag button.
+    static void OpenPetBag()
+    {
+        GameObject.Find("PetBagButton").GetComponent<ButtonBase>().onClick.Invoke();
+        Play.Frames(2);
+    }
+
+    // The pre-battle pet list: level 1's node on the map, then the pet button.
+    static Transform PetList()
+    {
+        ((UnityEngine.UI.Button)SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, 1), "mainButton")).onClick.Invoke();
+        Play.Frames(2);
+        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnSelectPet")).onClick.Invoke();
+        Play.Frames(2);
+        return (Transform)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipPetPanel"), "itemContainer");
+    }
+
     [Fact]
     public void Job19_Pets()
     {
         Assert.True(Play.ToHome());
-        // The equip pet panel was opened once: its listener is on.
-        Menu.Instance.ShowEquipPetPanel();
-        Play.Frames(2);
-        var equip = Object.FindObjectOfType<EquipPetPanel>();
-        var listed = ((Transform)SceneBuild.Get(equip, "itemContainer")).childCount;
-        Menu.Instance.ShowPetBagPanel();
-        Play.Frames(2);
+        // The pre-battle pet list was opened once: its listener is on.
+        var list = PetList();
+        var listed = list.childCount;
+        OpenPetBag();
 
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 11);
         DataManager.instance.OwnedMaterials.AddItem("m3-1", 3);
@@ -37,10 +51,13 @@ public class Job19PetsTests
         Assert.Equal(0, Puppy.currentLevel);
         Assert.Equal(25, PrefData.CurrentSpellsPet);
         Assert.Equal(6, Count("m1-1"));
-        Assert.Equal(listed + 1, ((Transform)SceneBuild.Get(equip, "itemContainer")).childCount);
+        Assert.Equal(listed + 1, list.childCount);
 
-        // Equipped, then upgraded: every material of the level is spent, the bonus follows the level.
-        DataManager.instance.SetSkinWasEquiped(1);
+        // Picked in the pre-battle pet list, then upgraded: every material of the level is spent, the
+        // bonus follows the level.
+        ((ButtonBase)SceneBuild.Get(PetList().GetComponentInChildren<EquipPetItem>(), "mainButton")).onClick.Invoke();
+        Assert.Equal(1, PrefData.CurrentPetID);
+        OpenPetBag();
         ClickCraft();
         Assert.Equal(1, Puppy.currentLevel);
         Assert.Equal(0, PrefData.CurrentSpellsPet);
@@ -54,7 +71,7 @@ public class Job19PetsTests
     public void Job19_Pets_MissingSpellsOrMaterials()
     {
         Assert.True(Play.ToHome());
-        Menu.Instance.ShowPetBagPanel();
+        OpenPetBag();
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 4);
         PrefData.UpdateSpellsPet(9);
         ClickCraft();
