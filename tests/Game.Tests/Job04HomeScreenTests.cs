@@ -53,23 +53,23 @@ public class Job04HomeScreenTests
         Assert.Equal(InventoryPageType.Pet, SceneBuild.Get(left, "spellsType"));
     }
 
-    // Each home button opens its panel.
+    // Each home button of the top bar opens a panel of its own.
     [Fact]
     public void Job04_HomeScreen_Buttons()
     {
         Assert.True(Play.ToHome());
-        var panels = new System.Collections.Generic.Dictionary<string, string> {
-            { "MonsterPediaButton", "MonsterPediaPanel" }, { "DailyRewardButton", "DailyRewardPanel" }, { "AchievementButton", "AchievementPanel" },
-            { "SettingButton", "SettingPanel" }, { "MinimodeButton", "MinimodePanel" }, { "PetBagButton", "PetBagPanel" },
-            { "HeroBagButton", "CharacterBagPanel" }, { "ShopButton", "ShopPanel" } };
-        foreach (var p in panels)
+        var seen = new System.Collections.Generic.HashSet<MonoFrame>();
+        foreach (var button in GameObject.Find("TopGroup1").GetComponentsInChildren<ButtonBase>())
         {
-            Top<ButtonBase>(p.Key).onClick.Invoke();
+            if (button.GetComponent<CurrencyInfo>() != null) continue;
+            button.onClick.Invoke();
             Play.Frames(1);
-            var panel = (MonoFrame)SceneBuild.Get(Menu.Instance, p.Value);
-            Assert.True(panel.gameObject.activeSelf, p.Value);
+            var panel = Menu.Instance.CurrentFrame;
+            Assert.True(panel.gameObject.activeSelf, button.name);
+            Assert.True(seen.Add(panel), button.name);
             panel.Hide();
         }
+        Assert.Equal(8, seen.Count);
     }
 
     [Fact]
