@@ -5,16 +5,16 @@ using Xunit;
 
 public class Job28SettingsTests
 {
-    static T Part<T>(string field)
+    static T Part<T>(string field, SettingPanel panel = null)
     {
-        return (T)SceneBuild.Get(Menu.Instance.SettingPanel, field);
+        return (T)SceneBuild.Get(panel ?? Menu.Instance.SettingPanel, field);
     }
 
     [Fact]
     public void Job28_Settings_SoundSavedLinksVersionDebug()
     {
         Assert.True(Play.ToHome());
-        Menu.Instance.ShowSettingPanel();
+        GameObject.Find("SettingButton").GetComponent<ButtonBase>().onClick.Invoke();
         Play.Frames(1);
         var panel = Menu.Instance.SettingPanel;
         Assert.True(panel.gameObject.activeSelf);
@@ -34,24 +34,28 @@ public class Job28SettingsTests
         Part<ButtonBase>("btnWiki").onClick.Invoke();
         Assert.Equal(2, Application.openedUrls.Count);
 
-        // The developer flag (gift-code status 2) shows the debug button.
-        panel.EnableDebug(true);
-        Assert.True(Part<ButtonBase>("btnDebug").gameObject.activeSelf);
-
         // Rate opens the rate popup.
         Part<ButtonBase>("btnRate").onClick.Invoke();
         Play.Frames(1);
         Assert.IsType<RatePopup>(Popup.Instance.CurrentFrame);
     }
 
+    // The developer code (gift-code status 2) shows the debug button at home; the settings opened
+    // from a level's pause panel leave out the gift codes, rating and debug.
     [Fact]
     public void Job28_Settings_InGameHidesHomeOnlyButtons()
     {
-        Assert.True(Play.ToHome());
-        Menu.Instance.SettingPanel.EnableDebug(true);
-        Menu.Instance.SettingPanel.ShowIngame();
-        Assert.False(Part<ButtonBase>("btnTab2").interactable);
-        Assert.False(Part<ButtonBase>("btnRate").interactable);
-        Assert.False(Part<ButtonBase>("btnDebug").gameObject.activeSelf);
+        Job27GiftCodeTests.Send(Job27GiftCodeTests.Form(), "DEV2026");
+        Assert.True(Play.Until(() => Part<ButtonBase>("btnDebug").gameObject.activeSelf, 5f));
+        Levels.Start(1);
+        GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
+        Play.Frames(1);
+        var pause = SceneBuild.Get(MenuEndGame.Instance, "GamePausePanel");
+        ((ButtonBase)SceneBuild.Get(pause, "btnSetting")).onClick.Invoke();
+        var ingame = (SettingPanel)SceneBuild.Get(pause, "settingIngamePanel");
+        Assert.True(ingame.gameObject.activeInHierarchy);
+        Assert.False(Part<ButtonBase>("btnTab2", ingame).interactable);
+        Assert.False(Part<ButtonBase>("btnRate", ingame).interactable);
+        Assert.False(Part<ButtonBase>("btnDebug", ingame).gameObject.activeSelf);
     }
 }
