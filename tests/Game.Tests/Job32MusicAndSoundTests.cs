@@ -12,9 +12,17 @@ public class Job32MusicAndSoundTests
     // The home menu's settings, open (its Start wires the controls).
     static SettingPanel HomeSettings()
     {
-        Menu.Instance.ShowSettingPanel();
+        GameObject.Find("SettingButton").GetComponent<ButtonBase>().onClick.Invoke();
         Play.Frames(1);
         return Menu.Instance.SettingPanel;
+    }
+
+    // The level's pause button; its panel.
+    static GamePausePanel Pause()
+    {
+        GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
+        Play.Frames(1);
+        return (GamePausePanel)SceneBuild.Get(MenuEndGame.Instance, "GamePausePanel");
     }
 
     static AudioClip Clip(string field)
@@ -30,28 +38,26 @@ public class Job32MusicAndSoundTests
         // going home plays the lobby music.
         Assert.True(Bgm.isPlaying);
         Assert.Same(Clip("lobbyBgm"), Bgm.clip);
-        Global.Instance.GoGameScene(GameMode.NormalMode);
-        Assert.True(Play.Until(() => Global.Instance.GameState == GameState.Playing && Bgm.isPlaying, 10));
+        Levels.Start(1);
+        Assert.True(Play.Until(() => Bgm.isPlaying, 10));
         Assert.Same(Clip("ingameBgm"), Bgm.clip);
-        GameManager.Instance.GoHome();
+        ((ButtonBase)SceneBuild.Get(Pause(), "btnHome")).onClick.Invoke();
+        Play.Frames(1);
+        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Popup.Instance, "ConfirmPopup"), "yesBtn")).onClick.Invoke();
         Assert.True(Play.Until(() => Global.Instance.GameState == GameState.HomeUIs && Bgm.clip == Clip("lobbyBgm"), 10));
         Assert.True(Bgm.isPlaying);
 
         // Music switched off in the settings: it stops, stays off in the next level, and the choice is saved.
         Part<Toggle>(HomeSettings(), "toggleMusic").isOn = false;
         Assert.False(Bgm.isPlaying);
-        Global.Instance.GoGameScene(GameMode.NormalMode);
-        Assert.True(Play.Until(() => Global.Instance.GameState == GameState.Playing, 10));
+        Levels.Start(1);
         Play.Seconds(1);
         Assert.False(Bgm.isPlaying);
         Assert.Equal(0, PlayerPrefs.GetInt("BackgroundMusicEnable", 1));
 
         // Switched on again from the pause menu's settings: the level's music plays at the chosen
         // volume.
-        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 5));
-        GameManager.Instance.ButtonController.OnButtonPauseClicked();
-        Play.Frames(1);
-        var pause = (GamePausePanel)SceneBuild.Get(MenuEndGame.Instance, "GamePausePanel");
+        var pause = Pause();
         ((ButtonBase)SceneBuild.Get(pause, "btnSetting")).onClick.Invoke();
         Play.Frames(1);
         var ingame = (SettingPanel)SceneBuild.Get(pause, "settingIngamePanel");
