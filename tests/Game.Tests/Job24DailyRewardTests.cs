@@ -15,6 +15,16 @@ public class Job24DailyRewardTests
         return (ButtonBase)SceneBuild.Get(item, "btnClaim");
     }
 
+    // A launch with the daily reward's saved check-in: the day claimed and its date.
+    static void Launch(int claimed, DateTime date)
+    {
+        Play.Boot();
+        PrefData.DailyRewardChecked = claimed;
+        PrefData.DailyRewardCheckinDate = date;
+        Play.SetReturningPlayer();
+        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
+    }
+
     [Fact]
     public void Job24_DailyReward_OncePerDay()
     {
@@ -30,22 +40,22 @@ public class Job24DailyRewardTests
         Assert.False(Claim(day1).interactable);
         panel.Hide();
 
-        // Later the same day: the panel does not open by itself, and day 2 can't be claimed yet.
-        HomeScene.Instance.CheckDailyLogin();
+        // Later the same day, a relaunch: the panel does not open by itself, and day 2 can't be
+        // claimed yet.
+        var date = PrefData.DailyRewardCheckinDate;
+        Launch(1, date);
+        panel = Menu.Instance.DailyRewardPanel;
         Assert.False(panel.gameObject.activeSelf);
-        Menu.Instance.ShowDailyRewardPanel();
-        var day2 = CurrentDay();
-        Assert.False(Claim(day2).interactable);
-        panel.Hide();
+        UnityEngine.GameObject.Find("DailyRewardButton").GetComponent<ButtonBase>().onClick.Invoke();
+        Assert.False(Claim(CurrentDay()).interactable);
 
-        // The next day (the last claim was yesterday): the panel opens and day 2 pays.
-        PrefData.DailyRewardCheckinDate = DateTime.Now.AddDays(-1);
-        HomeScene.Instance.CheckDailyLogin();
-        Assert.True(panel.gameObject.activeSelf);
-        day2 = CurrentDay();
+        // The next day (a relaunch with the check-in a day back): the panel opens and day 2 pays.
+        Launch(1, date.AddDays(-1));
+        Assert.True(Menu.Instance.DailyRewardPanel.gameObject.activeSelf);
+        var day2 = CurrentDay();
         Assert.True(Claim(day2).interactable);
         Claim(day2).onClick.Invoke();
-        Assert.Equal(1500, PrefData.CurrentCoin);
+        Assert.Equal(1000, PrefData.CurrentCoin);
         Assert.Equal(2, PrefData.DailyRewardChecked);
     }
 
@@ -53,11 +63,7 @@ public class Job24DailyRewardTests
     [Fact]
     public void Job24_DailyReward_NewWeekAfterDay7()
     {
-        Play.Boot();
-        PrefData.DailyRewardChecked = 7;
-        PrefData.DailyRewardCheckinDate = DateTime.Now.AddDays(-1);
-        Play.SetReturningPlayer();
-        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
+        Launch(7, DateTime.Now.AddDays(-1));
         var day1 = CurrentDay();
         Claim(day1).onClick.Invoke();
         Assert.Equal(500, PrefData.CurrentCoin);
