@@ -1,6 +1,6 @@
-// Stand-in for UnityEngine.Input: no keyboard, mouse or touch of its own. A key or mouse button is down only for the
-// one frame that the host or a test presses it (Engine.Step clears it), a mouse button at the screen point given;
-// every other key and button is up.
+// Stand-in for UnityEngine.Input: no keyboard, mouse or touch of its own. A key or mouse button that a test presses
+// (a mouse button at the screen point given) goes down and up within the next frame: GetKey, GetKeyDown and GetKeyUp
+// all report it until Engine.Step ends that frame. Every other key and button is up.
 using System;
 using System.Collections.Generic;
 
@@ -25,7 +25,7 @@ namespace UnityEngine
         public static Vector3 mousePosition { get { return mouse; } }
 
         // Stand-in only: the key (or mouse button, as KeyCode.Mouse0 + button, at the screen point mouseAt) is
-        // pressed and let go on the next frame.
+        // pressed and let go in the next frame.
         public static void Press(KeyCode key, Vector3 mouseAt = default(Vector3)) { pressed.Add(key); mouse = mouseAt; }
 
         internal static void EndFrame() { pressed.Clear(); }
