@@ -8,12 +8,12 @@ using UnityEngine;
 public class AchievementPanel : MonoFrame
 {
     [SerializeField]
-    RectTransform listContent;
+    private RectTransform listContent;
 
     [SerializeField]
-    AchievementItem itemPrefab;
+    private AchievementItem itemPrefab;
 
-    List<AchievementItem> items = new List<AchievementItem>();
+    private List<AchievementItem> items = new List<AchievementItem>();
 
     /// <summary>
     /// The rows are made on the first show; every show redraws them from the current progress.

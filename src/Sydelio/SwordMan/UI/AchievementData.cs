@@ -6,7 +6,7 @@ using UnityEngine;
 namespace Sydelio.SwordMan.UI
 {
     /// <summary>
-    /// The count of the player's an achievement follows.
+    /// Which of the player's counts an achievement follows.
     /// </summary>
     public enum AchievementType
     {
