@@ -53,23 +53,25 @@ public class Job04HomeScreenTests
         Assert.Equal(InventoryPageType.Pet, SceneBuild.Get(left, "spellsType"));
     }
 
-    // Each home button of the top bar opens a panel of its own.
+    // Each home button of the top bar opens its panel.
     [Fact]
     public void Job04_HomeScreen_Buttons()
     {
         Assert.True(Play.ToHome());
-        var seen = new System.Collections.Generic.HashSet<MonoFrame>();
-        foreach (var button in GameObject.Find("TopGroup1").GetComponentsInChildren<ButtonBase>())
+        var menu = Menu.Instance;
+        var panels = new System.Collections.Generic.Dictionary<string, string> {
+            { "MonsterPediaButton", "MonsterPediaPanel" }, { "DailyRewardButton", "DailyRewardPanel" },
+            { "AchievementButton", "AchievementPanel" }, { "SettingButton", "SettingPanel" }, { "MinimodeButton", "MinimodePanel" },
+            { "PetBagButton", "PetBagPanel" }, { "HeroBagButton", "CharacterBagPanel" }, { "ShopButton", "ShopPanel" } };
+        foreach (var panel in panels)
         {
-            if (button.GetComponent<CurrencyInfo>() != null) continue;
-            button.onClick.Invoke();
+            GameObject.Find(panel.Key).GetComponent<ButtonBase>().onClick.Invoke();
             Play.Frames(1);
-            var panel = Menu.Instance.CurrentFrame;
-            Assert.True(panel.gameObject.activeSelf, button.name);
-            Assert.True(seen.Add(panel), button.name);
-            panel.Hide();
+            var frame = (MonoFrame)SceneBuild.Get(menu, panel.Value);
+            Assert.Same(frame, menu.CurrentFrame);
+            Assert.True(frame.gameObject.activeSelf, panel.Key);
+            frame.Hide();
         }
-        Assert.Equal(8, seen.Count);
     }
 
     [Fact]
