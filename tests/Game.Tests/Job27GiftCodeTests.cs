@@ -8,7 +8,7 @@ public class Job27GiftCodeTests
     internal static PanelGiftCode Form()
     {
         Assert.True(Play.ToHome());
-        Menu.Instance.ShowSettingPanel();
+        GameObject.Find("SettingButton").GetComponent<ButtonBase>().onClick.Invoke();
         Play.Frames(1);
         ((ButtonBase)SceneBuild.Get(Menu.Instance.SettingPanel, "btnTab2")).onClick.Invoke();
         Play.Frames(1);
