@@ -53,22 +53,24 @@ public class Job04HomeScreenTests
         Assert.Equal(InventoryPageType.Pet, SceneBuild.Get(left, "spellsType"));
     }
 
-    // Each home button opens its panel.
+    // Each home button of the top bar opens its panel.
     [Fact]
     public void Job04_HomeScreen_Buttons()
     {
         Assert.True(Play.ToHome());
+        var menu = Menu.Instance;
         var panels = new System.Collections.Generic.Dictionary<string, string> {
-            { "MonsterPediaButton", "MonsterPediaPanel" }, { "DailyRewardButton", "DailyRewardPanel" }, { "AchievementButton", "AchievementPanel" },
-            { "SettingButton", "SettingPanel" }, { "MinimodeButton", "MinimodePanel" }, { "PetBagButton", "PetBagPanel" },
-            { "HeroBagButton", "CharacterBagPanel" }, { "ShopButton", "ShopPanel" } };
-        foreach (var p in panels)
+            { "MonsterPediaButton", "MonsterPediaPanel" }, { "DailyRewardButton", "DailyRewardPanel" },
+            { "AchievementButton", "AchievementPanel" }, { "SettingButton", "SettingPanel" }, { "MinimodeButton", "MinimodePanel" },
+            { "PetBagButton", "PetBagPanel" }, { "HeroBagButton", "CharacterBagPanel" }, { "ShopButton", "ShopPanel" } };
+        foreach (var panel in panels)
         {
-            Top<ButtonBase>(p.Key).onClick.Invoke();
+            GameObject.Find(panel.Key).GetComponent<ButtonBase>().onClick.Invoke();
             Play.Frames(1);
-            var panel = (MonoFrame)SceneBuild.Get(Menu.Instance, p.Value);
-            Assert.True(panel.gameObject.activeSelf, p.Value);
-            panel.Hide();
+            var frame = (MonoFrame)SceneBuild.Get(menu, panel.Value);
+            Assert.Same(frame, menu.CurrentFrame);
+            Assert.True(frame.gameObject.activeSelf, panel.Key);
+            frame.Hide();
         }
     }
 
