@@ -268,13 +268,21 @@ namespace Host
             return go;
         }
 
-        // The tutorial map: its start point and ground, training dummies (Enemy0) and the exit gate they open.
+        // The tutorial map: its start point and ground, the signs in the order the hero meets them (move,
+        // attack before the training dummies (Enemy0), jump, and the end sign showing the exit gate),
+        // and the exit gate beyond the dummies, which their fall opens.
         static GameObject TutorialMap()
         {
             var go = Engine.Prefab("level-tutorial");
             var tutorial = go.AddComponent<TutorialMap>();
             Child(go.transform, "StartPoint");
             Ground(go.transform, Vector3.zero);
+            var gate = Gate("Gate", GateType.Finish, go.transform);
+            gate.transform.localPosition = new Vector3(22, 1, 0);
+            Sign(go.transform, TutorialType.Move, "Tap the arrows to move", 2, null);
+            Sign(go.transform, TutorialType.Attack1, "Tap the sword to hit the dummies", 4, null);
+            Sign(go.transform, TutorialType.Jump, "Tap jump to leap up", 14, null);
+            Sign(go.transform, TutorialType.End, "Walk into the gate to finish", 18, gate.gameObject);
             var dummies = new Enemy0[2];
             for (int i = 0; i < dummies.Length; i++)
             {
@@ -284,8 +292,25 @@ namespace Host
                 dummies[i].enemyInfo = SceneBuild.Asset<GEnemyData>().Datas.Find(e => e.SID == "E0");
             }
             SceneBuild.Set(tutorial, "dummies", dummies);
-            SceneBuild.Set(tutorial, "gate", Gate("Gate", GateType.Finish, go.transform));
+            SceneBuild.Set(tutorial, "gate", gate);
             return go;
+        }
+
+        // A tutorial sign (TutorialBoard): the trigger the hero walks into, its text and the background
+        // that fades in; the end sign holds the finish gate it shows.
+        static void Sign(Transform map, TutorialType type, string text, float x, GameObject finishGate)
+        {
+            var go = Child(map, "Board" + type);
+            go.AddComponent<BoxCollider2D>().isTrigger = true;
+            go.transform.localPosition = new Vector3(x, 1, 0);
+            var board = go.AddComponent<TutorialBoard>();
+            board.type = type;
+            SceneBuild.Set(board, "_textToShowContent", text);
+            SceneBuild.Set(board, "_textMain", Child(go.transform, "Text").AddComponent<TMPro.TextMeshPro>());
+            var bg = Child(go.transform, "BG");
+            bg.AddComponent<SpriteRenderer>();
+            SceneBuild.Set(board, "_mainBG", bg);
+            SceneBuild.Set(board, "_FinishGate", finishGate);
         }
 
         static LevelGate Gate(string name, GateType type, Transform parent)

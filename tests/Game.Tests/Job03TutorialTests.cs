@@ -1,3 +1,4 @@
+using System.Linq;
 using Host;
 using UnityEngine;
 using UnityEngine.UI;
@@ -12,12 +13,34 @@ public class Job03TutorialTests
         Assert.True(Play.ToHome(returningPlayer: false));
         Assert.NotNull(Object.FindObjectOfType<CanvasIntro>());
 
-        // The intro slides run out and the tutorial level starts, its gate closed.
+        // The intro slides run out and the tutorial level starts: the hero can only move, the gate is closed.
         Assert.True(Play.Until(() => Object.FindObjectOfType<TutorialMap>() != null, 15));
         Assert.Equal(GameMode.Tutorial, Global.Instance.GameMode);
         var gate = (LevelGate)SceneBuild.Get(TutorialMap.instance, "gate");
-        Play.Frames(2);
+        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 10));
+        var controls = GameManager.Instance.ButtonController;
         Assert.False(gate.gameObject.activeSelf);
+        Assert.False(controls.ButtonAttack1.gameObject.activeSelf);
+
+        // The hero walks right with its own button up to a sign and meets it (the trigger the physics would send).
+        var hero = PlayerController.Instance;
+        var signs = Object.FindObjectsOfType<TutorialBoard>();
+        void WalkTo(Component to)
+        {
+            controls.OnButtonRightClicked();
+            Assert.True(Play.Until(() => hero.transform.position.x >= to.transform.position.x, 10));
+            controls.OnButtonRightUp();
+        }
+        void Meet(TutorialType type)
+        {
+            var sign = signs.Single(s => s.type == type);
+            WalkTo(sign);
+            Send(sign, "OnTriggerEnter2D", hero._thisCollider);
+            Play.Frames(1);
+        }
+        Meet(TutorialType.Move);
+        Meet(TutorialType.Attack1);
+        Assert.True(controls.ButtonAttack1.gameObject.activeSelf);
 
         // Sword hits bring the dummies down; the gate opens once the last one has faded.
         var dummies = (Enemy0[])SceneBuild.Get(TutorialMap.instance, "dummies");
@@ -29,6 +52,10 @@ public class Job03TutorialTests
             Play.Seconds(0.5f);
         }
         Assert.True(gate.gameObject.activeSelf);
+        Meet(TutorialType.Jump);
+        Assert.True(controls.ButtonJump.gameObject.activeSelf);
+        Meet(TutorialType.End);
+        WalkTo(gate);
 
         // The hero walks into the gate: home, and the guide points at the mail box.
         GameManager.Instance.playerController.OnTriggerEnter2D(gate.GetComponent<Collider2D>());
