@@ -3,7 +3,8 @@ using UnityEngine;
 using UnityEngine.UI;
 
 /// <summary>
-/// Added to each tutorial target: a click on the target's button reports the target's Canvas.
+/// Added to each tutorial target: while the tutorial is played, a click on the target's button
+/// reports the target's Canvas.
 /// </summary>
 public class ButtonTutorial : MonoBehaviour
 {
@@ -18,6 +19,7 @@ public class ButtonTutorial : MonoBehaviour
 
     private void OnClicked()
     {
+        if (PrefData.PlayedTutorial) return;
         EventDispatcher.Dispatch(EventKey.OnButtonStepClicked, GetComponent<Canvas>());
     }
 }

@@ -126,5 +126,18 @@ public class Job03TutorialTests
         Assert.Equal(1, PrefData.CurrentLevel);
         var raw = Firebase.Database.FirebaseDatabase.GetInstance("https://game-main.example").RootReference.Child(Social.localUser.id).GetValueAsync().Result.GetRawJsonValue();
         Assert.True(new Sydelio.CloudData.CloudData().FromJson(raw).MaxVersion.PlayedTut);
+
+        // Home from the level by the pause button: the mail icon, tapped twice, shows the one Newbie Gift.
+        Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 10));
+        controls.ButtonPause.onClick.Invoke();
+        Play.Frames(1);
+        ((Button)SceneBuild.Get(SceneBuild.Get(MenuEndGame.Instance, "GamePausePanel"), "btnHome")).onClick.Invoke();
+        Play.Frames(1);
+        ((Button)SceneBuild.Get(SceneBuild.Get(Popup.Instance, "ConfirmPopup"), "yesBtn")).onClick.Invoke();
+        Assert.True(Play.Until(() => Global.Instance.GameState == GameState.HomeUIs && !GameManager.Instance.IsUIBusy, 5));
+        Tap("mailBoxIcon");
+        Tap("closeMailBox");
+        Tap("mailBoxIcon");
+        Assert.Equal("Newbie Gift", Assert.Single(Menu.Instance.MailBoxPanel.mailContent.listMailBoxItem).MailInfo.Title);
     }
 }
