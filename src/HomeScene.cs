@@ -18,6 +18,8 @@ public class HomeScene : MonoBehaviour
         Instance = this;
         // A count an achievement follows has moved (also on the way home from a level).
         EventDispatcher.AddListener(EventKey.OnUpdateAchievement, UpdateButtonNoti);
+        // New server mail has been fetched.
+        EventDispatcher.AddListener(EventKey.OnGotNewMessage, UpdateMailboxNoti);
     }
 
     private void Start()
@@ -30,6 +32,7 @@ public class HomeScene : MonoBehaviour
     private void OnDestroy()
     {
         EventDispatcher.RemoveListener(EventKey.OnUpdateAchievement, UpdateButtonNoti);
+        EventDispatcher.RemoveListener(EventKey.OnGotNewMessage, UpdateMailboxNoti);
         if (Instance == this) Instance = null;
     }
 

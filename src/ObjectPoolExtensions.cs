@@ -52,6 +52,8 @@ public static class ObjectPoolExtensions
 
         var trans = obj.transform;
         trans.SetParent(parent);
+        // Last under its parent, as a new copy would be.
+        trans.SetAsLastSibling();
         if (parent != null)
         {
             trans.localPosition = position;

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using Host;
 using UnityEngine;
+using UnityEngine.UI;
 using Xunit;
 
 public class Job23MailBoxTests
@@ -9,21 +10,33 @@ public class Job23MailBoxTests
     const string News = "{\"ID\":\"n1\",\"Title\":\"News\",\"Time\":\"05-12-2026\",\"Description\":\"Hello\",\"Type\":1}";
     const string Old = "{\"ID\":\"n2\",\"Title\":\"Old\",\"Time\":\"20-11-2026\",\"Description\":\"Older\",\"Type\":1}";
 
-    // Server mail in the player's database record, fetched as the game does on coming home.
+    // Server mail in the player's database record, fetched as the game does on coming home: level 1-1
+    // is started, then left by the pause button and the pause panel's Home button.
     static void ServerMail(params string[] mails)
     {
         var uid = GameCenter.Instance.GetUserId();
         Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child(uid + "/message")
             .SetRawJsonValueAsync("{\"Data\":[" + string.Join(",", mails) + "]}");
-        Global.Instance.GoHomeScene(true);
+        Levels.Start(1);
+        GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
         Play.Frames(1);
+        Click(SceneBuild.Get(MenuEndGame.Instance, "GamePausePanel"), "btnHome");
+        Yes();
+        Assert.True(Play.Until(() => Global.Instance.GameState == GameState.HomeUIs && !GameManager.Instance.IsUIBusy, 5));
     }
 
+    // The home mail icon (the guide's mail box target) opens the mail box.
     static MailContentPanel Open()
     {
-        Menu.Instance.ShowMailBoxPanel();
+        ((Canvas)SceneBuild.Get(TutorialControlUI.Instance, "mailBoxIcon")).GetComponent<Button>().onClick.Invoke();
         Play.Frames(1);
         return Menu.Instance.MailBoxPanel.mailContent;
+    }
+
+    static void Close()
+    {
+        Click(Menu.Instance.MailBoxPanel, "closeButton");
+        Play.Frames(1);
     }
 
     static void Click(object o, string field) { ((ButtonBase)SceneBuild.Get(o, field)).onClick.Invoke(); }
@@ -41,7 +54,11 @@ public class Job23MailBoxTests
     public void Job23_MailBox()
     {
         Assert.True(Play.ToHome());
+        var badge = (GameObject)SceneBuild.Get(HomeScene.Instance, "mailboxNoti");
+        Assert.False(badge.activeSelf);
+        // New mail lights the home badge.
         ServerMail(Gift, News);
+        Assert.True(badge.activeSelf);
         var mail = Open();
         Assert.Equal(2, mail.listMailBoxItem.Count);
         Assert.Equal("YOU'VE GOT EMAIL!", Text(mail, "txtMailBoxTitle"));
@@ -62,10 +79,16 @@ public class Job23MailBoxTests
         Assert.Equal(coin + 100, PrefData.CurrentCoin);
         Assert.True(Saved().TrueForAll(m => m.IsClaim));
 
-        // The same mail sent again is not added twice; new mail is.
+        // The same mail sent again is not added twice; new mail is, the list rebuilt in its order.
+        // The mail icon opens the box again with nothing more in it.
+        Close();
         ServerMail(Gift, Old);
-        Assert.Equal(3, mail.listMailBoxItem.Count);
+        Open();
         Assert.Equal(3, Saved().Count);
+        Assert.Equal("Gift,News,Old", Order(mail));
+        Close();
+        Open();
+        Assert.Equal(3, mail.listMailBoxItem.Count);
     }
 
     // Sort shows newest first and back; claim all while sorted grants each mail once; delete one
@@ -77,6 +100,9 @@ public class Job23MailBoxTests
         ServerMail(Gift, News, Old);
         var mail = Open();
         Click(mail, "btnSort");
+        Assert.Equal("News,Old,Gift", Order(mail));
+        Close();
+        Open();
         Assert.Equal("News,Old,Gift", Order(mail));
         int coin = PrefData.CurrentCoin;
         Click(mail, "btnClaimAll");
