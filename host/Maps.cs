@@ -185,7 +185,8 @@ namespace Host
         }
 
         // A collect mini map (matrix, jump): its start point, the finish gate it holds, and sections
-        // whose "Collectibles_spawn" child gets the targets dropped at the saved spawn points.
+        // whose "Collectibles_spawn" child gets the targets dropped at the saved spawn points. The
+        // sections lie 8 apart, so the gate (x 96 at most) is within the hero's reach (x 99).
         static GameObject MiniMap(string name, MapType type, int sections, int spawners)
         {
             var info = ScriptableObject.CreateInstance<MapInformation>();
@@ -194,14 +195,14 @@ namespace Host
             for (int s = 0; s < sections; s++)
             {
                 var section = new AreaInfo { Name = "Section" + (s + 1) };
-                for (int i = 0; i < spawners; i++) section.MiniModeSpawners.Add(new Vector2(10 * s + 3 * i, 1));
+                for (int i = 0; i < spawners; i++) section.MiniModeSpawners.Add(new Vector2(8 * s + 2 * i, 1));
                 info.Sections.Add(section);
             }
             var go = StoryMap(name, info);
             foreach (var section in info.Sections) Child(go.transform.Find(section.Name), "Collectibles_spawn");
             var gate = Gate("FinishGate", GateType.Finish, go.transform);
             gate.tag = "FinishGate";
-            gate.transform.localPosition = new Vector3(10 * sections, 1, 0);
+            gate.transform.localPosition = new Vector3(8 * sections, 1, 0);
             return go;
         }
 

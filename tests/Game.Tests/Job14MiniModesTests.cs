@@ -82,18 +82,24 @@ public class Job14MiniModesTests
         Assert.Equal("Minimode_labyrinth", GameManager.Instance.GetCurrentLevelName());
         Play.Seconds(2);
 
-        // The targets the map dropped, landed and touched (the trigger the physics would send).
+        // The targets the map dropped land (the message the physics would send); the hero runs right
+        // with its button, touching each target on the way, and into the finish gate.
         var map = GameManager.Instance.CurrentMapManager;
+        var ground = map.transform.Find("Ground").GetComponent<Collider2D>();
         var items = map.GetComponentsInChildren<DropItem>();
         Assert.Equal(11, items.Length);
-        foreach (var item in items)
+        foreach (var item in items) Hits.Send(item, "OnCollisionEnter2D", new Collision2D { collider = ground });
+        var hero = PlayerController.Instance;
+        var gate = map.GetComponentInChildren<LevelGate>();
+        GameManager.Instance.ButtonController.OnButtonRightClicked();
+        Assert.True(Play.Until(() =>
         {
-            item.isFalling = false;
-            PlayerController.Instance.OnTriggerStay2D(item.GetComponent<Collider2D>());
-        }
-        Assert.Equal(11, PlayerController.Instance.GetCurrentValue());
-
-        PlayerController.Instance.OnTriggerEnter2D(map.GetComponentInChildren<LevelGate>().GetComponent<Collider2D>());
+            foreach (var item in items)
+                if (Mathf.Abs(item.transform.position.x - hero.transform.position.x) < 0.5f) hero.OnTriggerStay2D(item.GetComponent<Collider2D>());
+            return hero.transform.position.x >= gate.transform.position.x;
+        }, 30));
+        Assert.Equal(11, hero.GetCurrentValue());
+        hero.OnTriggerEnter2D(gate.GetComponent<Collider2D>());
         Play.Seconds(0.5f);
 
         Assert.Equal(11, PrefData.GetCurrentSeasonAmount("TARGET2_AMOUNT"));
