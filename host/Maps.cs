@@ -92,7 +92,11 @@ namespace Host
                 door._nextGate.transform.localPosition = info.StartPoint + new Vector3(24, 0, 0);
                 door._nextGate._nextGate = door;
             }
-            if (name == AdsMap) AdsBox(go.transform, info.StartPoint + new Vector3(26, 0, 0));
+            if (name == AdsMap)
+            {
+                AdsBox(go.transform, info.StartPoint + new Vector3(26, 0, 0));
+                GoldPile(go.transform, info.StartPoint + new Vector3(10, 0, 0));
+            }
             // A zone's special map holds the checkpoints of that zone's story dialogs, named by number.
             if (name.StartsWith("level_story_"))
             {
@@ -108,7 +112,7 @@ namespace Host
             return go;
         }
 
-        // The story map that holds an ad box and its dialog.
+        // The story map that holds an ad box and its dialog, and a gold pile.
         const string AdsMap = "level1-1";
 
         // The ground the map stands on: one wide box on the "Ground" layer whose top is the start point.
@@ -184,6 +188,19 @@ namespace Host
             ((GameObject)SceneBuild.Get(dialog, "_btnClaim")).AddComponent<BoxCollider2D>();
         }
 
+        // A gold pile: each of its three sword hits drops a coin (rate 100), then it goes.
+        static void GoldPile(Transform map, Vector3 at)
+        {
+            var go = Child(map, "BigGold");
+            go.AddComponent<SpriteRenderer>();
+            go.AddComponent<BoxCollider2D>().isTrigger = true;
+            go.transform.localPosition = at;
+            var gold = go.AddComponent<BigGold>();
+            gold.smallGoldPrefab = Prefabs.Drop<CoinItem>("SmallGold", "Coin", c => c.CoinType = CoinType.BRONZE);
+            gold.dropRate = 100;
+            gold.totalHit = 3;
+        }
+
         // A collect mini map (matrix, jump): its start point, the finish gate it holds, and sections
         // whose "Collectibles_spawn" child gets the targets dropped at the saved spawn points. The
         // sections lie 8 apart, so the gate (x 96 at most) is within the hero's reach (x 99).
@@ -228,7 +245,7 @@ namespace Host
         {
             var enemies = map.transform.Find(map.GetComponent<MapManager>().MapInfo.Sections[0].Name).Find("Enemies");
             Enemy(typeof(E1Halo), EnemyTypeID.E1, "E1Halo", enemies).transform.localPosition = new Vector3(8, 1, 0);
-            Enemy(typeof(E7_Madpine), EnemyTypeID.E7, "E7_Madpine", enemies).transform.localPosition = new Vector3(12, 3, 0);
+            Enemy(typeof(E7_Madpine), EnemyTypeID.E7, "E7_Madpine", enemies).transform.localPosition = new Vector3(12, 1, 0);
             var lapis = Enemy(typeof(E38Lapis), EnemyTypeID.E38, "E38Lapis", enemies);
             lapis.transform.localPosition = new Vector3(16, 1, 0);
             SceneBuild.Set(lapis, "_animDead", new[] { "Dead_01" });

@@ -93,7 +93,7 @@ namespace Host
             SceneBuild.Set(drops, "_candyPrefab", Drop<DropItem>("Candy", "BanhItem", c => c.Type = DropItemType.MINIMODE_ITEM));
         }
 
-        static GameObject Drop<T>(string name, string tag, System.Action<T> setup) where T : Component
+        public static GameObject Drop<T>(string name, string tag, System.Action<T> setup) where T : Component
         {
             var go = Engine.Prefab(name);
             go.tag = tag;

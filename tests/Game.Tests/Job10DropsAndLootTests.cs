@@ -63,15 +63,16 @@ public class Job10DropsAndLootTests
         Play.Seconds(3);
         Assert.Null(Object.FindObjectOfType<BrokeEffect>());
 
-        // A gold pile gives a coin on each hit (rate 100) until its hits run out, then goes.
-        var gold = new GameObject("BigGold").AddComponent<BigGold>();
-        gold.smallGoldPrefab = DropItemSystem.Instance.GetComponentInChildren<CoinItem>().gameObject;
-        gold.dropRate = 100;
-        gold.totalHit = 2;
-        for (int i = 0; i < 3; i++) Send(gold, "OnTriggerEnter2D", sword);
-        Assert.Equal(2, GameManager.Instance.DropItemsTran.GetComponentsInChildren<CoinItem>().Length);
+        // The map's gold pile gives a coin on each of its 3 hits, then goes; the hero picks the coins up.
+        var gold = Object.FindObjectOfType<BigGold>();
+        int coin = player.GetIntCoinTotal();
+        for (int i = 0; i < 4; i++) Send(gold, "OnTriggerEnter2D", sword);
+        var pile = GameManager.Instance.DropItemsTran.GetComponentsInChildren<CoinItem>();
+        Assert.Equal(3, pile.Length);
         Play.Frames(1);
         Assert.True(gold == null);
+        foreach (var c in pile) Collect(player, c);
+        Assert.Equal(coin + 3, player.GetIntCoinTotal());
     }
 
     [Fact]

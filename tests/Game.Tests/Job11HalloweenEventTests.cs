@@ -19,6 +19,8 @@ public class Job11HalloweenEventTests
         Assert.IsType<E41Hallo>(boss);
         Assert.NotNull(Object.FindObjectOfType<E7_Madpine>());
         Assert.NotNull(Object.FindObjectOfType<E38Lapis>());
+        // Every enemy stands on the hero's ground, within the sword's reach.
+        Assert.All(Object.FindObjectsOfType<Enemy>(), e => Assert.Equal(PlayerController.Instance.transform.position.y, e.transform.position.y));
         Assert.True(Play.Until(() => boss.gameObject.activeSelf, 8));
         Job09EnemiesAndBossesTests.KillBoss(boss);
         Play.Seconds(2);
