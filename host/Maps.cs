@@ -185,7 +185,10 @@ namespace Host
             dialog.transform.localPosition = at + new Vector3(4, 0, 0);
             SceneBuild.Set(dialog, "_rewardPrefab", egg.gameObject);
             ((SkeletonAnimation)SceneBuild.Get(dialog, "_animation")).gameObject.AddComponent<MeshRenderer>();
-            ((GameObject)SceneBuild.Get(dialog, "_btnClaim")).AddComponent<BoxCollider2D>();
+            // The claim button sits in the bubble (_dialogObject), so it answers taps only while the bubble is open.
+            var claim = (GameObject)SceneBuild.Get(dialog, "_btnClaim");
+            claim.transform.SetParent(((GameObject)SceneBuild.Get(dialog, "_dialogObject")).transform, false);
+            claim.AddComponent<BoxCollider2D>();
         }
 
         // A gold pile: each of its three sword hits drops a coin (rate 100), then it goes.

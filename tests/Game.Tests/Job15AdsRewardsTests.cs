@@ -30,14 +30,39 @@ public class Job15AdsRewardsTests
         Send(egg, "OnCollisionEnter2D", new Collision2D { collider = ground });
         Assert.Equal(egg.CoinValue, DropItemSystem.Instance.GetComponentsInChildren<CoinItem>().Length);
 
-        // The ad dialog: the hero walks in, a tap on its claim button plays the video and drops its reward.
+        // The ad dialog: a tap on its claim button claims nothing until the hero walks in and its bubble
+        // opens; then the tap plays the video and drops the offer, here a wooden chest, which lands
+        // and opens on the third sword hit.
         var dialog = Object.FindObjectOfType<AdsDialog>();
-        Send(dialog, "OnTriggerEnter2D", PlayerController.Instance._thisCollider);
-        Input.Press(KeyCode.Mouse0, Camera.main.WorldToScreenPoint(((GameObject)SceneBuild.Get(dialog, "_btnClaim")).transform.position));
+        var claim = Camera.main.WorldToScreenPoint(((GameObject)SceneBuild.Get(dialog, "_btnClaim")).transform.position);
+        Input.Press(KeyCode.Mouse0, claim);
         Play.Frames(1);
-        Assert.NotNull(Object.FindObjectOfType<AdsEgg>());
+        Assert.Null(Object.FindObjectOfType<AdsEgg>());
+        Random.InitState(2);
+        Send(dialog, "OnTriggerEnter2D", PlayerController.Instance._thisCollider);
+        Play.Seconds(0.5f);
+        Input.Press(KeyCode.Mouse0, claim);
+        Play.Frames(1);
+        egg = Object.FindObjectOfType<AdsEgg>();
+        Assert.Equal(IngameRewardType.WoodenBox, egg.RewardType);
+        Send(egg, "OnCollisionEnter2D", new Collision2D { collider = ground });
+        var chest = DropItemSystem.Instance.GetComponentInChildren<Chest>();
+        int coins = DropItemSystem.Instance.GetComponentsInChildren<CoinItem>().Length;
+        for (int i = 0; i < 3; i++) Send(chest, "OnTriggerEnter2D", sword);
+        Assert.False(chest.IsLive);
+        Assert.Equal(coins + 5, DropItemSystem.Instance.GetComponentsInChildren<CoinItem>().Length);
         Play.Seconds(0.5f);
         Assert.True(dialog == null || !dialog.gameObject.activeInHierarchy);
+
+        // Left by Pause, then Home, the next run of 1-1 has its ad dialog again.
+        GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
+        Play.Frames(1);
+        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(MenuEndGame.Instance, "GamePausePanel"), "btnHome")).onClick.Invoke();
+        Play.Frames(1);
+        ((ButtonBase)SceneBuild.Get(Object.FindObjectOfType<ConfirmPopup>(), "yesBtn")).onClick.Invoke();
+        Assert.True(Play.Until(() => Play.HomeShown, 10));
+        Levels.Start(1);
+        Assert.NotNull(Object.FindObjectOfType<AdsDialog>());
     }
 
     // Level 1-1 won with the slime's coins and material picked up; the win panel's ×2 button: the

@@ -1,6 +1,6 @@
 // Stand-in for Unity's 2D physics: bodies and colliders hold their values and nothing is simulated
-// (no contacts). A cast or overlap query is a plain box test: it reports the enabled colliders on the
-// asked layers whose box the box (or point) swept along the cast crosses, nearest first.
+// (no contacts). A cast or overlap query is a plain box test: it reports the enabled colliders of active
+// objects on the asked layers whose box the box (or point) swept along the cast crosses, nearest first.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -113,8 +113,10 @@ namespace UnityEngine
 
         internal virtual Vector2 LocalSize() { return Vector2.zero; }
 
+        // A disabled collider, or one on an inactive object, answers no query (as the casts).
         public bool OverlapPoint(Vector2 point)
         {
+            if (!isActiveAndEnabled) return false;
             Bounds b = bounds;
             return point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y;
         }
