@@ -45,7 +45,7 @@ public class Job25AchievementsTests
         Claim(rows[2]).onClick.Invoke();
         Assert.Equal(gem + 10, PrefData.CurrentGem);
         Assert.Equal(coin, PrefData.CurrentCoin);
-        Assert.Equal("3/5", Progress(rows[1]));
+        Assert.Equal("3/4", Progress(rows[1]));
         Assert.False(Claim(rows[1]).gameObject.activeSelf);
         Menu.Instance.AchievementPanel.Hide();
         Assert.True(badge.activeSelf);
@@ -64,7 +64,32 @@ public class Job25AchievementsTests
         PrefData.DataVersion = 0;
         Assert.True(Play.ToSplashReady() && Play.TapToPlay());
         rows = Rows();
-        Assert.Equal(new[] { "16/50", "3/5", "0/2", "0/2" }, rows.Select(Progress));
+        Assert.Equal(new[] { "16/50", "3/4", "0/2", "0/2" }, rows.Select(Progress));
         Assert.DoesNotContain(rows, r => Claim(r).gameObject.activeSelf);
+    }
+
+    // Ken trained to his last level (4, 0-based) by the hero bag's upgrade button meets all three Hero
+    // Trainer tiers; no tier asks for more swords, or a higher level, than the data holds.
+    [Fact]
+    public void Job25_TopTiersCanBeMet()
+    {
+        Assert.True(Play.ToHome());
+        Menu.Instance.ShowCharacterBagPanel();
+        Play.Seconds(1);
+        var bag = Object.FindObjectOfType<CharacterBagPanel>();
+        PrefData.UpdateSpellsHero(30 + 90 + 190 + 330);
+        for (int i = 0; i < 4; i++) ((ButtonBase)SceneBuild.Get(bag.CharacterExtendContent.StatsContent, "btnUpgrade")).onClick.Invoke();
+        Assert.Equal(4, DataManager.instance.GetCharacter(1).currentLevel);
+        bag.Hide();
+        var hero = Rows()[3];
+        int coin = PrefData.CurrentCoin, gem = PrefData.CurrentGem;
+        for (int i = 0; i < 3; i++) Claim(hero).onClick.Invoke();
+        Assert.Equal("4/4", Progress(hero));
+        Assert.Equal(coin + 4000, PrefData.CurrentCoin);
+        Assert.Equal(gem + 30, PrefData.CurrentGem);
+
+        var data = DataManager.instance;
+        int[] most = { int.MaxValue, data.UserWeaponData.Datas.Count, data.UserWeaponData.Datas.Max(w => w.LevelInfors.Count) - 1, data.OwnedCharacterData.Datas.Max(c => c.LevelInfors.Count) - 1 };
+        foreach (var a in data.AchievementData.lsAchievementInfor) Assert.All(a.lsState, t => Assert.InRange(t.target, 1, most[(int)a.type]));
     }
 }
