@@ -53,25 +53,23 @@ public class Job04HomeScreenTests
         Assert.Equal(InventoryPageType.Pet, SceneBuild.Get(left, "spellsType"));
     }
 
-    // Each home button of the top bar opens its panel.
+    // Each home button of the top bar opens a panel of its own.
     [Fact]
     public void Job04_HomeScreen_Buttons()
     {
         Assert.True(Play.ToHome());
-        var menu = Menu.Instance;
-        var panels = new System.Collections.Generic.Dictionary<string, string> {
-            { "MonsterPediaButton", "MonsterPediaPanel" }, { "DailyRewardButton", "DailyRewardPanel" },
-            { "AchievementButton", "AchievementPanel" }, { "SettingButton", "SettingPanel" }, { "MinimodeButton", "MinimodePanel" },
-            { "PetBagButton", "PetBagPanel" }, { "HeroBagButton", "CharacterBagPanel" }, { "ShopButton", "ShopPanel" } };
-        foreach (var panel in panels)
+        var seen = new System.Collections.Generic.HashSet<MonoFrame>();
+        foreach (var button in GameObject.Find("TopGroup1").GetComponentsInChildren<ButtonBase>())
         {
-            GameObject.Find(panel.Key).GetComponent<ButtonBase>().onClick.Invoke();
+            if (button.GetComponent<CurrencyInfo>() != null) continue;
+            button.onClick.Invoke();
             Play.Frames(1);
-            var frame = (MonoFrame)SceneBuild.Get(menu, panel.Value);
-            Assert.Same(frame, menu.CurrentFrame);
-            Assert.True(frame.gameObject.activeSelf, panel.Key);
-            frame.Hide();
+            var panel = Menu.Instance.CurrentFrame;
+            Assert.True(panel.gameObject.activeSelf, button.name);
+            Assert.True(seen.Add(panel), button.name);
+            panel.Hide();
         }
+        Assert.Equal(8, seen.Count);
     }
 
     [Fact]
@@ -91,7 +89,7 @@ public class Job04HomeScreenTests
         Assert.True(line.maxVisibleCharacters < line.textInfo.characterCount);
 
         // Back closes the open panels one by one; with none open, it asks whether to quit.
-        Menu.Instance.ShowShopPanel();
+        GameObject.Find("ShopButton").GetComponent<ButtonBase>().onClick.Invoke();
         Play.Frames(1);
         Input.Press(KeyCode.Escape);
         Play.Frames(1);

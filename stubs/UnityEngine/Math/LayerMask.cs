@@ -11,7 +11,7 @@ namespace UnityEngine
         {
             "Default", "TransparentFX", "Ignore Raycast", null, "Water", "UI", null, null,
             "Ground", "Character", "Enemy", "EnemyBullet", "Sword", "SwordEffectSkill", "DeadZone", "GroundDamage",
-            "Rock", "SkillItems", "Trap", "Gate", "DropItem", "EnemyWeapon",
+            "Rock", "SkillItems", "Trap", "Gate", "DropItem", "EnemyWeapon", "Boss",
         };
 
         int m_Mask;
