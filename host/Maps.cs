@@ -290,20 +290,22 @@ namespace Host
         }
 
         // The tutorial map: its start point and ground, the signs in the order the hero meets them (move,
-        // attack before the training dummies (Enemy0), jump, and the end sign showing the exit gate),
-        // and the exit gate beyond the dummies, which their fall opens.
+        // attack before the training dummies (Enemy0), jump, and the end sign enabling the finish gate),
+        // and the finish gate beyond the dummies, hidden, holding the exit gate their fall opens.
         static GameObject TutorialMap()
         {
             var go = Engine.Prefab("level-tutorial");
             var tutorial = go.AddComponent<TutorialMap>();
             Child(go.transform, "StartPoint");
             Ground(go.transform, Vector3.zero);
-            var gate = Gate("Gate", GateType.Finish, go.transform);
-            gate.transform.localPosition = new Vector3(22, 1, 0);
+            var finish = Child(go.transform, "FinishGate");
+            finish.transform.localPosition = new Vector3(22, 1, 0);
+            var gate = Gate("Gate", GateType.Finish, finish.transform);
+            finish.SetActive(false);
             Sign(go.transform, TutorialType.Move, "Tap the arrows to move", 2, null);
             Sign(go.transform, TutorialType.Attack1, "Tap the sword to hit the dummies", 4, null);
             Sign(go.transform, TutorialType.Jump, "Tap jump to leap up", 14, null);
-            Sign(go.transform, TutorialType.End, "Walk into the gate to finish", 18, gate.gameObject);
+            Sign(go.transform, TutorialType.End, "Walk into the gate to finish", 18, finish);
             var dummies = new Enemy0[2];
             for (int i = 0; i < dummies.Length; i++)
             {

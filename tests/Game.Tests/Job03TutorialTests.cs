@@ -42,19 +42,30 @@ public class Job03TutorialTests
         Meet(TutorialType.Attack1);
         Assert.True(controls.ButtonAttack1.gameObject.activeSelf);
 
-        // Sword hits bring the dummies down; the gate opens once the last one has faded.
+        // The hero walks to each dummy and swings the sword (its hits as the physics would report them);
+        // the gate opens once the last one has faded, and shows when the end sign enables the finish gate.
         var dummies = (Enemy0[])SceneBuild.Get(TutorialMap.instance, "dummies");
         foreach (var dummy in dummies)
         {
             Assert.False(gate.gameObject.activeSelf);
-            for (int i = 0; i < 200 && !dummy.IsDead(); i++) { Send(dummy, "OnTriggerEnter2D", Sword()); Play.Frames(1); }
+            WalkTo(dummy);
+            for (int i = 0; i < 50 && !dummy.IsDead(); i++)
+            {
+                Assert.True(Play.Until(() => !controls.IsSlot1CoolDown(), 5));
+                controls.OnButtonAttack1Clicked();
+                controls.OnButtonAttack1Up();
+                Send(dummy, "OnTriggerEnter2D", Sword());
+                Play.Frames(1);
+            }
             Assert.True(dummy.IsDead());
             Play.Seconds(0.5f);
         }
         Assert.True(gate.gameObject.activeSelf);
         Meet(TutorialType.Jump);
         Assert.True(controls.ButtonJump.gameObject.activeSelf);
+        Assert.False(gate.gameObject.activeInHierarchy);
         Meet(TutorialType.End);
+        Assert.True(gate.gameObject.activeInHierarchy);
         WalkTo(gate);
 
         // The hero walks into the gate: home, and the guide points at the mail box.
