@@ -59,8 +59,8 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        // Tests: destroy every object, clear PlayerPrefs, time to 0.
-        public static void Reset()
+        // Tests: destroy every object, clear PlayerPrefs (kept on a relaunch), time to 0.
+        public static void Reset(bool keepPrefs = false)
         {
             foreach (var go in objects.ToArray()) if (go.tr.parentTr == null) DestroyNow(go);
             objects.Clear();
@@ -68,7 +68,7 @@ namespace UnityEngine
             invokes.Clear();
             Resetting?.Invoke();
             pendingDestroy.Clear();
-            PlayerPrefs.DeleteAll();
+            if (!keepPrefs) PlayerPrefs.DeleteAll();
             Time.Reset();
             Resources.cache.Clear();
             SceneManager.ResetState();

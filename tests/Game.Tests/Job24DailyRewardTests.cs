@@ -25,6 +25,14 @@ public class Job24DailyRewardTests
         Assert.True(Play.ToSplashReady() && Play.TapToPlay());
     }
 
+    // A relaunch on the same device, its saves kept, with the check-in date as given.
+    static void Relaunch(DateTime checkin)
+    {
+        Play.Boot(true);
+        PrefData.DailyRewardCheckinDate = checkin;
+        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
+    }
+
     [Fact]
     public void Job24_DailyReward_OncePerDay()
     {
@@ -38,24 +46,23 @@ public class Job24DailyRewardTests
         Assert.Equal(500, PrefData.CurrentCoin);
         Assert.Equal(1, PrefData.DailyRewardChecked);
         Assert.False(Claim(day1).interactable);
-        panel.Hide();
 
         // Later the same day, a relaunch: the panel does not open by itself, and day 2 can't be
         // claimed yet.
         var date = PrefData.DailyRewardCheckinDate;
-        Launch(1, date);
+        Relaunch(date);
         panel = Menu.Instance.DailyRewardPanel;
         Assert.False(panel.gameObject.activeSelf);
         UnityEngine.GameObject.Find("DailyRewardButton").GetComponent<ButtonBase>().onClick.Invoke();
         Assert.False(Claim(CurrentDay()).interactable);
 
         // The next day (a relaunch with the check-in a day back): the panel opens and day 2 pays.
-        Launch(1, date.AddDays(-1));
+        Relaunch(date.AddDays(-1));
         Assert.True(Menu.Instance.DailyRewardPanel.gameObject.activeSelf);
         var day2 = CurrentDay();
         Assert.True(Claim(day2).interactable);
         Claim(day2).onClick.Invoke();
-        Assert.Equal(1000, PrefData.CurrentCoin);
+        Assert.Equal(1500, PrefData.CurrentCoin);
         Assert.Equal(2, PrefData.DailyRewardChecked);
     }
 
