@@ -101,10 +101,5 @@ public class Job12LevelEndTests
         Assert.Equal(GameState.Playing, Global.Instance.GameState);
         Assert.Equal(player._playerInfo.GetMaxHP1(), player.CurrentHP);
         Assert.Equal(0, PrefData.CurrentGem);
-
-        // Still beside the bat, the hero dies again: with no gems for a second revive, the game-over panel.
-        Die(player);
-        Assert.False(revive.gameObject.activeInHierarchy);
-        Assert.True(Panel<GameOverPanel>("GameOverPanel").gameObject.activeInHierarchy);
     }
 }

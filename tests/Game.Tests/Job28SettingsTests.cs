@@ -47,6 +47,7 @@ public class Job28SettingsTests
     {
         Job27GiftCodeTests.Send(Job27GiftCodeTests.Form(), "DEV2026");
         Assert.True(Play.Until(() => Part<ButtonBase>("btnDebug").gameObject.activeSelf, 5f));
+        Part<ButtonBase>("closeButton").onClick.Invoke();
         Levels.Start(1);
         GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
         Play.Frames(1);
