@@ -13,7 +13,7 @@ public class Job16CraftAWeaponTests
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 12);
         DataManager.instance.OwnedMaterials.AddItem("m1-2", 4);
         PrefData.UpdateSpellsSword(spells);
-        Menu.Instance.ShowSwordBagPanel();
+        Levels.Tap("weaponBagIcon");
         Play.Frames(2);
         // The axe's card in the bag's weapon list is tapped: it moves to the centre and is shown.
         var cards = (List<RectTransform>)SceneBuild.Get(Menu.Instance.WeaponBagPanel.ScrollListInventory, "listBtnInventory");
@@ -39,11 +39,15 @@ public class Job16CraftAWeaponTests
     public void Job16_CraftAWeapon()
     {
         Assert.True(Play.ToHome());
-        // The equip panel was opened once: its listener is on.
-        Menu.Instance.ShowEquipWeaponPanel(true);
+        // The pre-battle sword list was opened once (level 1's node, the first sword): its listener is on.
+        ((UnityEngine.UI.Button)SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, 1), "mainButton")).onClick.Invoke();
+        Play.Frames(2);
+        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnEquiptSword1")).onClick.Invoke();
         Play.Frames(2);
         var equip = Object.FindObjectOfType<EquipWeaponPanel>();
         var listed = ((Transform)SceneBuild.Get(equip, "itemContainer")).childCount;
+        Levels.Close("EquipWeaponPanel");
+        Levels.Close("EquipmentPanel");
 
         var craft = OpenAxe();
         Click(craft, "btnCraft");

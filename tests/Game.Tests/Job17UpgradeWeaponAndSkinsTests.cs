@@ -16,7 +16,7 @@ public class Job17UpgradeWeaponAndSkinsTests
     static (WeaponSkinsContent, List<ButtonBase>) OpenSkins()
     {
         Assert.True(Play.ToHome());
-        Menu.Instance.ShowSwordBagPanel();
+        Levels.Tap("weaponBagIcon");
         Play.Seconds(0.5f);
         var extend = (WeaponExtendContent)SceneBuild.Get(Object.FindObjectOfType<WeaponCraftContent>(), "_weaponExtendContent");
         extend.BtnTabs[1].onClick.Invoke();

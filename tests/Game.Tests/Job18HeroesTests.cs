@@ -14,7 +14,7 @@ public class Job18HeroesTests
     static CharacterBagPanel OpenBagOnMira()
     {
         Assert.True(Play.ToHome());
-        Menu.Instance.ShowCharacterBagPanel();
+        Levels.Tap("HeroBagButton");
         Play.Seconds(1);
         var bag = Object.FindObjectOfType<CharacterBagPanel>();
         ((ButtonBase)SceneBuild.Get(bag.InventoryCharacterInfo, "btnnextInventory")).onClick.Invoke();

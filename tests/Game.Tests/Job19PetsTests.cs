@@ -20,15 +20,8 @@ public class Job19PetsTests
     // The home screen's pet bag button.
     static void OpenPetBag()
     {
-        GameObject.Find("PetBagButton").GetComponent<ButtonBase>().onClick.Invoke();
+        Levels.Tap("PetBagButton");
         Play.Frames(2);
-    }
-
-    // A menu panel's own close button.
-    static void Close(string panel)
-    {
-        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, panel), "closeButton")).onClick.Invoke();
-        Play.Frames(1);
     }
 
     // The pre-battle pet list: level 1's node on the map, then the pet button.
@@ -48,8 +41,8 @@ public class Job19PetsTests
         // The pre-battle pet list was opened once: its listener is on.
         var list = PetList();
         var listed = list.childCount;
-        Close("EquipPetPanel");
-        Close("EquipmentPanel");
+        Levels.Close("EquipPetPanel");
+        Levels.Close("EquipmentPanel");
         OpenPetBag();
 
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 11);
@@ -64,11 +57,11 @@ public class Job19PetsTests
 
         // Picked in the pre-battle pet list, then upgraded: every material of the level is spent, the
         // bonus follows the level.
-        Close("PetBagPanel");
+        Levels.Close("PetBagPanel");
         ((ButtonBase)SceneBuild.Get(PetList().GetComponentInChildren<EquipPetItem>(), "mainButton")).onClick.Invoke();
         Assert.Equal(1, PrefData.CurrentPetID);
-        Close("EquipPetPanel");
-        Close("EquipmentPanel");
+        Levels.Close("EquipPetPanel");
+        Levels.Close("EquipmentPanel");
         OpenPetBag();
         ClickCraft();
         Assert.Equal(1, Puppy.currentLevel);

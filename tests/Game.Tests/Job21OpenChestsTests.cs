@@ -9,7 +9,7 @@ public class Job21OpenChestsTests
 
     static ChestItem Tile(int id)
     {
-        Menu.Instance.ShowShopPanel();
+        if (!Menu.Instance.ShopPanel.IsActive) Levels.Tap("ShopButton");
         Play.Frames(1);
         var container = (Transform)SceneBuild.Get(Menu.Instance.ShopPanel, "chestContainer");
         return container.GetComponentsInChildren<ChestItem>().First(c => c.chestInfo.Id == id);

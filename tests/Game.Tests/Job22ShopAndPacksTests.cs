@@ -16,7 +16,7 @@ public class Job22ShopAndPacksTests
             pack.openTime = now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
             pack.endTime = now.AddDays(5).ToString("yyyy-MM-dd HH:mm:ss");
         }
-        Menu.Instance.ShowShopPanel();
+        Levels.Tap("ShopButton");
         Play.Frames(1);
         var tab = Object.FindObjectOfType<LimitedPackTab>();
         return tab.GetComponentsInChildren<LimitedPackItem>().First(i => ((LimitedPackInfo)SceneBuild.Get(i, "info")).packID == packId);
@@ -75,7 +75,7 @@ public class Job22ShopAndPacksTests
     public void Job22_CoinOffers()
     {
         Assert.True(Play.ToHome());
-        Menu.Instance.ShowShopPanel();
+        Levels.Tap("ShopButton");
         ((ButtonBase[])SceneBuild.Get(Menu.Instance.ShopPanel, "tabButtons"))[(int)ShopPanel.Tab.Coin].onClick.Invoke();
         Assert.Equal(new[] { "coin_pack_1", "coin_pack_2" }, Offers(ShopPanel.Tab.Coin));
         int coins = PrefData.CurrentCoin;

@@ -9,7 +9,7 @@ public class Job25AchievementsTests
 
     static AchievementItem[] Rows()
     {
-        Menu.Instance.ShowAchievementPanel();
+        Levels.Tap("AchievementButton");
         return Menu.Instance.AchievementPanel.GetComponentsInChildren<AchievementItem>();
     }
 
@@ -74,7 +74,7 @@ public class Job25AchievementsTests
     public void Job25_TopTiersCanBeMet()
     {
         Assert.True(Play.ToHome());
-        Menu.Instance.ShowCharacterBagPanel();
+        Levels.Tap("HeroBagButton");
         Play.Seconds(1);
         var bag = Object.FindObjectOfType<CharacterBagPanel>();
         PrefData.UpdateSpellsHero(30 + 90 + 190 + 330);

@@ -12,7 +12,7 @@ public class Job29MonsterPediaTests
     public void Job29_MonsterPedia()
     {
         Assert.True(Play.ToHome());
-        Menu.Instance.ShowMonsterPediaPanel();
+        Levels.Tap("MonsterPediaButton");
         Play.Frames(2);
         var panel = Object.FindObjectOfType<MonsterPediaPanel>();
         Assert.True(panel.gameObject.activeInHierarchy);

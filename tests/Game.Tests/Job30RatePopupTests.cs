@@ -8,7 +8,7 @@ public class Job30RatePopupTests
     // Opens the rate popup from the settings, as the player does, and taps a star (1..5).
     static RatePopup OpenAndRate(int star)
     {
-        Menu.Instance.ShowSettingPanel();
+        if (!Menu.Instance.SettingPanel.IsActive) Levels.Tap("SettingButton");
         Play.Frames(1);
         ((ButtonBase)SceneBuild.Get(Menu.Instance.SettingPanel, "btnRate")).onClick.Invoke();
         Play.Frames(1);

@@ -14,6 +14,19 @@ static class Levels
         Assert.True(Play.ToSplashReady() && Play.TapToPlay());
     }
 
+    // A home button (GameScene's homeButtons) or icon (the guide's mail box, bag and weapon bag) tapped.
+    public static void Tap(string button)
+    {
+        UnityEngine.GameObject.Find(button).GetComponent<UnityEngine.UI.Button>().onClick.Invoke();
+    }
+
+    // A menu panel's own close button.
+    public static void Close(string panel)
+    {
+        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, panel), "closeButton")).onClick.Invoke();
+        Play.Frames(1);
+    }
+
     public static void Start(int level)
     {
         ((UnityEngine.UI.Button)SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, level), "mainButton")).onClick.Invoke();
