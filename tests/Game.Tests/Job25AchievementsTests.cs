@@ -32,7 +32,7 @@ public class Job25AchievementsTests
         Play.Frames(2);
         Assert.True(DataManager.instance.IsOwnedWeapon(Axe));
         Assert.True(badge.activeSelf);
-        Menu.Instance.WeaponBagPanel.Hide();
+        Levels.Close("WeaponBagPanel");
 
         // Collector (10 materials: 500 coins) and Blacksmith (3 swords: 10 gems) are done; Sharp Blade is not.
         var rows = Rows();
@@ -47,11 +47,11 @@ public class Job25AchievementsTests
         Assert.Equal(coin, PrefData.CurrentCoin);
         Assert.Equal("3/4", Progress(rows[1]));
         Assert.False(Claim(rows[1]).gameObject.activeSelf);
-        Menu.Instance.AchievementPanel.Hide();
+        Levels.Close("AchievementPanel");
         Assert.True(badge.activeSelf);
         Claim(Rows()[0]).onClick.Invoke();
         Assert.Equal(coin + 500, PrefData.CurrentCoin);
-        Menu.Instance.AchievementPanel.Hide();
+        Levels.Close("AchievementPanel");
         Assert.False(badge.activeSelf);
 
         // A new device restores the cloud save: the progress and the claims come back.
@@ -80,7 +80,7 @@ public class Job25AchievementsTests
         PrefData.UpdateSpellsHero(30 + 90 + 190 + 330);
         for (int i = 0; i < 4; i++) ((ButtonBase)SceneBuild.Get(bag.CharacterExtendContent.StatsContent, "btnUpgrade")).onClick.Invoke();
         Assert.Equal(4, DataManager.instance.GetCharacter(1).currentLevel);
-        bag.Hide();
+        Levels.Close("CharacterBagPanel");
         var hero = Rows()[3];
         int coin = PrefData.CurrentCoin, gem = PrefData.CurrentGem;
         for (int i = 0; i < 3; i++) Claim(hero).onClick.Invoke();
