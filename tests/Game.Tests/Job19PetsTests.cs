@@ -20,7 +20,7 @@ public class Job19PetsTests
     // The home screen's pet bag button.
     static void OpenPetBag()
     {
-        GameObject.Find("PetBagButton").GetComponent<ButtonBase>().onClick.Invoke();
+        Levels.Tap("PetBagButton");
         Play.Frames(2);
     }
 
@@ -41,6 +41,8 @@ public class Job19PetsTests
         // The pre-battle pet list was opened once: its listener is on.
         var list = PetList();
         var listed = list.childCount;
+        Levels.Close("EquipPetPanel");
+        Levels.Close("EquipmentPanel");
         OpenPetBag();
 
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 11);
@@ -55,8 +57,11 @@ public class Job19PetsTests
 
         // Picked in the pre-battle pet list, then upgraded: every material of the level is spent, the
         // bonus follows the level.
+        Levels.Close("PetBagPanel");
         ((ButtonBase)SceneBuild.Get(PetList().GetComponentInChildren<EquipPetItem>(), "mainButton")).onClick.Invoke();
         Assert.Equal(1, PrefData.CurrentPetID);
+        Levels.Close("EquipPetPanel");
+        Levels.Close("EquipmentPanel");
         OpenPetBag();
         ClickCraft();
         Assert.Equal(1, Puppy.currentLevel);
