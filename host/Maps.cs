@@ -146,13 +146,14 @@ namespace Host
             return barrel;
         }
 
-        // A chest ("chest1"): its closed and open sprites and the trigger the sword hits.
-        static Chest Chest(string name, Transform parent)
+        // A chest ("chest1"): its closed and open sprites, the trigger the sword hits and a plain reward.
+        internal static Chest Chest(string name, Transform parent)
         {
             var go = parent == null ? Engine.Prefab(name) : Child(parent, name);
             go.AddComponent<SpriteRenderer>();
             go.AddComponent<BoxCollider2D>().isTrigger = true;
             var chest = go.AddComponent<Chest>();
+            chest.RewardSetting = new RewardSetting();
             var sprites = SceneBuild.Sprites(name + "_", 2);
             chest.CloseSprite = sprites[0];
             chest.OpenSprite = sprites[1];

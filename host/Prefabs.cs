@@ -34,10 +34,11 @@ namespace Host
             cache.EnemyDamagePassiveTextEffect = SceneBuild.Prefab<TextDamage>("EnemyDamagePassiveTextEffect").gameObject;
             cache.IceDebuff = Engine.Prefab("IceDebuff");
             cache.IceDebuff.AddComponent<ParticleSystem>();
-            // The chests an ad offer drops, each holding its own reward.
-            cache.WoodChest = Chest("WoodChest", InGameChestType.Type1, 5);
-            cache.IronChest = Chest("IronChest", InGameChestType.Type2, 10);
-            cache.GoldChest = Chest("GoldChest", InGameChestType.Type3, 20);
+            // The in-level chests the cache holds (the ad dialog drops the wood or iron one). No data gives
+            // their reward, so each holds the plain RewardSetting Unity serialises (it drops nothing).
+            cache.WoodChest = Maps.Chest("WoodChest", null).gameObject;
+            cache.IronChest = Maps.Chest("IronChest", null).gameObject;
+            cache.GoldChest = Maps.Chest("GoldChest", null).gameObject;
 
             // One hero skin prefab per hero and skin of the data (named as PrefabCache looks them up).
             var ingame = new List<GameObject>();
@@ -81,23 +82,6 @@ namespace Host
             var go = Engine.Prefab("HitBloodEffect");
             go.AddComponent<ParticleSystem>();
             go.AddComponent<HitBloodEffect>();
-            return go;
-        }
-
-        // A chest the sword opens: its closed and open sprites, the trigger it is hit by and its coins.
-        static GameObject Chest(string name, InGameChestType type, int coins)
-        {
-            var go = Engine.Prefab(name);
-            go.AddComponent<SpriteRenderer>();
-            go.AddComponent<BoxCollider2D>().isTrigger = true;
-            var chest = go.AddComponent<Chest>();
-            chest.Type = type;
-            var sprites = SceneBuild.Sprites(name + "_", 2);
-            chest.CloseSprite = sprites[0];
-            chest.OpenSprite = sprites[1];
-            chest.RewardSetting = new RewardSetting { RewardType = BarrelRewardType.Coin };
-            SceneBuild.Set(chest.RewardSetting, "_coinMinValue", coins);
-            SceneBuild.Set(chest.RewardSetting, "_coinMaxValue", coins);
             return go;
         }
 

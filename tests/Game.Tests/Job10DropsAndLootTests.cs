@@ -63,9 +63,13 @@ public class Job10DropsAndLootTests
         Play.Seconds(3);
         Assert.Null(Object.FindObjectOfType<BrokeEffect>());
 
-        // The map's gold pile gives a coin on each of its 3 hits, then goes; the hero picks the coins up.
+        // The hero walks to the map's gold pile; it gives a coin on each of its 3 hits, then goes; he picks
+        // the coins up.
         var gold = Object.FindObjectOfType<BigGold>();
         int coin = player.GetIntCoinTotal();
+        GameManager.Instance.ButtonController.OnButtonRightClicked();
+        Assert.True(Play.Until(() => player.transform.position.x >= gold.transform.position.x, 10));
+        GameManager.Instance.ButtonController.OnButtonRightUp();
         for (int i = 0; i < 4; i++) Send(gold, "OnTriggerEnter2D", sword);
         var pile = GameManager.Instance.DropItemsTran.GetComponentsInChildren<CoinItem>();
         Assert.Equal(3, pile.Length);

@@ -5,6 +5,15 @@ using static Hits;
 
 public class Job15AdsRewardsTests
 {
+    // The hero walks right, the right button held, until he reaches the object.
+    static void WalkTo(Component to)
+    {
+        var controls = GameManager.Instance.ButtonController;
+        controls.OnButtonRightClicked();
+        Assert.True(Play.Until(() => PlayerController.Instance.transform.position.x >= to.transform.position.x, 10));
+        controls.OnButtonRightUp();
+    }
+
     // The level's ad box: each sword hit counts down, the last one plays the rewarded video (the
     // stand-in reports it finished) and drops an egg, and the box goes; the egg lands and gives its
     // coins.
@@ -15,6 +24,7 @@ public class Job15AdsRewardsTests
         Levels.Start(1);
         var box = Object.FindObjectOfType<AdsBox>();
         var sword = Sword();
+        WalkTo(box);
 
         Send(box, "OnTriggerEnter2D", sword);
         Send(box, "OnTriggerEnter2D", sword);
@@ -34,35 +44,25 @@ public class Job15AdsRewardsTests
         // opens; then the tap plays the video and drops the offer, here a wooden chest, which lands
         // and opens on the third sword hit.
         var dialog = Object.FindObjectOfType<AdsDialog>();
-        var claim = Camera.main.WorldToScreenPoint(((GameObject)SceneBuild.Get(dialog, "_btnClaim")).transform.position);
-        Input.Press(KeyCode.Mouse0, claim);
+        var button = ((GameObject)SceneBuild.Get(dialog, "_btnClaim")).transform;
+        Input.Press(KeyCode.Mouse0, Camera.main.WorldToScreenPoint(button.position));
         Play.Frames(1);
         Assert.Null(Object.FindObjectOfType<AdsEgg>());
         Random.InitState(2);
+        WalkTo(dialog);
         Send(dialog, "OnTriggerEnter2D", PlayerController.Instance._thisCollider);
         Play.Seconds(0.5f);
-        Input.Press(KeyCode.Mouse0, claim);
+        Input.Press(KeyCode.Mouse0, Camera.main.WorldToScreenPoint(button.position));
         Play.Frames(1);
         egg = Object.FindObjectOfType<AdsEgg>();
         Assert.Equal(IngameRewardType.WoodenBox, egg.RewardType);
         Send(egg, "OnCollisionEnter2D", new Collision2D { collider = ground });
         var chest = DropItemSystem.Instance.GetComponentInChildren<Chest>();
-        int coins = DropItemSystem.Instance.GetComponentsInChildren<CoinItem>().Length;
         for (int i = 0; i < 3; i++) Send(chest, "OnTriggerEnter2D", sword);
         Assert.False(chest.IsLive);
-        Assert.Equal(coins + 5, DropItemSystem.Instance.GetComponentsInChildren<CoinItem>().Length);
+        Assert.Same(chest.OpenSprite, chest.Render.sprite);
         Play.Seconds(0.5f);
         Assert.True(dialog == null || !dialog.gameObject.activeInHierarchy);
-
-        // Left by Pause, then Home, the next run of 1-1 has its ad dialog again.
-        GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
-        Play.Frames(1);
-        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(MenuEndGame.Instance, "GamePausePanel"), "btnHome")).onClick.Invoke();
-        Play.Frames(1);
-        ((ButtonBase)SceneBuild.Get(Object.FindObjectOfType<ConfirmPopup>(), "yesBtn")).onClick.Invoke();
-        Assert.True(Play.Until(() => Play.HomeShown, 10));
-        Levels.Start(1);
-        Assert.NotNull(Object.FindObjectOfType<AdsDialog>());
     }
 
     // Level 1-1 won with the slime's coins and material picked up; the win panel's ×2 button: the

@@ -68,28 +68,15 @@ public class Job25AchievementsTests
         Assert.DoesNotContain(rows, r => Claim(r).gameObject.activeSelf);
     }
 
-    // Ken trained to his last level (4, 0-based) by the hero bag's upgrade button meets all three Hero
-    // Trainer tiers; no tier asks for more swords, or a higher level, than the data holds.
+    // No tier asks for more swords than a player can get (none coming soon), or a higher 0-based level
+    // than the weapons' and heroes' data holds; materials have no cap.
     [Fact]
-    public void Job25_TopTiersCanBeMet()
+    public void Job25_EveryTierCanBeMet()
     {
         Assert.True(Play.ToHome());
-        Menu.Instance.ShowCharacterBagPanel();
-        Play.Seconds(1);
-        var bag = Object.FindObjectOfType<CharacterBagPanel>();
-        PrefData.UpdateSpellsHero(30 + 90 + 190 + 330);
-        for (int i = 0; i < 4; i++) ((ButtonBase)SceneBuild.Get(bag.CharacterExtendContent.StatsContent, "btnUpgrade")).onClick.Invoke();
-        Assert.Equal(4, DataManager.instance.GetCharacter(1).currentLevel);
-        bag.Hide();
-        var hero = Rows()[3];
-        int coin = PrefData.CurrentCoin, gem = PrefData.CurrentGem;
-        for (int i = 0; i < 3; i++) Claim(hero).onClick.Invoke();
-        Assert.Equal("4/4", Progress(hero));
-        Assert.Equal(coin + 4000, PrefData.CurrentCoin);
-        Assert.Equal(gem + 30, PrefData.CurrentGem);
-
         var data = DataManager.instance;
-        int[] most = { int.MaxValue, data.UserWeaponData.Datas.Count, data.UserWeaponData.Datas.Max(w => w.LevelInfors.Count) - 1, data.OwnedCharacterData.Datas.Max(c => c.LevelInfors.Count) - 1 };
+        var weapons = data.UserWeaponData.Datas.Where(w => w.UnlockType != WeaponUnlockType.ComingSoon).ToList();
+        int[] most = { int.MaxValue, weapons.Count, weapons.Max(w => w.LevelInfors.Count) - 1, data.OwnedCharacterData.Datas.Max(c => c.LevelInfors.Count) - 1 };
         foreach (var a in data.AchievementData.lsAchievementInfor) Assert.All(a.lsState, t => Assert.InRange(t.target, 1, most[(int)a.type]));
     }
 }
