@@ -23,7 +23,7 @@ public class Job04HomeScreenTests
     [Fact]
     public void Job04_HomeScreen_CountersAndTaps()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         // No level's controls over the home screen at launch.
         Assert.False(GameManager.Instance.ButtonController.gameObject.activeInHierarchy);
         var coin = Top<CoinInfo>("CoinInfo");
@@ -57,7 +57,7 @@ public class Job04HomeScreenTests
     [Fact]
     public void Job04_HomeScreen_Buttons()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var seen = new System.Collections.Generic.HashSet<MonoFrame>();
         foreach (var button in GameObject.Find("TopGroup1").GetComponentsInChildren<ButtonBase>())
         {
@@ -75,7 +75,7 @@ public class Job04HomeScreenTests
     [Fact]
     public void Job04_HomeScreen_CatNpcAndBackKey()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         // The cat says a line of its dialog; once the reveal ends, a tap on the cat reveals a new one.
         var npc = Object.FindObjectOfType<NPCDialog>();
         var line = (TMPro.TMP_Text)SceneBuild.Get(npc, "_txtContent");

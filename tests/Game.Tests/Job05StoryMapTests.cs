@@ -14,7 +14,7 @@ public class Job05StoryMapTests
     [Fact]
     public void Job05_StoryMap_ChooseZoneAndLevel()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var zoneStars = (TMPro.TextMeshProUGUI[])SceneBuild.Get(Menu.Instance.MapSelection, "zoneStarProgress");
         Assert.Equal("0/30", zoneStars[0].text);
         Assert.True(Node(1).interactable);
@@ -39,7 +39,7 @@ public class Job05StoryMapTests
     [Fact]
     public void Job05_LevelTrigger_ListedKeyQueuedAndKeptWhenThePushFails()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Assert.Contains("lv1.3", RemoteData.Instance.TriggerKey);
         // The trigger server answers an error.
         StaticParam.TriggerAPI = StaticParam.ServerAPI + "missing";

@@ -20,7 +20,7 @@ public class Job07PreBattleTests
     [Fact]
     public void Job07_PreBattle_PickSwordsHeroDifficultyAndStart()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var hero2 = DataManager.instance.OwnedCharacterData.Datas.First(c => c.ID == 2);
         Assert.True(DataManager.instance.UnLockCharacter(hero2, SMCurreny.Coin, true));
         DataManager.instance.UnlockLevel(1);
@@ -83,7 +83,7 @@ public class Job07PreBattleTests
     [Fact]
     public void Job07_Difficulty_HardOpensAfterEaseIsCompleted()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         foreach (var m in DataManager.instance.MissionData.ListMissionData[0].ListLevelMission[0].ListMission)
             m.SetCurrentAmount(EnemyMode.Ease, m.GetTargetAmount(EnemyMode.Ease));
         OpenLevel(1);

@@ -16,7 +16,7 @@ public class Job08PlayALevelTests
     // The home screen, then level 1-1 from the map.
     static PlayerController EnterLevel()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Levels.Start(1);
         return PlayerController.Instance;
     }

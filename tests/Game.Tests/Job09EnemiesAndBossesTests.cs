@@ -9,7 +9,7 @@ public class Job09EnemiesAndBossesTests
 {
     static void EnterLevel()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Random.InitState(9);
         Levels.Start(1);
     }

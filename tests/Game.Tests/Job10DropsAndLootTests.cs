@@ -8,7 +8,7 @@ public class Job10DropsAndLootTests
 {
     static void EnterLevel()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Random.InitState(3);
         Levels.Start(1);
     }

@@ -10,7 +10,7 @@ public class Job12LevelEndTests
 {
     static PlayerController EnterLevel(int gems)
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         PrefData.UpdateGem(gems - PrefData.CurrentGem);
         Levels.Start(1);
         return PlayerController.Instance;

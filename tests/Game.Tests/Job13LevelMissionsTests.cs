@@ -36,7 +36,7 @@ public class Job13LevelMissionsTests
     [Fact]
     public void Job13_LevelMissionsAndStars_CountedSavedShownOnMap()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Levels.Start(1);
         KillE2();
         // The level's door: the hero walks right to it, its button shows, and a tap on the button takes
@@ -66,7 +66,7 @@ public class Job13LevelMissionsTests
     [Fact]
     public void Job13_KillsAddUpOverRuns_CompletedMissionNoLongerCounts()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var kill = Level11.ListMission.First(m => m.Type == SMMissionType.Kill);
         kill.SetCurrentAmount(EnemyMode.Ease, kill.GetTargetAmount(EnemyMode.Ease) - 1);
         Levels.Start(1);

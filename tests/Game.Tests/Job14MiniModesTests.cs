@@ -18,7 +18,7 @@ public class Job14MiniModesTests
     // mini mode panel.
     static MiniModeSeason ToMinimodePanel()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var season = ((MiniModeData)SceneBuild.Get(DataManager.instance, "_data")).ListSeason[0];
         season.FromDate = DateTime.Now.AddDays(-1).ToString("yyyy-MM-dd HH:mm:ss");
         season.ToDate = DateTime.Now.AddDays(30).ToString("yyyy-MM-dd HH:mm:ss");

@@ -20,7 +20,7 @@ public class Job15AdsRewardsTests
     [Fact]
     public void Job15_AdsRewards()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Levels.Start(1);
         var box = Object.FindObjectOfType<AdsBox>();
         var sword = Sword();
@@ -71,7 +71,7 @@ public class Job15AdsRewardsTests
     [Fact]
     public void Job15_X2Reward()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Random.InitState(3);
         Levels.Start(1);
         var player = PlayerController.Instance;

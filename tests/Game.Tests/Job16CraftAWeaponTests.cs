@@ -38,7 +38,7 @@ public class Job16CraftAWeaponTests
     [Fact]
     public void Job16_CraftAWeapon()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         // The pre-battle sword list was opened once (level 1's node, the first sword): its listener is on.
         ((UnityEngine.UI.Button)SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, 1), "mainButton")).onClick.Invoke();
         Play.Frames(2);
@@ -71,7 +71,7 @@ public class Job16CraftAWeaponTests
     [Fact]
     public void Job16_CraftAWeapon_NotEnoughMaterialsOrSpells()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var craft = OpenAxe(spells: 29);
         Click(craft, "btnCraft");
         Assert.Equal("YOU HAVEN'T GOT ENOUGH SWORD SPELLS!", Notice);
@@ -90,7 +90,7 @@ public class Job16CraftAWeaponTests
     [Fact]
     public void Job16_CraftAWeapon_OpenNowWithGems()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var craft = OpenAxe();
         Click(craft, "btnCraft");
         StartedSecondsAgo(100); // 500 s left: 9 gems
@@ -109,7 +109,7 @@ public class Job16CraftAWeaponTests
     [Fact]
     public void Job16_CraftAWeapon_SkipByAd()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var craft = OpenAxe();
         Click(craft, "btnCraft");
         int start = PrefData.GetWeaponCraftingTime(Axe);

@@ -15,7 +15,7 @@ public class Job17UpgradeWeaponAndSkinsTests
     // The weapon bag open on the sword (its list's first card, centred), on its skins tab; the skin cards.
     static (WeaponSkinsContent, List<ButtonBase>) OpenSkins()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Levels.Tap("weaponBagIcon");
         Play.Seconds(0.5f);
         var extend = (WeaponExtendContent)SceneBuild.Get(Object.FindObjectOfType<WeaponCraftContent>(), "_weaponExtendContent");

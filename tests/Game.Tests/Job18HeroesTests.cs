@@ -13,7 +13,7 @@ public class Job18HeroesTests
     // The hero bag open, its next arrow tapped: Mira is centred.
     static CharacterBagPanel OpenBagOnMira()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Levels.Tap("HeroBagButton");
         Play.Seconds(1);
         var bag = Object.FindObjectOfType<CharacterBagPanel>();

@@ -37,7 +37,7 @@ public class Job19PetsTests
     [Fact]
     public void Job19_Pets()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         // The pre-battle pet list was opened once: its listener is on.
         var list = PetList();
         var listed = list.childCount;
@@ -75,7 +75,7 @@ public class Job19PetsTests
     [Fact]
     public void Job19_Pets_MissingSpellsOrMaterials()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         OpenPetBag();
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 4);
         PrefData.UpdateSpellsPet(9);

@@ -42,7 +42,7 @@ public class Job20MaterialBagTests
     [Fact]
     public void Job20_MaterialBag()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Random.InitState(3);
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 14);
         PrefData.UpdateCoin(600 - PrefData.CurrentCoin);
@@ -70,7 +70,7 @@ public class Job20MaterialBagTests
     [Fact]
     public void Job20_MaterialBag_TooFewUnitsOrCoins()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         DataManager.instance.OwnedMaterials.AddItem("m1-1", 10);
         PrefData.UpdateCoin(599 - PrefData.CurrentCoin);
         var bag = OpenBag();

@@ -41,7 +41,7 @@ public class Job21OpenChestsTests
     [Fact]
     public void Job21_OpenChests()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Random.InitState(21);
         PrefData.UpdateCoin(2500);
         int b = Count(MaterialType.B), a = Count(MaterialType.A), s = Count(MaterialType.S);
@@ -71,7 +71,7 @@ public class Job21OpenChestsTests
     [Fact]
     public void Job21_NotEnoughGems_ShopGemTab()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         PrefData.UpdateGem(100);
         int before = DataManager.instance.OwnedMaterials.items.Sum(m => m.Count);
         var tile = Tile(4);
@@ -94,7 +94,7 @@ public class Job21OpenChestsTests
     [Fact]
     public void Job21_FreeChestHourlyTimer()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Random.InitState(1);
         var tile = Tile(1);
         Assert.True(Btn(tile, "btnFree").interactable);

@@ -9,7 +9,7 @@ public class Job22ShopAndPacksTests
     // Home, the packs' sale window around the server's day, then the shop (its limited-pack tab builds the cards).
     static LimitedPackItem Card(string packId)
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var now = DataManager.instance.ServerSetting.Time.ToDateTime();
         foreach (var pack in DataManager.instance.ShopPackData.limitedPacks)
         {
@@ -74,7 +74,7 @@ public class Job22ShopAndPacksTests
     [Fact]
     public void Job22_CoinOffers()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Levels.Tap("ShopButton");
         ((ButtonBase[])SceneBuild.Get(Menu.Instance.ShopPanel, "tabButtons"))[(int)ShopPanel.Tab.Coin].onClick.Invoke();
         Assert.Equal(new[] { "coin_pack_1", "coin_pack_2" }, Offers(ShopPanel.Tab.Coin));

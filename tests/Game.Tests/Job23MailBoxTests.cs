@@ -53,7 +53,7 @@ public class Job23MailBoxTests
     [Fact]
     public void Job23_MailBox()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var badge = (GameObject)SceneBuild.Get(HomeScene.Instance, "mailboxNoti");
         Assert.False(badge.activeSelf);
         // New mail lights the home badge.
@@ -92,7 +92,7 @@ public class Job23MailBoxTests
     [Fact]
     public void Job23_SortAndDelete()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         ServerMail(Gift, News, Old);
         var mail = Open();
         Click(mail, "btnSort");

@@ -20,7 +20,7 @@ public class Job25AchievementsTests
     [Fact]
     public void Job25_Achievements_DoneClaimedOnceAndKept()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var badge = (GameObject)SceneBuild.Get(HomeScene.Instance, "achievementNoti");
         Assert.False(badge.activeSelf);
 
@@ -73,7 +73,7 @@ public class Job25AchievementsTests
     [Fact]
     public void Job25_EveryTierCanBeMet()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var data = DataManager.instance;
         var weapons = data.UserWeaponData.Datas.Where(w => w.UnlockType != WeaponUnlockType.ComingSoon).ToList();
         int[] most = { int.MaxValue, weapons.Count, weapons.Max(w => w.LevelInfors.Count) - 1, data.OwnedCharacterData.Datas.Max(c => c.LevelInfors.Count) - 1 };

@@ -7,7 +7,7 @@ public class Job27GiftCodeTests
     // The settings' second tab holds the gift-code form.
     internal static PanelGiftCode Form()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         GameObject.Find("SettingButton").GetComponent<ButtonBase>().onClick.Invoke();
         Play.Frames(1);
         ((ButtonBase)SceneBuild.Get(Menu.Instance.SettingPanel, "btnTab2")).onClick.Invoke();

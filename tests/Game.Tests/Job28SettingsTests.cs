@@ -13,7 +13,7 @@ public class Job28SettingsTests
     [Fact]
     public void Job28_Settings_SoundSavedLinksVersionDebug()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         GameObject.Find("SettingButton").GetComponent<ButtonBase>().onClick.Invoke();
         Play.Frames(1);
         var panel = Menu.Instance.SettingPanel;

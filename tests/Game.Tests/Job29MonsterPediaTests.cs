@@ -11,7 +11,7 @@ public class Job29MonsterPediaTests
     [Fact]
     public void Job29_MonsterPedia()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Levels.Tap("MonsterPediaButton");
         Play.Frames(2);
         var panel = Object.FindObjectOfType<MonsterPediaPanel>();
@@ -43,7 +43,7 @@ public class Job29MonsterPediaTests
     [Fact]
     public void Job29_Pages()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var data = ScriptableObject.CreateInstance<GEnemyLevelData>();
         var one = ((GEnemyLevelData)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "MonsterPediaPanel"), "monsterData")).ListEnemyDatas[1];
         data.ListEnemyDatas = new List<EnemyInfor3Level>();

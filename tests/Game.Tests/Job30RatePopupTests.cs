@@ -26,7 +26,7 @@ public class Job30RatePopupTests
     [Fact]
     public void Job30_RatePopup_FiveStarsToStoreOnceRewarded()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var popup = OpenAndRate(5);
         Assert.StartsWith("market://", Assert.Single(Application.openedUrls));
         Assert.Equal(10, PrefData.CurrentGem);
@@ -38,7 +38,7 @@ public class Job30RatePopupTests
     public void Job30_RatePopup_RewardOnlyOnce()
     {
         // A player whose rating was rewarded in an earlier session rates again: store, no gems.
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         PrefData.RatePopupDone = true;
         var popup = OpenAndRate(5);
         Assert.StartsWith("market://", Assert.Single(Application.openedUrls));
@@ -49,7 +49,7 @@ public class Job30RatePopupTests
     [Fact]
     public void Job30_RatePopup_LowStarsSendFeedbackMail()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var popup = OpenAndRate(2);
         Assert.Empty(Application.openedUrls);
         Assert.True(PanelShown(popup, "feedbPanel"));

@@ -15,7 +15,7 @@ public class Job31LocalNotificationsTests
     [Fact]
     public void Job31_LocalNotifications_FourRemindersOnPause()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         NotificationManager.CancelAll();
         Engine.Pause(true);
         Assert.Equal(new double[] { 8, 16, 32, 48 }, Hours());
@@ -25,7 +25,7 @@ public class Job31LocalNotificationsTests
     [Fact]
     public void Job31_RepeatedPauseResumeAndQuit_KeepOneSetOfFour()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         NotificationManager.CancelAll();
         Engine.Pause(true);
         Engine.Pause(false);

@@ -33,7 +33,7 @@ public class Job32MusicAndSoundTests
     [Fact]
     public void Job32_Music_LobbyAndIngameBgm()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         // The lobby music plays from the first home screen; a level plays the in-game music;
         // going home plays the lobby music.
         Assert.True(Bgm.isPlaying);
@@ -71,7 +71,7 @@ public class Job32MusicAndSoundTests
     [Fact]
     public void Job32_Sound_SettingsSurviveARestart()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         var settings = HomeSettings();
         Part<Toggle>(settings, "toggleSound").isOn = false;
         Part<Slider>(settings, "sliderSound").value = 0.3f;

@@ -9,7 +9,7 @@ public class Job33AnalyticsTests
     [Fact]
     public void Job33_AnalyticsLogging_SessionPlayTime()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Play.Seconds(30f);
         var log = new StringWriter();
         var console = Console.Out;
@@ -30,7 +30,7 @@ public class Job33AnalyticsTests
     [Fact]
     public void Job33_NextSession_AddsOnlyTimeSinceLast()
     {
-        Assert.True(Play.ToHome());
+        Levels.ToHome();
         Engine.Pause(true);
         Assert.True(PrefData.TrackingPlayTotalTime > 0f);
         Play.Seconds(20f);

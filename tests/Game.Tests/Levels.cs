@@ -5,6 +5,13 @@ using Xunit;
 // until the map is loaded and the loading screen is gone.
 static class Levels
 {
+    // A returning player at home, the day's reward (shown on a new day) closed by its button.
+    public static void ToHome()
+    {
+        Assert.True(Play.ToHome());
+        Close("DailyRewardPanel");
+    }
+
     // A returning player who has reached the given level, at home.
     public static void Home(int unlocked)
     {
@@ -12,6 +19,7 @@ static class Levels
         PrefData.UnlockedLevel = unlocked;
         Play.SetReturningPlayer();
         Assert.True(Play.ToSplashReady() && Play.TapToPlay());
+        Close("DailyRewardPanel");
     }
 
     // A home button (GameScene's homeButtons) or icon (the guide's mail box, bag and weapon bag) tapped.
