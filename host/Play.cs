@@ -12,25 +12,14 @@ namespace Host
         public const float Frame = 1f / 30f;
 
         static string serverUrl;
-        static System.Collections.Generic.Dictionary<System.Reflection.FieldInfo, object> firstStatics;
 
         // A fresh run: clean engine and database, the game-server stand-in, the scenes, scene 0. A relaunch keeps
         // the device's PlayerPrefs and the servers' data.
         public static void Boot(bool relaunch = false)
         {
             Engine.Reset(relaunch);
-            // A new process starts with no event listeners (the game's hub is static), and the game's other statics
-            // at their first values (taken at the first boot).
+            // A new process starts with no event listeners (the game's hub is static).
             ((System.Collections.IDictionary)typeof(EventDispatcher).GetField("listeners", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
-            if (firstStatics == null)
-            {
-                firstStatics = new System.Collections.Generic.Dictionary<System.Reflection.FieldInfo, object>();
-                foreach (var t in typeof(PrefData).Assembly.GetTypes())
-                    if (!t.ContainsGenericParameters)
-                        foreach (var f in t.GetFields(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static | System.Reflection.BindingFlags.DeclaredOnly))
-                            if (!f.IsLiteral && !f.IsInitOnly) firstStatics[f] = f.GetValue(null);
-            }
-            foreach (var kv in firstStatics) kv.Key.SetValue(null, kv.Value);
             if (!relaunch) Firebase.Database.FirebaseDatabase.Reset();
             if (serverUrl == null) serverUrl = GameServer.GameServerStandIn.Start();
             if (!relaunch) GameServer.GameServerStandIn.Reset();

@@ -89,7 +89,7 @@ public class Job04HomeScreenTests
         Assert.True(line.maxVisibleCharacters < line.textInfo.characterCount);
 
         // Back closes the open panels one by one; with none open, it asks whether to quit.
-        GameObject.Find("ShopButton").GetComponent<ButtonBase>().onClick.Invoke();
+        Levels.Tap("ShopButton");
         Play.Frames(1);
         Input.Press(KeyCode.Escape);
         Play.Frames(1);

@@ -40,8 +40,7 @@ public class Job16CraftAWeaponTests
     {
         Levels.ToHome();
         // The pre-battle sword list was opened once (level 1's node, the first sword): its listener is on.
-        ((UnityEngine.UI.Button)SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, 1), "mainButton")).onClick.Invoke();
-        Play.Frames(2);
+        Levels.Node(1);
         ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnEquiptSword1")).onClick.Invoke();
         Play.Frames(2);
         var equip = Object.FindObjectOfType<EquipWeaponPanel>();

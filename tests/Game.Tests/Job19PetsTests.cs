@@ -27,8 +27,7 @@ public class Job19PetsTests
     // The pre-battle pet list: level 1's node on the map, then the pet button.
     static Transform PetList()
     {
-        ((UnityEngine.UI.Button)SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, 1), "mainButton")).onClick.Invoke();
-        Play.Frames(2);
+        Levels.Node(1);
         ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnSelectPet")).onClick.Invoke();
         Play.Frames(2);
         return (Transform)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipPetPanel"), "itemContainer");

@@ -28,7 +28,7 @@ public class Job23MailBoxTests
     // The home mail icon (the guide's mail box target) opens the mail box.
     static MailContentPanel Open()
     {
-        ((Canvas)SceneBuild.Get(TutorialControlUI.Instance, "mailBoxIcon")).GetComponent<Button>().onClick.Invoke();
+        Levels.Tap("mailBoxIcon");
         Play.Frames(1);
         return Menu.Instance.MailBoxPanel.mailContent;
     }

@@ -15,24 +15,6 @@ public class Job24DailyRewardTests
         return (ButtonBase)SceneBuild.Get(item, "btnClaim");
     }
 
-    // A launch with the daily reward's saved check-in: the day claimed and its date.
-    static void Launch(int claimed, DateTime date)
-    {
-        Play.Boot();
-        PrefData.DailyRewardChecked = claimed;
-        PrefData.DailyRewardCheckinDate = date;
-        Play.SetReturningPlayer();
-        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
-    }
-
-    // A relaunch on the same device, its saves kept, with the check-in date as given.
-    static void Relaunch(DateTime checkin)
-    {
-        Play.Boot(true);
-        PrefData.DailyRewardCheckinDate = checkin;
-        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
-    }
-
     [Fact]
     public void Job24_DailyReward_OncePerDay()
     {
@@ -47,17 +29,20 @@ public class Job24DailyRewardTests
         Assert.Equal(1, PrefData.DailyRewardChecked);
         Assert.False(Claim(day1).interactable);
 
-        // Later the same day, a relaunch: the panel does not open by itself, and day 2 can't be
+        // Later the same day, a relaunch (the saves kept): the panel does not open by itself, and day 2 can't be
         // claimed yet.
         var date = PrefData.DailyRewardCheckinDate;
-        Relaunch(date);
+        Play.Boot(true);
+        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
         panel = Menu.Instance.DailyRewardPanel;
         Assert.False(panel.gameObject.activeSelf);
-        UnityEngine.GameObject.Find("DailyRewardButton").GetComponent<ButtonBase>().onClick.Invoke();
+        Levels.Tap("DailyRewardButton");
         Assert.False(Claim(CurrentDay()).interactable);
 
         // The next day (a relaunch with the check-in a day back): the panel opens and day 2 pays.
-        Relaunch(date.AddDays(-1));
+        Play.Boot(true);
+        PrefData.DailyRewardCheckinDate = date.AddDays(-1);
+        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
         Assert.True(Menu.Instance.DailyRewardPanel.gameObject.activeSelf);
         var day2 = CurrentDay();
         Assert.True(Claim(day2).interactable);
@@ -70,7 +55,11 @@ public class Job24DailyRewardTests
     [Fact]
     public void Job24_DailyReward_NewWeekAfterDay7()
     {
-        Launch(7, DateTime.Now.AddDays(-1));
+        Play.Boot();
+        PrefData.DailyRewardChecked = 7;
+        PrefData.DailyRewardCheckinDate = DateTime.Now.AddDays(-1);
+        Play.SetReturningPlayer();
+        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
         var day1 = CurrentDay();
         Claim(day1).onClick.Invoke();
         Assert.Equal(500, PrefData.CurrentCoin);

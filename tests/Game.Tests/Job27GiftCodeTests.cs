@@ -8,7 +8,7 @@ public class Job27GiftCodeTests
     internal static PanelGiftCode Form()
     {
         Levels.ToHome();
-        GameObject.Find("SettingButton").GetComponent<ButtonBase>().onClick.Invoke();
+        Levels.Tap("SettingButton");
         Play.Frames(1);
         ((ButtonBase)SceneBuild.Get(Menu.Instance.SettingPanel, "btnTab2")).onClick.Invoke();
         Play.Frames(1);

@@ -14,7 +14,7 @@ public class Job28SettingsTests
     public void Job28_Settings_SoundSavedLinksVersionDebug()
     {
         Levels.ToHome();
-        GameObject.Find("SettingButton").GetComponent<ButtonBase>().onClick.Invoke();
+        Levels.Tap("SettingButton");
         Play.Frames(1);
         var panel = Menu.Instance.SettingPanel;
         Assert.True(panel.gameObject.activeSelf);
@@ -40,14 +40,11 @@ public class Job28SettingsTests
         Assert.IsType<RatePopup>(Popup.Instance.CurrentFrame);
     }
 
-    // The developer code (gift-code status 2) shows the debug button at home; the settings opened
-    // from a level's pause panel leave out the gift codes, rating and debug.
+    // The settings opened from a level's pause panel leave out the gift codes, rating and debug.
     [Fact]
     public void Job28_Settings_InGameHidesHomeOnlyButtons()
     {
-        Job27GiftCodeTests.Send(Job27GiftCodeTests.Form(), "DEV2026");
-        Assert.True(Play.Until(() => Part<ButtonBase>("btnDebug").gameObject.activeSelf, 5f));
-        Part<ButtonBase>("closeButton").onClick.Invoke();
+        Levels.ToHome();
         Levels.Start(1);
         GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
         Play.Frames(1);

@@ -12,7 +12,7 @@ public class Job32MusicAndSoundTests
     // The home menu's settings, open (its Start wires the controls).
     static SettingPanel HomeSettings()
     {
-        GameObject.Find("SettingButton").GetComponent<ButtonBase>().onClick.Invoke();
+        Levels.Tap("SettingButton");
         Play.Frames(1);
         return Menu.Instance.SettingPanel;
     }

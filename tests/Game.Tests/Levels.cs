@@ -1,8 +1,8 @@
 using Host;
 using Xunit;
 
-// A zone-1 level started as the player starts it: its node on the story map, then the pre-battle start button;
-// until the map is loaded and the loading screen is gone.
+// The player's way home and into a zone-1 level: home buttons, panels' close buttons, a level's node on the story
+// map, then the pre-battle start button.
 static class Levels
 {
     // A returning player at home, the day's reward (shown on a new day) closed by its button.
@@ -35,10 +35,17 @@ static class Levels
         Play.Frames(1);
     }
 
-    public static void Start(int level)
+    // A level's node on the story map: its pre-battle panel.
+    public static void Node(int level)
     {
         ((UnityEngine.UI.Button)SceneBuild.Get(Menu.Instance.MapSelection.GetMapNormalItem(1, level), "mainButton")).onClick.Invoke();
         Play.Frames(2);
+    }
+
+    // Until the map is loaded and the loading screen is gone.
+    public static void Start(int level)
+    {
+        Node(level);
         ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnStartBattle")).onClick.Invoke();
         Assert.True(Play.Until(() => GameManager.Instance.MapData != null && !GameManager.Instance.IsUIBusy, 10));
     }
