@@ -25,16 +25,10 @@ public class Job03TutorialTests
         // The hero walks right with its own button up to a sign and meets it (the trigger the physics would send).
         var hero = PlayerController.Instance;
         var signs = Object.FindObjectsOfType<TutorialBoard>();
-        void WalkTo(Component to)
-        {
-            controls.OnButtonRightClicked();
-            Assert.True(Play.Until(() => hero.transform.position.x >= to.transform.position.x, 10));
-            controls.OnButtonRightUp();
-        }
         void Meet(TutorialType type)
         {
             var sign = signs.Single(s => s.type == type);
-            WalkTo(sign);
+            Levels.WalkTo(sign);
             Send(sign, "OnTriggerEnter2D", hero._thisCollider);
             Play.Frames(1);
         }
@@ -48,7 +42,7 @@ public class Job03TutorialTests
         foreach (var dummy in dummies)
         {
             Assert.False(gate.gameObject.activeSelf);
-            WalkTo(dummy);
+            Levels.WalkTo(dummy);
             for (int i = 0; i < 50 && !dummy.IsDead(); i++)
             {
                 Assert.True(Play.Until(() => !controls.IsSlot1CoolDown(), 5));
@@ -66,7 +60,7 @@ public class Job03TutorialTests
         Assert.False(gate.gameObject.activeInHierarchy);
         Meet(TutorialType.End);
         Assert.True(gate.gameObject.activeInHierarchy);
-        WalkTo(gate);
+        Levels.WalkTo(gate);
 
         // The hero walks into the gate: home, and the guide points at the mail box.
         GameManager.Instance.playerController.OnTriggerEnter2D(gate.GetComponent<Collider2D>());
@@ -140,12 +134,7 @@ public class Job03TutorialTests
 
         // Home from the level by the pause button: the mail icon, tapped twice, shows the one Newbie Gift.
         Assert.True(Play.Until(() => !GameManager.Instance.IsUIBusy, 10));
-        controls.ButtonPause.onClick.Invoke();
-        Play.Frames(1);
-        ((Button)SceneBuild.Get(SceneBuild.Get(MenuEndGame.Instance, "GamePausePanel"), "btnHome")).onClick.Invoke();
-        Play.Frames(1);
-        ((Button)SceneBuild.Get(SceneBuild.Get(Popup.Instance, "ConfirmPopup"), "yesBtn")).onClick.Invoke();
-        Assert.True(Play.Until(() => Global.Instance.GameState == GameState.HomeUIs && !GameManager.Instance.IsUIBusy, 5));
+        Levels.Leave();
         Tap("mailBoxIcon");
         Tap("closeMailBox");
         Tap("mailBoxIcon");

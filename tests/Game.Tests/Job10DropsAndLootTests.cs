@@ -67,9 +67,7 @@ public class Job10DropsAndLootTests
         // the coins up.
         var gold = Object.FindObjectOfType<BigGold>();
         int coin = player.GetIntCoinTotal();
-        GameManager.Instance.ButtonController.OnButtonRightClicked();
-        Assert.True(Play.Until(() => player.transform.position.x >= gold.transform.position.x, 10));
-        GameManager.Instance.ButtonController.OnButtonRightUp();
+        Levels.WalkTo(gold);
         for (int i = 0; i < 4; i++) Send(gold, "OnTriggerEnter2D", sword);
         var pile = GameManager.Instance.DropItemsTran.GetComponentsInChildren<CoinItem>();
         Assert.Equal(3, pile.Length);

@@ -5,15 +5,6 @@ using static Hits;
 
 public class Job15AdsRewardsTests
 {
-    // The hero walks right, the right button held, until he reaches the object.
-    static void WalkTo(Component to)
-    {
-        var controls = GameManager.Instance.ButtonController;
-        controls.OnButtonRightClicked();
-        Assert.True(Play.Until(() => PlayerController.Instance.transform.position.x >= to.transform.position.x, 10));
-        controls.OnButtonRightUp();
-    }
-
     // The level's ad box: each sword hit counts down, the last one plays the rewarded video (the
     // stand-in reports it finished) and drops an egg, and the box goes; the egg lands and gives its
     // coins.
@@ -24,7 +15,7 @@ public class Job15AdsRewardsTests
         Levels.Start(1);
         var box = Object.FindObjectOfType<AdsBox>();
         var sword = Sword();
-        WalkTo(box);
+        Levels.WalkTo(box);
 
         Send(box, "OnTriggerEnter2D", sword);
         Send(box, "OnTriggerEnter2D", sword);
@@ -49,7 +40,7 @@ public class Job15AdsRewardsTests
         Play.Frames(1);
         Assert.Null(Object.FindObjectOfType<AdsEgg>());
         Random.InitState(2);
-        WalkTo(dialog);
+        Levels.WalkTo(dialog);
         Send(dialog, "OnTriggerEnter2D", PlayerController.Instance._thisCollider);
         Play.Seconds(0.5f);
         Input.Press(KeyCode.Mouse0, Camera.main.WorldToScreenPoint(button.position));

@@ -18,11 +18,7 @@ public class Job23MailBoxTests
         Firebase.Database.FirebaseDatabase.DefaultInstance.RootReference.Child(uid + "/message")
             .SetRawJsonValueAsync("{\"Data\":[" + string.Join(",", mails) + "]}");
         Levels.Start(1);
-        GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
-        Play.Frames(1);
-        Click(SceneBuild.Get(MenuEndGame.Instance, "GamePausePanel"), "btnHome");
-        Yes();
-        Assert.True(Play.Until(() => Global.Instance.GameState == GameState.HomeUIs && !GameManager.Instance.IsUIBusy, 5));
+        Levels.Leave();
     }
 
     // The home mail icon (the guide's mail box target) opens the mail box.

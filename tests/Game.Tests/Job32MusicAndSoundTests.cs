@@ -41,10 +41,8 @@ public class Job32MusicAndSoundTests
         Levels.Start(1);
         Assert.True(Play.Until(() => Bgm.isPlaying, 10));
         Assert.Same(Clip("ingameBgm"), Bgm.clip);
-        ((ButtonBase)SceneBuild.Get(Pause(), "btnHome")).onClick.Invoke();
-        Play.Frames(1);
-        ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Popup.Instance, "ConfirmPopup"), "yesBtn")).onClick.Invoke();
-        Assert.True(Play.Until(() => Global.Instance.GameState == GameState.HomeUIs && Bgm.clip == Clip("lobbyBgm"), 10));
+        Levels.Leave();
+        Assert.True(Play.Until(() => Bgm.clip == Clip("lobbyBgm"), 10));
         Assert.True(Bgm.isPlaying);
 
         // Music switched off in the settings: it stops, stays off in the next level, and the choice is saved.

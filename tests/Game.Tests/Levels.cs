@@ -49,4 +49,24 @@ static class Levels
         ((ButtonBase)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnStartBattle")).onClick.Invoke();
         Assert.True(Play.Until(() => GameManager.Instance.MapData != null && !GameManager.Instance.IsUIBusy, 10));
     }
+
+    // The hero walks right with its own button until it reaches the given thing.
+    public static void WalkTo(UnityEngine.Component to)
+    {
+        var controls = GameManager.Instance.ButtonController;
+        controls.OnButtonRightClicked();
+        Assert.True(Play.Until(() => PlayerController.Instance.transform.position.x >= to.transform.position.x, 10));
+        controls.OnButtonRightUp();
+    }
+
+    // Home from a level: the pause button, the pause panel's Home, then yes to its question.
+    public static void Leave()
+    {
+        GameManager.Instance.ButtonController.ButtonPause.onClick.Invoke();
+        Play.Frames(1);
+        ((UnityEngine.UI.Button)SceneBuild.Get(SceneBuild.Get(MenuEndGame.Instance, "GamePausePanel"), "btnHome")).onClick.Invoke();
+        Play.Frames(1);
+        ((UnityEngine.UI.Button)SceneBuild.Get(SceneBuild.Get(Popup.Instance, "ConfirmPopup"), "yesBtn")).onClick.Invoke();
+        Assert.True(Play.Until(() => Global.Instance.GameState == GameState.HomeUIs && !GameManager.Instance.IsUIBusy, 5));
+    }
 }
