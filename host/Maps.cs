@@ -371,9 +371,7 @@ namespace Host
             var boss = (Boss)go.AddComponent(type);
             boss.id = id;
             boss._animation = skeleton;
-            boss._collider = Child(go.transform, "Collider").AddComponent<BoxCollider2D>();
-            boss._collider.gameObject.layer = LayerMask.NameToLayer("Enemy");
-            boss._collider.offset = new Vector2(0, 0.5f);
+            boss._collider = Body(go.transform);
             SceneBuild.Fill(boss, 1);
             // Its animations, picked by name in the inspector (named here after their fields).
             foreach (var f in type.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public))
@@ -397,10 +395,7 @@ namespace Host
             var anim = Child(go.transform, "Animation");
             anim.AddComponent<MeshRenderer>();
             anim.AddComponent<SkeletonAnimation>().skeletonDataAsset = ScriptableObject.CreateInstance<SkeletonDataAsset>();
-            // The body collider: on the layer that hurts the hero, standing on the pivot (the feet).
-            var body = Child(go.transform, "Collider");
-            body.layer = LayerMask.NameToLayer("Enemy");
-            body.AddComponent<BoxCollider2D>().offset = new Vector2(0, 0.5f);
+            Body(go.transform);
             // The ranged enemy's muzzle, found by name.
             if (type == typeof(Enemy3)) Child(go.transform, "BulletSpawnPoint");
             var bar = Child(go.transform, "HealthBar");
@@ -410,6 +405,16 @@ namespace Host
             enemy.id = id;
             SceneBuild.Fill(enemy, 1);
             return enemy;
+        }
+
+        // An enemy's or boss's body collider: on the layer that hurts the hero, standing on the pivot (the feet).
+        static BoxCollider2D Body(Transform parent)
+        {
+            var body = Child(parent, "Collider");
+            body.layer = LayerMask.NameToLayer("Enemy");
+            var collider = body.AddComponent<BoxCollider2D>();
+            collider.offset = new Vector2(0, 0.5f);
+            return collider;
         }
 
         static GameObject Child(Transform parent, string name)

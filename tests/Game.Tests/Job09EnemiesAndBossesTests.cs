@@ -23,7 +23,8 @@ public class Job09EnemiesAndBossesTests
 
         // The hero walks up to the slime: standing beside it, its touch takes the slime's damage off the hero.
         var slime = Object.FindObjectOfType<Enemy1>();
-        var player = WalkUpTo(slime.transform);
+        var player = PlayerController.Instance;
+        Levels.WalkTo(slime);
         Assert.True(Play.Until(() => player.CurrentHP < player._playerInfo.GetMaxHP1(), 1));
         Assert.Equal(player._playerInfo.GetMaxHP1() - slime.enemyInfo.CurrentMode.Damage, player.CurrentHP);
 
@@ -49,16 +50,6 @@ public class Job09EnemiesAndBossesTests
         Levels.Home(level);
         Levels.Start(level);
         return GameManager.Instance.MapData.Boss.GetComponent<Boss>();
-    }
-
-    // The hero walks right with its own button until it stands beside the target.
-    internal static PlayerController WalkUpTo(Transform target)
-    {
-        var player = PlayerController.Instance;
-        GameManager.Instance.ButtonController.OnButtonRightClicked();
-        Assert.True(Play.Until(() => player.transform.position.x > target.position.x - 0.5f, 10));
-        GameManager.Instance.ButtonController.OnButtonRightUp();
-        return player;
     }
 
     // Hits with the sword until the boss dies (it takes them only while it can be hit).
@@ -92,7 +83,8 @@ public class Job09EnemiesAndBossesTests
 
         // The hero walks up to it: standing beside it, the boss's touch hurts the hero. The boss HP bar
         // shows its name and falls with a hit.
-        var player = WalkUpTo(boss.transform);
+        var player = PlayerController.Instance;
+        Levels.WalkTo(boss);
         float hp = player.CurrentHP;
         Assert.True(Play.Until(() => player.CurrentHP < hp, 5));
         Assert.Equal(hp - boss.info.CurrentMode.Damage, player.CurrentHP);

@@ -24,7 +24,7 @@ public class Job12LevelEndTests
     // the game-over flow runs after the death animation.
     static void Die(PlayerController player)
     {
-        Job09EnemiesAndBossesTests.WalkUpTo(Object.FindObjectOfType<Enemy2>().transform);
+        Levels.WalkTo(Object.FindObjectOfType<Enemy2>());
         Assert.True(Play.Until(() => player.CurrentHP <= 0, 30));
         Play.Seconds(2);
     }

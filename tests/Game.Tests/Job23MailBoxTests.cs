@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using Host;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class Job23MailBoxTests
@@ -27,12 +26,6 @@ public class Job23MailBoxTests
         Levels.Tap("mailBoxIcon");
         Play.Frames(1);
         return Menu.Instance.MailBoxPanel.mailContent;
-    }
-
-    static void Close()
-    {
-        Click(Menu.Instance.MailBoxPanel, "closeButton");
-        Play.Frames(1);
     }
 
     static void Click(object o, string field) { ((ButtonBase)SceneBuild.Get(o, field)).onClick.Invoke(); }
@@ -76,7 +69,7 @@ public class Job23MailBoxTests
         Assert.True(Saved().TrueForAll(m => m.IsClaim));
 
         // The same mail sent again is not added twice; new mail is, the list rebuilt in its order.
-        Close();
+        Levels.Close("MailBoxPanel");
         ServerMail(Gift, Old);
         Open();
         Assert.Equal(3, Saved().Count);
