@@ -34,11 +34,11 @@ namespace Host
             cache.EnemyDamagePassiveTextEffect = SceneBuild.Prefab<TextDamage>("EnemyDamagePassiveTextEffect").gameObject;
             cache.IceDebuff = Engine.Prefab("IceDebuff");
             cache.IceDebuff.AddComponent<ParticleSystem>();
-            // The in-level chests the cache holds (the ad dialog drops the wood or iron one). No data gives
-            // their reward, so each holds the plain RewardSetting Unity serialises (it drops nothing).
-            cache.WoodChest = Maps.Chest("WoodChest", null).gameObject;
-            cache.IronChest = Maps.Chest("IronChest", null).gameObject;
-            cache.GoldChest = Maps.Chest("GoldChest", null).gameObject;
+            // The in-level chests the cache holds (the ad dialog drops the wood or iron one), each dropping coins as a
+            // map chest's data does: the wooden one what the dialog's own coin offer gives (100 to 200), the others more.
+            cache.WoodChest = CoinChest("WoodChest", 100, 200);
+            cache.IronChest = CoinChest("IronChest", 200, 300);
+            cache.GoldChest = CoinChest("GoldChest", 300, 400);
 
             // One hero skin prefab per hero and skin of the data (named as PrefabCache looks them up).
             var ingame = new List<GameObject>();
@@ -109,6 +109,16 @@ namespace Host
             var c = go.AddComponent<T>();
             if (setup != null) setup(c);
             return go;
+        }
+
+        // An in-level chest prefab whose reward is coins from min to max, all dropped at once.
+        static GameObject CoinChest(string name, int min, int max)
+        {
+            var chest = Maps.Chest(name, null);
+            chest.RewardSetting.RewardType = BarrelRewardType.Coin;
+            SceneBuild.Set(chest.RewardSetting, "_coinMinValue", min);
+            SceneBuild.Set(chest.RewardSetting, "_coinMaxValue", max);
+            return chest.gameObject;
         }
 
         // The chest-opening popup: its colour and sprite lists, the chest's animator, the strip of

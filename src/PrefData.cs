@@ -161,11 +161,14 @@ public static class PrefData
 
     public static bool HasDataVersion { get { return PlayerPrefs.HasKey("DataVersion"); } }
 
-    // Pet bonuses of the equipped pet, set when a pet is equipped; kept for the run only.
-    public static float HpExtraPet;
-    public static float CritPercentExtraPet;
-    public static float DmgCritExtraPet;
-    public static float DmgExtraPet;
+    // Pet bonuses of the equipped pet, set when a pet is equipped.
+    public static float HpExtraPet { get { return GetFloat("HpExtraPet"); } set { SetFloat("HpExtraPet", value); } }
+
+    public static float CritPercentExtraPet { get { return GetFloat("CritPercentExtraPet"); } set { SetFloat("CritPercentExtraPet", value); } }
+
+    public static float DmgCritExtraPet { get { return GetFloat("DmgCritExtraPet"); } set { SetFloat("DmgCritExtraPet", value); } }
+
+    public static float DmgExtraPet { get { return GetFloat("DmgExtraPet"); } set { SetFloat("DmgExtraPet", value); } }
     #endregion
 
     #region Mail, rate, daily, chest
@@ -461,7 +464,6 @@ public static class PrefData
     {
         PlayerPrefs.DeleteAll();
         PlayerPrefs.Save();
-        HpExtraPet = CritPercentExtraPet = DmgCritExtraPet = DmgExtraPet = 0;
         NotifyAllCounters();
     }
 

@@ -32,8 +32,8 @@ public class Job15AdsRewardsTests
         Assert.Equal(egg.CoinValue, DropItemSystem.Instance.GetComponentsInChildren<CoinItem>().Length);
 
         // The ad dialog: a tap on its claim button claims nothing until the hero walks in and its bubble
-        // opens; then the tap plays the video and drops the offer, here a wooden chest, which lands
-        // and opens on the third sword hit.
+        // opens; then the tap plays the video and drops the offer, here a wooden chest, which lands,
+        // opens on the third sword hit and drops 100 to 200 coins, counted in the level once picked up.
         var dialog = Object.FindObjectOfType<AdsDialog>();
         var button = ((GameObject)SceneBuild.Get(dialog, "_btnClaim")).transform;
         Input.Press(KeyCode.Mouse0, Camera.main.WorldToScreenPoint(button.position));
@@ -49,9 +49,19 @@ public class Job15AdsRewardsTests
         Assert.Equal(IngameRewardType.WoodenBox, egg.RewardType);
         Send(egg, "OnCollisionEnter2D", new Collision2D { collider = ground });
         var chest = DropItemSystem.Instance.GetComponentInChildren<Chest>();
+        var eggCoins = DropItemSystem.Instance.GetComponentsInChildren<CoinItem>();
         for (int i = 0; i < 3; i++) Send(chest, "OnTriggerEnter2D", sword);
         Assert.False(chest.IsLive);
         Assert.Same(chest.OpenSprite, chest.Render.sprite);
+        var player = PlayerController.Instance;
+        int coins = player.GetIntCoinTotal();
+        foreach (var coin in DropItemSystem.Instance.GetComponentsInChildren<CoinItem>())
+        {
+            if (System.Array.IndexOf(eggCoins, coin) >= 0) continue;
+            Send(coin, "OnCollisionEnter2D", new Collision2D { collider = ground });
+            Send(player, "OnTriggerStay2D", coin.GetComponent<Collider2D>());
+        }
+        Assert.InRange(player.GetIntCoinTotal() - coins, 100, 200);
         Play.Seconds(0.5f);
         Assert.True(dialog == null || !dialog.gameObject.activeInHierarchy);
     }

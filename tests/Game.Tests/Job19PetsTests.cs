@@ -69,6 +69,16 @@ public class Job19PetsTests
         Assert.Equal(0, Count("m3-1"));
         Assert.Equal(15, PrefData.HpExtraPet);
         Assert.Contains("\"CurrentLevel\":1", PrefData.OwnedPetData);
+
+        // The next launch reads the bonus from the saves: the pre-battle panel's HP still holds it.
+        Levels.Close("PetBagPanel");
+        Levels.Node(1);
+        var hp = ((TMPro.TMP_Text)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "txtHP")).text;
+        Play.Boot(true);
+        Assert.True(Play.ToSplashReady() && Play.TapToPlay());
+        Levels.Node(1);
+        Assert.Equal(hp, ((TMPro.TMP_Text)SceneBuild.Get(SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "txtHP")).text);
+        Assert.Equal(15, PlayerPrefs.GetFloat("HpExtraPet"));
     }
 
     [Fact]
