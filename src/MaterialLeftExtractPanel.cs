@@ -263,9 +263,9 @@ public class MaterialLeftExtractPanel : MonoBehaviour
     {
         refundPanel.gameObject.SetActive(true);
         coinRefundRect.gameObject.SetActive(coin > 0);
-        coinRefundRect.GetComponentInChildren<TextMeshProUGUI>().text = coin.ToKFormat();
+        coinRefundRect.GetComponentInChildren<TextMeshProUGUI>(true).text = coin.ToKFormat();
         spellsRect.gameObject.SetActive(numberSpell > 0);
-        spellsRect.GetComponentInChildren<TextMeshProUGUI>().text = numberSpell.ToString();
+        spellsRect.GetComponentInChildren<TextMeshProUGUI>(true).text = numberSpell.ToString();
         string key = spellsType == InventoryPageType.Sword ? "spell_sword" : spellsType == InventoryPageType.Hero ? "spell_hero" : "spell_pet";
         spellsRect.Find("Icon").GetComponent<Image>().sprite = Global.Instance.SpriteCache.GetCommonSprite(key);
         parExtract.gameObject.SetActive(true);

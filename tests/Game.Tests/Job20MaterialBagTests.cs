@@ -67,6 +67,26 @@ public class Job20MaterialBagTests
         Assert.Equal(PrefData.CurrentSpellsSword.ToString(), counter.text);
     }
 
+    // Seed 28 draws a refund under one coin: none is given back, its row is hidden, and the extraction finishes.
+    [Fact]
+    public void Job20_MaterialBag_RefundUnderOneCoin()
+    {
+        Levels.ToHome();
+        Random.InitState(28);
+        DataManager.instance.OwnedMaterials.AddItem("m1-1", 10);
+        PrefData.UpdateCoin(600 - PrefData.CurrentCoin);
+        var bag = OpenBag();
+        Take(bag, "m1-1", 10, "btnExtract");
+        Extract(bag);
+        Assert.Equal(0, Count("m1-1"));
+        Assert.Equal(0, PrefData.CurrentCoin);
+        Assert.InRange(PrefData.CurrentSpellsSword, 95, 111);
+        var left = (MaterialLeftExtractPanel)SceneBuild.Get(bag, "leftExtractPanel");
+        Assert.False(((RectTransform)SceneBuild.Get(left, "coinRefundRect")).gameObject.activeSelf);
+        ((ButtonBase)SceneBuild.Get(left, "btnSuccessOK")).onClick.Invoke();
+        Assert.False(((RectTransform)SceneBuild.Get(left, "refundPanel")).gameObject.activeSelf);
+    }
+
     [Fact]
     public void Job20_MaterialBag_TooFewUnitsOrCoins()
     {
