@@ -13,9 +13,16 @@ public class Barrel : MonoBehaviour
     public RewardSetting RewardSetting;
     public int NumberOfHits = 3;
 
+    private int initialNumberOfHits;
+
+    void Awake()
+    {
+        initialNumberOfHits = NumberOfHits;
+    }
+
     void TakeDamage()
     {
-        // With the default 3, hits one and two animate and the third breaks it; the counter is not
+        // With the default 3, hits one and two animate and the third breaks it; the counter is
         // restored on recycle.
         NumberOfHits--;
 
@@ -34,6 +41,7 @@ public class Barrel : MonoBehaviour
 
             SoundManager.instance.PlaySE(Type == BarrelType.Chest ? SoundManager.instance.ChestIngameAC : SoundManager.instance.BarrelIngameAC);
 
+            NumberOfHits = initialNumberOfHits;
             gameObject.Recycle();
         }
     }
