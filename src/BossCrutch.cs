@@ -10,6 +10,7 @@ public class BossCrutch : BossWeapon
     private bool moveUp;
     private bool drop;
     private bool dropped;
+    private bool reused;
     public bool goRight = false;
 
     public Vector2 NormalVelocity = new Vector2(-20f, 0f);
@@ -25,8 +26,29 @@ public class BossCrutch : BossWeapon
         NormalVelocity = goRight ? rHorizontalVelocity : HorizontalVelocity;
         rotationAnim.DOPlay();
     }
+    private void OnEnable()
+    {
+        // Only a crutch reused from the pool needs its state restored. The thrower sets goRight
+        // after Spawn has enabled it, so the direction is read at the next Update.
+        if (!dropped)
+        {
+            return;
+        }
+        dropped = false;
+        moveUp = false;
+        drop = false;
+        reused = true;
+        m_Rigidbody.gravityScale = 0;
+        rotationAnim.CreateTween();
+        rotationAnim.DOPlay();
+    }
     private void Update()
     {
+        if (reused)
+        {
+            reused = false;
+            NormalVelocity = goRight ? rHorizontalVelocity : HorizontalVelocity;
+        }
         move();
     }
     private void move()

@@ -33,14 +33,21 @@ namespace DG.Tweening
         {
             if (created) return;
             created = true;
-            tween = CreateTween();
+            tween = MakeTween();
             if (tween == null) return;
             tween.SetDelay(delay).SetEase(easeType).SetLoops(loops, loopType);
             tween.isRelative = isRelative;
             tween.playing = play;
         }
 
-        internal abstract Tween CreateTween();
+        internal abstract Tween MakeTween();
+
+        // Makes the tween again, also after a DOKill.
+        public void CreateTween()
+        {
+            created = false;
+            Create(autoPlay);
+        }
 
         public void DOPlay()
         {
@@ -66,7 +73,7 @@ namespace DG.Tweening
         public DOTweenAnimationType animationType;
         public Vector3 endValueV3;
 
-        internal override Tween CreateTween()
+        internal override Tween MakeTween()
         {
             var t = transform;
             switch (animationType)
@@ -87,7 +94,7 @@ namespace DG.Tweening
     {
         public List<Vector3> wps = new List<Vector3>();
 
-        internal override Tween CreateTween()
+        internal override Tween MakeTween()
         {
             var t = transform;
             var tw = new Tweener { target = t, duration = duration };
