@@ -156,8 +156,8 @@ public class BossE20 : Boss
         var isIdle = false;
         _yGroundPos = transform.position.y;
         FaceFollowPlayer();
-        // In SpecialMode the tween chain never runs, isIdle stays false and WaitUntil below never
-        // finishes, so isBusy stays true.
+        // In SpecialMode the tween chain never runs, so isIdle is set directly and WaitUntil below
+        // finishes at once.
         if (Global.Instance.GameMode != GameMode.SpecialMode)
         {
             SetAnimation(_attack3Up, 1f, false);
@@ -178,6 +178,10 @@ public class BossE20 : Boss
                         transform.DOMoveZ(0, 0.2f).OnComplete(() => { isIdle = true; });
                     });
                 }));
+        }
+        else
+        {
+            isIdle = true;
         }
 
         yield return new WaitUntil(() => isIdle);
