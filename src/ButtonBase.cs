@@ -110,6 +110,7 @@ public class ButtonBase : Button {
                 this.doButtonAnimationDown(_background);
                 break;
             case AnimationType.COLOR:
+                base.OnPointerDown(eventData);
                 break;
             default:
                 // COLOR needs no tween. Any other value throws.
@@ -125,6 +126,8 @@ public class ButtonBase : Button {
         // Cleared even on a non-interactable button, so disabling it mid-press cannot leave it
         // holding. The click sound plays only for interactable releases.
         OnHolding = false;
+
+        if(_animationType == AnimationType.COLOR) base.OnPointerUp(eventData);
 
         if(!interactable) return;
         switch(_animationType) {
