@@ -59,8 +59,8 @@ public class ConfirmPopup : MonoFrame {
     }
 
     /// <summary>
-    /// Only yesAction is set; noAction keeps whatever an earlier Init stored. With useOnlyOKButton
-    /// false the visible OK button is noBtn and raises noAction with hideOnClickNo.
+    /// With useOnlyOKButton true only yesAction is set; noAction keeps whatever an earlier Init stored.
+    /// With useOnlyOKButton false the visible OK button is noBtn, so noAction and hideOnClickNo take the given action and flag.
     /// </summary>
     public void Init(Action yesAction, string content, bool useOnlyOKButton = true, string title = "", bool hideWhenClick = true) {
         if (useOnlyOKButton) {
@@ -73,6 +73,8 @@ public class ConfirmPopup : MonoFrame {
             noBtn.rectTransform().anchoredPosition = new Vector2(0, noBtn.rectTransform().anchoredPosition.y);
             noBtn.SetTitle("OK", ButtonBase.TitleType.TMP);
             noBtn.gameObject.SetActive(true);
+            this.noAction = yesAction;
+            hideOnClickNo = hideWhenClick;
         }
         hideOnClickYes = hideWhenClick;
         titleText.text = title;
