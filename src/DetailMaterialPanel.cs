@@ -85,6 +85,18 @@ public class DetailMaterialPanel : MonoBehaviour
             return result;
         };
 
+        quantityInput.onValueChanged.AddListener((string text) =>
+        {
+            // Deleting chars skips onValidateInput, so the quantity is re-read from the text here.
+            int typed;
+            if (!int.TryParse(text, out typed)) typed = 0;
+            if (typed != quantityNeed)
+            {
+                quantityNeed = typed;
+                refundCoin.text = (quantityNeed * materialInfo.Price).ToString();
+            }
+        });
+
         bClose.onClick.AddListener(() =>
         {
             gameObject.SetActive(false);
@@ -155,12 +167,12 @@ public class DetailMaterialPanel : MonoBehaviour
     public void UpdateData(MaterialInfor infor, int quantity, System.Action<string, int> onExtract, System.Action<string, int> onSell)
     {
         this.materialInfo = infor;
-        // Reset before the null check, so a null material still clears the quantity. This
-        // assignment reads materialInfo.Price, however, so it throws when infor is null before the
-        // check is reached.
-        QuantityNeed = 0;
+        // Reset before the null check, so a null material still clears the quantity. The field is
+        // cleared directly here; the labels are reset through the property once infor is known.
+        quantityNeed = 0;
         if (this.materialInfo == null)
             return;
+        QuantityNeed = 0;
         this.acExtract = onExtract;
         this.acSell = onSell;
         gameObject.SetActive(true);
