@@ -202,7 +202,7 @@ public class DropItemSystem : MonoBehaviour
     {
         for (var i = 0; i < dropItems.Length; i++)
         {
-            if (Utilities.GetDecision(dropItems[i]._info.DropRate))
+            if (rates[i].GetDecision())
             {
                 var posOffset = new Vector3(target.position.x, target.position.y + 1f, target.position.z);
                 var item = Instantiate(dropItems[i], posOffset, Quaternion.identity);
