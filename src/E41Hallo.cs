@@ -126,6 +126,8 @@ public class E41Hallo : Boss
         {
             // Cancels any attack in progress so the boss settles into idle after game over.
             StopAllCoroutines();
+            _collider.enabled = true;
+            atk2Box.SetActive(false);
             SetAnimation(idle1);
             _startAction = false;
         }
