@@ -263,7 +263,7 @@ public class E42Hallo : Boss
         }
         _collider.enabled = true;
         _rigidbody.gravityScale = 1;
-        particleEffect.SetActive(true);
+        if (particleEffect) particleEffect.SetActive(true);
     }
 
     private IEnumerator IEFading()
@@ -277,7 +277,7 @@ public class E42Hallo : Boss
         // hits during the fade and wait.
         _rigidbody.gravityScale = 0;
         _collider.enabled = false;
-        particleEffect.SetActive(false);
+        if (particleEffect) particleEffect.SetActive(false);
         while (elapse > 0)
         {
             elapse -= Time.deltaTime;
