@@ -113,6 +113,15 @@ public class Enemy : MonoBehaviour
 	{
 		_rigidbody.constraints = RigidbodyConstraints2D.FreezeRotation;
 		isAttacking = false;
+		// A pooled enemy handed out again after its death starts a new life; a thaw, which enables
+		// the component while IsFreezed is still set, does not revive it.
+		if (isDead && !IsFreezed)
+		{
+			isDead = false;
+			isTakingDamage = false;
+			_animation.GetComponent<MeshRenderer>().material.SetColor("_Color", Color.white);
+			Reset();
+		}
 		UpdateHeathBarState();
 	}
 
@@ -182,10 +191,10 @@ public class Enemy : MonoBehaviour
 			isFaceAir = CheckFaceAir();
 		}
 
-		IsTargetInSight = CheckPlayerInSight(SightgRange * 1.28f);
+		IsTargetInSight = CheckPlayerInSight(SightgRange);
 		if (hasAttackSight)
 		{
-			IsTargetInAttackSight = CheckPlayerInSight(AttackSightgRange * 1.28f);
+			IsTargetInAttackSight = CheckPlayerInSight(AttackSightgRange);
 		}
 
 		if (_glitching)

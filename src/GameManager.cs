@@ -402,10 +402,10 @@ public class GameManager : MonoBehaviour
             if (_enemiesList != null)
                 foreach (var enemy in _enemiesList)
                 {
-                    // Frozen enemies are skipped, so they keep whatever active state they had when
-                    // frozen. Null or destroyed entries stay in the list and are skipped on every
-                    // frame.
-                    if (enemy == null || enemy.gameObject.isDestroyed() || enemy.IsFreezed) continue;
+                    // Frozen and dead enemies are skipped, so they keep whatever active state they
+                    // had when frozen or killed. Null or destroyed entries stay in the list and are
+                    // skipped on every frame.
+                    if (enemy == null || enemy.gameObject.isDestroyed() || enemy.IsFreezed || enemy.IsDead()) continue;
                     var enemyPos = enemy.transform.position;
                     var camPos = MainCamera.transform.position;
                     // Compares absolute coordinates, so an enemy mirrored across an axis from the
