@@ -39,11 +39,12 @@ public class Enemy12 : Enemy
 
     protected override IEnumerator DoRangeAttack()
     {
+        isAttacking = true;
         _animation.SetAnimation("Attack_01", 1f, false);
         yield return new WaitForSeconds(0.3f);
         
-        // isAttacking is set 0.3s after the clip starts, so Update can start more coroutines
-        // during that gap.
+        // isAttacking is set before the clip starts, so Update starts no further coroutines
+        // during this attack.
         isAttacking = true;
 
         yield return new WaitForSeconds(1.8f);
