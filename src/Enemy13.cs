@@ -14,6 +14,8 @@ public class Enemy13 : Enemy
     
     [SpineAnimation, SerializeField] protected string _attackAni;
 
+    protected Coroutine _attackRoutine;
+
     protected override void Awake()
     {
         base.Awake();
@@ -39,7 +41,7 @@ public class Enemy13 : Enemy
 
         if (!isTakingDamage && !isAttacking)
         {
-            StartCoroutine(DoRangeAttack());
+            _attackRoutine = StartCoroutine(DoRangeAttack());
         }
 
         if (_glitching)
@@ -67,8 +69,8 @@ public class Enemy13 : Enemy
 
     protected override IEnumerator GettingDamage()
     {
-        // Passing a new enumerator does not stop the attack already running.
-        StopCoroutine(DoRangeAttack());
+        // Stops the attack coroutine started by Update, if one is running.
+        if (_attackRoutine != null) StopCoroutine(_attackRoutine);
         isAttacking = false;
         _glitching = true;
 

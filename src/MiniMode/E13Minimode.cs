@@ -60,7 +60,7 @@ namespace MiniMode
                 if (IsTargetInAttackSight)
                 {
                     if (!isAttacking)
-                        StartCoroutine(DoRangeAttack());
+                        _attackRoutine = StartCoroutine(DoRangeAttack());
                 }
                 else
                 {
@@ -76,7 +76,7 @@ namespace MiniMode
                     if (IsTargetInAttackSight)
                     {
                         if (!isAttacking)
-                            StartCoroutine(DoRangeAttack());
+                            _attackRoutine = StartCoroutine(DoRangeAttack());
                     }
                     else
                     {
