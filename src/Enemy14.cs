@@ -41,8 +41,8 @@ public class Enemy14 : Enemy
         if(GameManager.Instance.gameState == GameState.Pausing || GameManager.Instance.gameState == GameState.GameOver || GameManager.Instance.gameState == GameState.LoadingGame
            ||!_animation || isDead) return;
 
-        // Counting continues while in Dash, so the dash lasts until the leftover countdown hits
-        // zero; that is at once, which means the dash takes one frame before Idle begins.
+        // Counting continues while in Dash, so the dash lasts until the countdown set from
+        // _dashTime hits zero, and then Idle begins.
         if (_isCounting)
         {
             _coutingTime -= Time.deltaTime;
@@ -62,6 +62,8 @@ public class Enemy14 : Enemy
                 }
                 else if (_action == E14Action.Run)
                 {
+                    _coutingTime = _dashTime;
+                    _isCounting = true;
                     _action = E14Action.Dash;
                 }
             }
