@@ -39,9 +39,9 @@ public class Enemy31 : Enemy
         base.OnEnable();
         _isAttack = false;
         _isActive = false;
-        // Calling SetupActive(true) here shows the mesh; the sprite and sprite collider are then
-        // hidden.
-        SetupActive(true);
+        // Calling SetupActive(false) here hides the mesh; the sprite and sprite collider are then
+        // shown.
+        SetupActive(false);
         if (activeAwake)
         {
             ActiveBase();
@@ -75,7 +75,7 @@ public class Enemy31 : Enemy
             GameManager.Instance.gameState == GameState.None || !_animation || isDead ||
             isTakingDamage || !isOnGround) return;
         
-        _animation.SetAnimation("Run_01", 1, true);
+        if (!_isAttack) _animation.SetAnimation("Run_01", 1, true);
 
         if (!_isAttack)
         {
