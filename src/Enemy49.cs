@@ -84,7 +84,7 @@ public class Enemy49 : Enemy
             Idle();
         }
 
-        if (collision.gameObject.name.Equals("R_Hand_Sword_Box") && !state.Equals(State.OnIdle))
+        if (collision.gameObject.name.Equals("R_Hand_Sword_Box"))
         {
             timeCount = 3;
             if (!state.Equals(State.OnIdle))
@@ -147,6 +147,8 @@ public class Enemy49 : Enemy
             {
                 Down();
                 count = 0;
+                // Down ends the attack; a new wake-up starts its own loop.
+                yield break;
             }
             // w is null until the first strike, so before that the check runs every frame.
             yield return w;
