@@ -54,6 +54,7 @@ public class Enemy51 : Enemy
 
     private void Attack()
     {
+        state = State.None;
         CommonAction("Attack_01", false, false, null, State.OnAttack);
     }
 
