@@ -41,7 +41,7 @@ public class Enemy55 : Enemy
 
     private void Die()
     {
-        CommonAction("Dead_1", false, true, IEDeadAction(), State.OnDie);
+        CommonAction("Dead_01", false, true, IEDeadAction(), State.OnDie);
     }
 
     protected override void OnTriggerEnter2D(Collider2D coll)
@@ -94,8 +94,9 @@ public class Enemy55 : Enemy
             Debug.Log("PLayer Take Damage");
             if (Vector2.Distance(transform.position, PlayerController.Instance.transform.position) > detectRange)
             {
-                // Idle sets OnIdle, which ends this loop after this wait and restarts listening.
+                // Idle sets OnIdle and restarts listening; this loop ends here.
                 Idle();
+                yield break;
             }
 
             yield return w;
