@@ -39,50 +39,42 @@ public class FadeAnimComponent : MonoBehaviour
     {
         if (img)
         {
-            // All tweens of the loop start in the same frame, so later fades on the image compete
-            // with earlier ones rather than running after them.
+            // The fades of the loop are appended to one sequence, so each runs after the previous one.
+            Sequence seq = DOTween.Sequence();
             for (int i = 0; i < times; i++)
             {
                 if (fadeOutFirst)
                 {
-                    img.DOFade(0, timeFadeOut).SetEase(ease).OnComplete(() =>
-                    {
-                        img.DOFade(1, timeFadeIn).SetEase(ease);
-                    });
-                    // The final fade-out is queued at once, beside the first fade-out, not after
-                    // the fade-in.
-                    if(fadeOutLast) img.DOFade(0, timeFadeOut).SetEase(ease);
+                    seq.Append(img.DOFade(0, timeFadeOut).SetEase(ease));
+                    seq.Append(img.DOFade(1, timeFadeIn).SetEase(ease));
+                    // The final fade-out is appended once, after the last fade-in.
+                    if(fadeOutLast && i == times - 1) seq.Append(img.DOFade(0, timeFadeOut).SetEase(ease));
                 }
                 else
                 {
-                    img.DOFade(1, timeFadeOut).SetEase(ease).OnComplete(() =>
-                    {
-                        img.DOFade(0, timeFadeIn).SetEase(ease);
-                    });
-                    if(!fadeOutLast) img.DOFade(1, timeFadeOut).SetEase(ease);
+                    seq.Append(img.DOFade(1, timeFadeOut).SetEase(ease));
+                    seq.Append(img.DOFade(0, timeFadeIn).SetEase(ease));
+                    if(!fadeOutLast && i == times - 1) seq.Append(img.DOFade(1, timeFadeOut).SetEase(ease));
                 }
             }
             
         }
         if (spriteRenderer)
         {
+            Sequence seq = DOTween.Sequence();
             for (int i = 0; i < times; i++)
             {
                 if (fadeOutFirst)
                 {
-                    spriteRenderer.DOFade(0, timeFadeOut).SetEase(ease).OnComplete(() =>
-                    {
-                        spriteRenderer.DOFade(1, timeFadeIn).SetEase(ease);
-                    });
-                    if(fadeOutLast) spriteRenderer.DOFade(0, timeFadeOut).SetEase(ease);
+                    seq.Append(spriteRenderer.DOFade(0, timeFadeOut).SetEase(ease));
+                    seq.Append(spriteRenderer.DOFade(1, timeFadeIn).SetEase(ease));
+                    if(fadeOutLast && i == times - 1) seq.Append(spriteRenderer.DOFade(0, timeFadeOut).SetEase(ease));
                 }
                 else
                 {
-                    spriteRenderer.DOFade(1, timeFadeOut).SetEase(ease).OnComplete(() =>
-                    {
-                        spriteRenderer.DOFade(0, timeFadeIn).SetEase(ease);
-                    });
-                    if(!fadeOutLast) spriteRenderer.DOFade(1, timeFadeOut).SetEase(ease);
+                    seq.Append(spriteRenderer.DOFade(1, timeFadeOut).SetEase(ease));
+                    seq.Append(spriteRenderer.DOFade(0, timeFadeIn).SetEase(ease));
+                    if(!fadeOutLast && i == times - 1) seq.Append(spriteRenderer.DOFade(1, timeFadeOut).SetEase(ease));
                 }
             }
         }
