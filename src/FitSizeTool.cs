@@ -89,6 +89,7 @@ public class FitSizeTool : MonoBehaviour
         float ratio = sizeParent.x / lenDiagonal;
         rect.sizeDelta = new Vector2(ratio * size.x, ratio * size.y);
 
+        size = rect.sizeDelta;
         lenDiagonal = Mathf.Sqrt(size.x * size.x + size.y * size.y);
         float ratio2 = sizeParent.y / lenDiagonal;
         if (ratio2 > 1)
