@@ -17,7 +17,7 @@ public class HealingFirefly : MonoBehaviour {
         Vector3 screenpos = new Vector3();
         // Converts the health bar's "total" anchor into a world point so the spark can tween to it
         // on screen.
-        RectTransformUtility.ScreenPointToWorldPointInRectangle(total.rectTransform(), total.rectTransform().anchoredPosition, GameManager.Instance.MainCamera, out screenpos);
+        RectTransformUtility.ScreenPointToWorldPointInRectangle(total.rectTransform(), GameManager.Instance.MainCamera.WorldToScreenPoint(total.position), GameManager.Instance.MainCamera, out screenpos);
         transform.DOMove(screenpos, 0.3f, false).OnComplete(delegate()
         {
             
