@@ -62,7 +62,10 @@ public class ItemCollector : MonoBehaviour {
         else
         {
             var slot = listSlot.Find(s =>  !s.isShowing);
-            slot.OnShow(item, 1);
+            if (slot != null)
+            {
+                slot.OnShow(item, 1);
+            }
         }
 
 
