@@ -34,12 +34,14 @@ public class ItemSlot : MonoBehaviour {
 	}
     public void OnShow(MaterialInfor item , int count)
     {
-        // With complete set, the pending OnComplete runs first, so OnHide clears the count before
-        // the new amount is added.
-        transform.DOKill(true);
+        // Without complete, the pending OnComplete is dropped, so the running count is kept and
+        // the new amount is added to it.
+        transform.DOKill(false);
         
 
         gameObject.SetActive(true);
+        isShowing = true;
+        matIdShowing = item.Id;
         ImageBg.sprite = item.MatType == MaterialType.S ? SItemBG : CommonItemBG;
         countCurrent += count;
         TextCount.text = string.Format("x{0}", countCurrent);
