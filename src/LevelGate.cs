@@ -114,6 +114,8 @@ public class LevelGate : MonoBehaviour
 
             _rendeder.enabled = false;
 
+            _rendeder.DOKill();
+
             // Alpha is set to zero instantly so the next Show starts its fade from fully
             // transparent.
             _rendeder.DOFade(0, 0);
