@@ -380,6 +380,7 @@ public class MailContentPanel : MonoBehaviour
 
         // Destroyed after removal from the list so the loop below only sees remaining items.
         Destroy(currentSelected.gameObject);
+        currentSelected = null;
 
         for (int i = 0; i < listMailBoxItem.Count; i++)
         {
@@ -397,8 +398,8 @@ public class MailContentPanel : MonoBehaviour
 
         foreach (var item in listMailBoxItem)
         {
-            // The new selection is the item now first in the original order; currentSelected still
-            // points at the destroyed item until it is replaced here.
+            // The new selection is the item now first in the original order; currentSelected stays
+            // null when no item remains.
             if (item.indexBeforeSort == 0)
             {
                 currentSelected = item.GetComponent<ButtonBase>();
