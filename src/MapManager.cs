@@ -221,7 +221,9 @@ public class MapManager : MonoBehaviour
 							if (prefab)
 				            {
 					            var obj = prefab.Spawn(enemyOBJ.transform, enemy.Position, enemy.Rotation);
+					            obj.transform.localScale = enemy.Scale;
 								Enemy ew = obj.GetComponent<Enemy>();
+								ew.DropInfo = enemy.DropInfo;
 								ew.UseNewCoinValue = enemy.UseNewCoinValue;
 								ew.NewCoinValue = enemy.NewCoinValue;
 								// The null check lets maps load without a GameManager, in which
