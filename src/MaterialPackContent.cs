@@ -69,6 +69,11 @@ public class MaterialPackContent : MonoBehaviour
                 if (!RectTransformUtility.RectangleContainsScreenPoint(extendPanelMaterial, Input.mousePosition, Camera.main))
                 {
                     extendPanelMaterial.gameObject.SetActive(false);
+                    // A press on the open slot keeps its index so its click still closes the popup.
+                    if (preIndexMaterialClicked < 0 || !RectTransformUtility.RectangleContainsScreenPoint(listBtnMaterial[preIndexMaterialClicked].transform as RectTransform, Input.mousePosition, Camera.main))
+                    {
+                        preIndexMaterialClicked = -1;
+                    }
                 }
             }
         }
