@@ -81,11 +81,11 @@ public class E35Minimode : Enemy35
 
         if (IsTargetInSight) {
             for (int i = 0; i < dmgs.Length; i++) {
-                // Hits taken inside sight range show less damage, e.g. 100 / 2 = 50 when
-                // _damageDecreaseTime is 2. Only the displayed values are divided; dmg is applied
-                // in full.
+                // Hits taken inside sight range deal less damage, e.g. 100 / 2 = 50 when
+                // _damageDecreaseTime is 2. The displayed values and dmg are both divided.
                 dmgs [i] = dmgs [i] / _damageDecreaseTime;
             }
+            dmg = dmg / _damageDecreaseTime;
         }
 
         isAttacking = false;
