@@ -21,6 +21,7 @@ public class MinimodeEnemySpawner : MonoBehaviour
 
     private float _tempLimitTime;
     private bool _startCountDown;
+    private bool _spawning;
 
     void Start()
     {
@@ -51,18 +52,25 @@ public class MinimodeEnemySpawner : MonoBehaviour
     public void RemoveEnemy(Enemy enemy)
     {
         _listGameObject.Remove(enemy.gameObject);
-        if (_listGameObject.Count == 0)
+        if (_listGameObject.Count == 0 && !_spawning)
         {
-            currentTurn++;
-            if (currentTurn > WaveSetting.Turns.Length - 1)
-            {
-                currentTurn -= 3;
-                StartCoroutine(SpawnNextTurn());
-            }
-            else
-            {
-                StartCoroutine(SpawnNextTurn());
-            }
+            NextTurn();
+        }
+    }
+
+    // Stops the turn's countdown and starts the next turn; past the last turn the last three repeat.
+    void NextTurn()
+    {
+        _startCountDown = false;
+        currentTurn++;
+        if (currentTurn > WaveSetting.Turns.Length - 1)
+        {
+            currentTurn -= 3;
+            StartCoroutine(SpawnNextTurn());
+        }
+        else
+        {
+            StartCoroutine(SpawnNextTurn());
         }
     }
 
@@ -81,6 +89,7 @@ public class MinimodeEnemySpawner : MonoBehaviour
             yield break;
         }
         
+        _spawning = true;
         yield return new WaitForSeconds(WaveSetting.DelayTime);
 
         for (int i = 0; i < WaveSetting.Turns[currentTurn].Amount; i++)
@@ -115,6 +124,12 @@ public class MinimodeEnemySpawner : MonoBehaviour
                 _tempLimitTime = WaveSetting.Turns[currentTurn].LimitTime;
                 _startCountDown = true;
             }
+        }
+        _spawning = false;
+        // The turn's enemies were all removed while it was still spawning.
+        if (_startCountDown && _listGameObject.Count == 0)
+        {
+            NextTurn();
         }
     }
   
