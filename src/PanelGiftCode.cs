@@ -38,7 +38,15 @@ public class PanelGiftCode : MonoBehaviour
             if (!www.isHttpError && !www.isNetworkError)
             {
                 Utilities.Log("Data: " + www.downloadHandler.text);
-                GiftCodeRewardData giftCodeRewardData = JsonUtility.FromJson<GiftCodeRewardData>(www.downloadHandler.text);
+                GiftCodeRewardData giftCodeRewardData = null;
+                try
+                {
+                    giftCodeRewardData = JsonUtility.FromJson<GiftCodeRewardData>(www.downloadHandler.text);
+                }
+                catch (System.ArgumentException)
+                {
+                    giftCodeRewardData = null;
+                }
                 if (giftCodeRewardData != null)
                 {
                     // Status -1 means already used, 1 a reward, 2 developer mode; any other value

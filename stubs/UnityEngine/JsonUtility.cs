@@ -73,7 +73,9 @@ namespace UnityEngine
             if (typeof(Object).IsAssignableFrom(type))
                 throw new ArgumentException("Cannot deserialize JSON to new instances of type '" + type.Name + ".'");
             if (string.IsNullOrEmpty(json)) return type.IsValueType ? Activator.CreateInstance(type) : null;
-            return JsonConvert.DeserializeObject(json, type, settings);
+            // Unity reports malformed text as an ArgumentException.
+            try { return JsonConvert.DeserializeObject(json, type, settings); }
+            catch (JsonException e) { throw new ArgumentException("JSON parse error: " + e.Message, e); }
         }
 
         public static void FromJsonOverwrite(string json, object objectToOverwrite)
