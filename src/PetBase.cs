@@ -303,12 +303,12 @@ public class PetBase : MonoBehaviour
 
 	/// <summary>
 	/// Returns the index of the nearest collider at or below the pet, or -1 if all are above.
-	/// Caller must pass a non-empty array; the first entry seeds the minimum even if it is above.
+	/// Caller must pass a non-empty array; only entries at or below the pet set the minimum.
 	/// </summary>
 	int FindENearest (Collider2D[] enemies)
 	{
 		int count = -1;
-		float minDis = (enemies [0].transform.position - mytrans.position).magnitude;
+		float minDis = float.MaxValue;
 		for (int i = 0; i < enemies.Length; i++) {
 			Transform trans = enemies [i].transform;
 			float dis = (trans.position - mytrans.position).magnitude;
