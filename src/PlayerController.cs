@@ -486,6 +486,8 @@ public class PlayerController : MonoBehaviour
     private void AnimationByHandAction(bool swordSlot1 = true)
     {
         if (_isAttacking) return;
+        if (_playAttackCoroutine != null)
+            StopCoroutine(_playAttackCoroutine);
         _isAttacking = true;
         // Switching slots restarts the combo, so the other sword begins at its first attack.
         if (_isUsingSwordSlot1 != swordSlot1)
@@ -868,6 +870,8 @@ public class PlayerController : MonoBehaviour
         // StartCoroutine runs EndAttack up to its first yield. The zero wait therefore clears
         // _isAttacking on a later frame, after the assignment below has set it. The attack lock
         // holds until that frame.
+        if (_playAttackCoroutine != null)
+            StopCoroutine(_playAttackCoroutine);
         _playAttackCoroutine = StartCoroutine(EndAttack(0));
         _isAttacking = true;
     }
@@ -1384,17 +1388,12 @@ public class PlayerController : MonoBehaviour
         if (!_isGrounded || this._isAttacking ||
             this.playerState == PlayerActionState.JUMPINGDOWN || this._isJumping)
         {
-            if (!_canJumpOnAir)
+            if (!_canJumpOnAir || this._isAttacking)
                 return;
-            // The air jump is spent before the retry, so the recursive call below runs at most
-            // once. Forcing _isGrounded true lets that call get past the ground test. It still
-            // returns early if an attack or jump flag is set. Update recomputes _isGrounded on the
-            // next frame.
+            // The air jump is spent here and the jump below runs once. An attack in progress
+            // blocks it.
             _canJumpOnAir = false;
-            _isGrounded = true;
-            DoJump();
             GameStats.instance.playerAirJumpTimes++;
-            return;
         }
 
         playerState = PlayerActionState.JUMPINGUP;
