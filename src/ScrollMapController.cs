@@ -52,7 +52,7 @@ public class ScrollMapController : Singleton<ScrollMapController>
 
         // The +100 keeps the target a little in from the left edge of the view.
         var targetPosition = new Vector2(finalPosX - target.rectTransform().anchoredPosition.x +
-            100, scroll.content.position.y);
+            100, scroll.content.anchoredPosition.y);
 
 
         // The tween stops at either end of the content, at x 0 or at total width plus screen
