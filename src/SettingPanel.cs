@@ -129,9 +129,11 @@ public class SettingPanel : MonoFrame
         base.Show(null, false);
         UpdateMusicAndSound();
         ShowTab(true);
-        // Re-enables tab 2 for the menu entry point; ShowIngame greys it out and nothing else
-        // restores it.
+        // Re-enables tab 2, save and rate for the menu entry point; ShowIngame greys them out and
+        // nothing else restores them. Tab 2 keeps the tint ShowTab gave it.
         btnTab2.interactable = true;
+        btnSave.SetState(true);
+        btnRate.SetState(true);
     }
 
     /// <summary>
