@@ -69,6 +69,8 @@ public class Shake2dTool : MonoBehaviour {
             }
             // Runs even after isStop ends the inner loop, so the rotation always returns to rest.
             transform.localRotation = Quaternion.identity;
+            shakeDuration = startDuration;
+            shakeAmount = startAmount;
             times--;
             yield return Yielder.Get(rate);
         }
