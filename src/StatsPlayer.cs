@@ -64,6 +64,7 @@ public class SpawningHead : MonoBehaviour
         if (WaveSetting.Turns[currentTurn].Amount <= 0)
         {
             currentTurn++;
+            StartCoroutine(SpawnTurn(currentTurn));
         }
 
     }
@@ -87,7 +88,8 @@ public class SpawningHead : MonoBehaviour
 
         GameObject enemyPre = Utilities.GetEnemyPrefab(WaveSetting.Turns[turnIndex].EnemyType);
 
-        for (int i = 0; i < WaveSetting.Turns[turnIndex].Amount; i++)
+        int amount = WaveSetting.Turns[turnIndex].Amount;
+        for (int i = 0; i < amount; i++)
         {
             var en = (GameObject)enemyPre.Spawn(SpawnPoint);
             // Pushes away from the facing: a positive x scale pushes left (-100), otherwise right,
