@@ -6,6 +6,7 @@ public class StoneDoorButton : MonoBehaviour
 	[Header ("connect stone Door")] public StoneDoor stoneDoor;
 	public BoxCollider2D defaultBox;
 	public SpriteRenderer sprite;
+	private bool doorOpened;
 
 
 	// Use this for initialization
@@ -26,13 +27,14 @@ public class StoneDoorButton : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Runs on every physics step while an object tagged MovableBox touches the button, so openDoor
-	/// can be called repeatedly.
+	/// Runs on every physics step while an object tagged MovableBox touches the button; openDoor
+	/// is called only on the first of these steps.
 	/// </summary>
 	void OnCollisionStay2D (Collision2D collision)
     {
-	    if(collision.gameObject.tag == "MovableBox")
+	    if(collision.gameObject.tag == "MovableBox" && !doorOpened)
 	    {
+		    doorOpened = true;
 		    setActiveState ();
 	    }
     }
