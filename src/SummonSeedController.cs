@@ -9,6 +9,8 @@ using UnityEngine;
 public class SummonSeedController : MonoBehaviour
 {
     private Rigidbody2D _rigid;
+    private RigidbodyConstraints2D _constraints;
+    private bool _started;
     public Enemy8 EnemyParent;
     public EnemyWaveSpawner Spawner;
     public GameObject Enemy9;
@@ -19,6 +21,14 @@ public class SummonSeedController : MonoBehaviour
     private void Awake()
     {
         _rigid = GetComponent<Rigidbody2D>();
+        _constraints = _rigid.constraints;
+    }
+
+    private void OnEnable()
+    {
+        if (!_started) return;
+        _rigid.constraints = _constraints;
+        Invoke(nameof(Start), 0f);
     }
 
     private void Start()
@@ -26,6 +36,7 @@ public class SummonSeedController : MonoBehaviour
         // Left seeds get x in [-5,-2] and y 4; right seeds get x in [2,5] and y 5.
         var velo = Left ? new Vector2(UnityEngine.Random.Range(-5f, -2f), 4) : new Vector2(UnityEngine.Random.Range(2f, 5), 5);
         _rigid.velocity = velo;
+        _started = true;
     }
 
     protected virtual void OnCollisionEnter2D(Collision2D coll)
