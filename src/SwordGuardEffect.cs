@@ -154,6 +154,7 @@ public class SwordGuardEffect : MonoBehaviour
         gameObject.SetActive(true);
         collider.enabled = true;
         // After lifeTime seconds every star plays its disappear animation and timeOut is set.
+        CancelInvoke(DisappearMethodName);
         Invoke(DisappearMethodName, lifeTime);
         Fade(false);
         timeOut = false;
