@@ -68,10 +68,7 @@ namespace Sydelio.CloudData
 			{
 				return;
 			}
-			if (maxVersion == null)
-			{
-				maxVersion = MaxVersion;
-			}
+			maxVersion = MaxVersion;
 			if (maxVersion != null)
 			{
 				// When the newest save itself has no app version, only that save is removed and
