@@ -1,6 +1,6 @@
 // Stand-in for the Task that the Firebase SDK's lookups return (GetValueAsync, CheckAndFixDependenciesAsync),
 // written from the game's calls: the result is there at once, and ContinueWith runs the continuation on the
-// engine's one thread at the next frame step, as an answer that comes back later. Plain: never faulted; a
+// engine's one thread at the next frame step, as an answer that comes back later. Plain: never faulted or canceled; a
 // continuation left over from before Engine.Reset is dropped.
 using System;
 using UnityEngine;
@@ -14,6 +14,7 @@ namespace Firebase
         public T Result { get; private set; }
         public bool IsCompleted { get { return true; } }
         public bool IsFaulted { get { return false; } }
+        public bool IsCanceled { get { return false; } }
 
         public DoneTask<T> ContinueWith(Action<DoneTask<T>> continuation)
         {

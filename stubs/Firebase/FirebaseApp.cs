@@ -21,9 +21,13 @@ namespace Firebase
 
 namespace Firebase.Extensions
 {
-    // The game's using names this namespace; nothing in it is called.
+    // ContinueWithOnMainThread: continuations already run on the engine's one thread here.
     public static class TaskExtension
     {
+        public static DoneTask<T> ContinueWithOnMainThread<T>(this DoneTask<T> task, System.Action<DoneTask<T>> continuation)
+        {
+            return task.ContinueWith(continuation);
+        }
     }
 }
 

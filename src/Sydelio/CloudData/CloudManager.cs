@@ -90,7 +90,7 @@ namespace Sydelio.CloudData
         public void FetchNewMessage (Action callback)
 		{
 			var reference = database.Child (MessageChildPath);
-			reference?.GetValueAsync ().ContinueWith (task => {
+			reference?.GetValueAsync ().ContinueWithOnMainThread (task => {
 				if (task.IsCompleted) {
 					DataSnapshot snap = task.Result;
 					if ((snap != null) && (snap.Value != null)) {
@@ -123,9 +123,16 @@ namespace Sydelio.CloudData
 			}
 
 			Debug.Log (string.Format ("Start Get Old Cloud Async Database: {0}", dataOldCopa.Key));
-			waitForTimeout = IEWaitToFetchUserData (callback);
+			bool timedOut = false;
+			waitForTimeout = IEWaitToFetchUserData (() => {
+				timedOut = true;
+				callback?.Invoke ();
+			});
 			StartCoroutine (waitForTimeout);
-			dataOldCopa.GetValueAsync ().ContinueWith (task => {
+			dataOldCopa.GetValueAsync ().ContinueWithOnMainThread (task => {
+				if (timedOut) {
+					return;
+				}
 				if (task.IsFaulted) {
 					Debug.Log ("[Fetch Old User] Error: Faulted.");
 
@@ -155,12 +162,14 @@ namespace Sydelio.CloudData
 			Debug.Log ("[Fetch Old User] Success. Start Get Data To Return");
 
 			DatabaseReference dataDatabase = database.Child ("_OldUserDataReturn");
-			dataDatabase.GetValueAsync ().ContinueWith (task => {
+			dataDatabase.GetValueAsync ().ContinueWithOnMainThread (task => {
 				if (task.IsCompleted) {
-					DataSnapshot snap = task.Result;
+					DataSnapshot snap = (task.IsFaulted || task.IsCanceled) ? null : task.Result;
 					if ((snap != null) && (snap.Value != null)) {
 						var returnData = JsonUtility.FromJson<OldDataReturn> (snap.GetRawJsonValue ());
 							ReturnDataForOldUser (userData, returnData, callback);
+					} else {
+						callback?.Invoke ();
 					}
 				}
 			});
@@ -308,9 +317,16 @@ namespace Sydelio.CloudData
 			}
 
 			Debug.Log (string.Format ("Start Get Cloud Async Database: {0}",  dataDatabase.Key));
-			waitForTimeout = IEWaitToFetchUserData (failed);
+			bool timedOut = false;
+			waitForTimeout = IEWaitToFetchUserData (() => {
+				timedOut = true;
+				failed?.Invoke ();
+			});
 			StartCoroutine (waitForTimeout);
-			dataDatabase.GetValueAsync ().ContinueWith (task => {
+			dataDatabase.GetValueAsync ().ContinueWithOnMainThread (task => {
+				if (timedOut) {
+					return;
+				}
 				if (task.IsFaulted) {
 					Debug.Log ("Fetch User Error: Faulted.");
 
