@@ -77,9 +77,9 @@ namespace Sydelio.SwordMan.Pet
             }
             else
             {
-                // Once close, only idle2 is switched to idle1; any other animation is left
-                // playing.
-                if (_animation.AnimationName == _idle2)
+                // Once close, idle2 and the move animation are switched to idle1; any other
+                // animation is left playing.
+                if (_animation.AnimationName == _idle2 || _animation.AnimationName == _move)
                 {
                     SetAnimation(_idle1);
                 }
