@@ -100,7 +100,7 @@ public class TestAttachment : MonoBehaviour, IHasSkeletonDataAsset
             var templateSkin = data.FindSkin(templateSkinName);
             var templateAttachment = templateSkin.GetAttachment(slotIndex, templateAttachmentName);
 
-            cachedAttachments.Add(weaponAsset, mainAttachment);
+            cachedAttachments[weaponAsset] = mainAttachment;
         }
 
         return mainAttachment;
