@@ -52,7 +52,7 @@ public static class TransformExtensions
 
     public static Transform ClearChilds(this Transform transform, bool intermadiate)
     {
-        foreach (Transform child in transform)
+        foreach (var child in transform.Cast<Transform>().ToList())
         {
             if (intermadiate) UnityEngine.Object.DestroyImmediate(child.gameObject);
             else child.Recycle();
