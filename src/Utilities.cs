@@ -29,6 +29,7 @@ public class Utilities : MonoBehaviour
     {
         TextEditor te = new TextEditor();
         te.SelectAll();
+        te.Paste();
         return te.text;
     }
 
@@ -419,7 +420,7 @@ public class Utilities : MonoBehaviour
         if (day > 0)
             result += day + "Day(s)";
 
-        if (hour > 0)
+        if (hour > 0 || day > 0)
         {
             string hourText = hour.ToString();
 
@@ -429,7 +430,7 @@ public class Utilities : MonoBehaviour
             result += hourText + ":";
         }
 
-        if (minute > 0)
+        if (minute > 0 || hour > 0 || day > 0)
         {
             string minuteText = minute.ToString();
 
@@ -464,10 +465,10 @@ public class Utilities : MonoBehaviour
         if (hour > 0)
             result += hour + " : ";
 
-        if (minute > 0)
+        if (minute > 0 || hour > 0)
             result += minute + " : ";
 
-        if (seconds > 0)
+        if (seconds > 0 || minute > 0 || hour > 0)
             result += seconds;
 
         return result;

@@ -38,6 +38,7 @@ namespace UnityEngine
 
         public void SelectAll() { }
         public void Copy() { GUIUtility.systemCopyBuffer = text; }
+        public bool Paste() { text = GUIUtility.systemCopyBuffer; return true; }
     }
 
     public enum DeviceType { Desktop = 3 }
