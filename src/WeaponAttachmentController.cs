@@ -99,6 +99,8 @@ public class WeaponAttachmentController : MonoBehaviour, IHasSkeletonDataAsset {
         asset2 = Array.Find(weaponData, w => w.Id == slot2Id.ToString());
         if (slot2Id == 22 || slot1Id == 22)
             assetBonus = Array.Find(weaponData, w => w.Id == "22B");
+        else
+            assetBonus = null;
         Equip(asset, asset2);
         // Must follow Equip, which sets the slot fields read here.
         ShowSlot1();
@@ -153,8 +155,8 @@ public class WeaponAttachmentController : MonoBehaviour, IHasSkeletonDataAsset {
     }
 
     /// <summary>
-    /// Right hooks go to Sword_R_(i + 1 + countRight); e.g. with one right hook per asset, the
-    /// first gives Sword_R_1 and the second (i = 0, countRight = 1) gives Sword_R_2.
+    /// Right hooks go to Sword_R_(countRight + 1); e.g. with one right hook per asset, the
+    /// first gives Sword_R_1 and the second (countRight = 1) gives Sword_R_2.
     /// </summary>
     private void Equip(WeaponEquipAsset asset, WeaponEquipAsset asset2)
     {
@@ -171,7 +173,7 @@ public class WeaponAttachmentController : MonoBehaviour, IHasSkeletonDataAsset {
                 // R2 counts as used once one right hook is already placed.
                 if (!_usingSlotR2 && countRight == 1)
                     _usingSlotR2 = true;
-                slotName = string.Format("{0}{1}", "Sword_R_", i + 1 + countRight);
+                slotName = string.Format("{0}{1}", "Sword_R_", countRight + 1);
                 countRight++;
             }
             else
@@ -197,14 +199,16 @@ public class WeaponAttachmentController : MonoBehaviour, IHasSkeletonDataAsset {
             var attachment = GenerateAttachmentFromEquipAsset(asset, slotIndex, templateSkinName, asset.hooks[i].templateAttachment);
             // Keyed by the template attachment name, so this replaces the template's entry in that
             // slot.
-            equipsSkin.AddAttachment(slotIndex, asset.hooks[i].templateAttachment, attachment);
+            if (attachment != null)
+                equipsSkin.AddAttachment(slotIndex, asset.hooks[i].templateAttachment, attachment);
         }
         // The bonus asset only ever uses its first hook, on Sword_R_Bonus.
         if (assetBonus != null)
         {
             int slotIndex = skeletonData.FindSlotIndex("Sword_R_Bonus");
             var attachment = GenerateAttachmentFromEquipAsset(assetBonus, slotIndex, templateSkinName, assetBonus.hooks[0].templateAttachment);
-            equipsSkin.AddAttachment(slotIndex, assetBonus.hooks[0].templateAttachment, attachment);
+            if (attachment != null)
+                equipsSkin.AddAttachment(slotIndex, assetBonus.hooks[0].templateAttachment, attachment);
         }
         for (int i = 0; i < asset2.hooks.Count; i++)
         {
@@ -213,7 +217,7 @@ public class WeaponAttachmentController : MonoBehaviour, IHasSkeletonDataAsset {
             {
                 if (!_usingSlotR2 && countRight == 1)
                     _usingSlotR2 = true;
-                slotName = string.Format("{0}{1}", "Sword_R_", i + 1 + countRight);
+                slotName = string.Format("{0}{1}", "Sword_R_", countRight + 1);
                 countRight++;
             }
             else
