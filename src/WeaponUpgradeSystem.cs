@@ -44,8 +44,15 @@ public class WeaponUpgradeSystem : MonoBehaviour
             seconds--;
             if (seconds < 0)
             {
-                seconds = 59;
-                minutes--;
+                if (minutes <= 0)
+                {
+                    seconds = 0;
+                }
+                else
+                {
+                    seconds = 59;
+                    minutes--;
+                }
             }
         }
         // Text is only rebuilt when the shown second changes, avoiding a string allocation every
