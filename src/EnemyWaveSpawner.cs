@@ -41,6 +41,7 @@ public class EnemyWaveSpawner : MonoBehaviour
 
     private int currentTurn;
     private bool _spanwedAllEnemy;
+    private bool _spawning;
 
     private void Awake()
     {
@@ -104,6 +105,7 @@ public class EnemyWaveSpawner : MonoBehaviour
         else
         {
             GameObject enemyPrefab = Utilities.GetEnemyPrefab(WaveSetting.Turns[currentTurn].EnemyType, false);
+            _spawning = true;
             for (int i = 0; i < WaveSetting.Turns[currentTurn].Amount; i++)
             {
                 bool left = (i % 2 == 0);
@@ -128,6 +130,12 @@ public class EnemyWaveSpawner : MonoBehaviour
                     yield return new WaitForSeconds(WaveSetting.Turns[currentTurn].DelayTime);
                 }
             }
+            _spawning = false;
+            // The turn's enemies were all removed while it was still spawning.
+            if (_listGameObject.Count == 0)
+            {
+                NextTurn();
+            }
         }
     }
 
@@ -138,18 +146,23 @@ public class EnemyWaveSpawner : MonoBehaviour
     public void RemoveEnemy(Enemy enemy)
     {
         _listGameObject.Remove(enemy.gameObject);
-        if (_listGameObject.Count == 0)
+        if (_listGameObject.Count == 0 && !_spawning)
         {
-            currentTurn++;
+            NextTurn();
+        }
+    }
 
-            if (currentTurn > WaveSetting.Turns.Length - 1)
-            {
-                EndWavesCondition();
-            }
-            else
-            {
-                StartCoroutine(SpawnNextTurn());
-            }
+    void NextTurn()
+    {
+        currentTurn++;
+
+        if (currentTurn > WaveSetting.Turns.Length - 1)
+        {
+            EndWavesCondition();
+        }
+        else
+        {
+            StartCoroutine(SpawnNextTurn());
         }
     }
 
