@@ -168,6 +168,13 @@ public class E42Hallo : Boss
         if (GameManager.Instance.gameState == GameState.GameOver && _startAction)
         {
             StopAllCoroutines();
+            // A fade or attack cut short here would leave the boss hidden, unhittable or still
+            // dealing damage after a revive.
+            _collider.enabled = true;
+            _rigidbody.gravityScale = 1;
+            _animation.skeleton.A = 1;
+            atk2Box.SetActive(false);
+            atk3Box.SetActive(false);
             FaceFollowPlayer();
             SetAnimation(idle1, true);
             _startAction = false;
