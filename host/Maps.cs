@@ -286,7 +286,7 @@ namespace Host
             SceneBuild.Set(spawner, "StartDelay", 2f);
             var enemies = new[] { Enemy(typeof(MiniMode.E4Minimode), EnemyTypeID.E4, "E4Minimode", null).gameObject, Enemy(typeof(MiniMode.E9Minimode), EnemyTypeID.E9, "E9Minimode", null).gameObject };
             var turn = new MinimodeEnemyTurn { Enemies = enemies, Amount = 2, DelayTime = 1, LimitTime = 20 };
-            SceneBuild.Set(spawner, "WaveSetting", new MinimodeEnemyWave { Turns = new[] { turn }, DelayTime = 1 });
+            SceneBuild.Set(spawner, "WaveSetting", new MinimodeEnemyWave { Turns = new[] { turn, turn, turn }, DelayTime = 1 });
             return go;
         }
 
