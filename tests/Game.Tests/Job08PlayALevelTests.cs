@@ -67,6 +67,20 @@ public class Job08PlayALevelTests
         Assert.True(MenuEndGame.Instance.GameWinPanel.gameObject.activeInHierarchy);
     }
 
+    // In the air a second tap is the one air jump; a third does nothing.
+    [Fact]
+    public void Job08_AirJump()
+    {
+        EnterLevel();
+        var buttons = GameManager.Instance.ButtonController;
+        buttons.OnButtonJumpClicked();
+        Play.Frames(1);
+        buttons.OnButtonJumpClicked();
+        buttons.OnButtonJumpClicked();
+        Assert.Equal(2, GameStats.instance.playerJumpTimes);
+        Assert.Equal(1, GameStats.instance.playerAirJumpTimes);
+    }
+
     [Fact]
     public void Job08_LockedControlsAndImmortalHero()
     {

@@ -95,4 +95,15 @@ public class Job10DropsAndLootTests
         Assert.Empty(Drops<CoinItem>());
         Assert.Single(Drops<HPItem>());
     }
+
+    // A boss map's enemies carry the drops its data gives them (level 1-10: m3-3 on each).
+    [Fact]
+    public void Job10_BossMapEnemyDrops()
+    {
+        Levels.Home(10);
+        Levels.Start(10);
+        var enemies = GameManager.Instance.CurrentMapManager.GetComponentsInChildren<Enemy>(true);
+        Assert.NotEmpty(enemies);
+        Assert.All(enemies, e => Assert.Equal("m3-3", Assert.Single(e.DropInfo).MaterialId));
+    }
 }

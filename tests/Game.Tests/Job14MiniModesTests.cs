@@ -71,6 +71,32 @@ public class Job14MiniModesTests
         Assert.True(result.gameObject.activeInHierarchy);
     }
 
+    // The first turn's enemies killed: the next turn comes, its enemies, handed out again by the pool,
+    // alive.
+    [Fact]
+    public void Job14_MiniModes_DefendTurnCleared_NextTurnAlive()
+    {
+        ToMinimodePanel();
+        UnityEngine.Random.InitState(1);
+        Button(Panel, "btnDefendMode").onClick.Invoke();
+        Play.Frames(1);
+        Button((EquipmentPanel)SceneBuild.Get(Menu.Instance, "EquipmentPanel"), "btnStartBattle").onClick.Invoke();
+        Assert.True(Play.Until(() => GameManager.Instance.CurrentMapManager != null, 10));
+        var map = GameManager.Instance.CurrentMapManager.transform;
+        Assert.True(Play.Until(() => map.GetComponentsInChildren<Enemy>().Length == 2, 10));
+        var first = map.GetComponentsInChildren<Enemy>();
+        var sword = Hits.Sword();
+        Assert.True(Play.Until(() =>
+        {
+            foreach (var e in first) if (!e.IsDead()) Hits.Send(e, "OnTriggerEnter2D", sword);
+            return Array.TrueForAll(first, e => !e.gameObject.activeSelf);
+        }, 15));
+        Assert.True(Play.Until(() => map.GetComponentsInChildren<Enemy>().Length == 2, 5));
+        var next = map.GetComponentsInChildren<Enemy>();
+        Assert.Contains(next, e => Array.IndexOf(first, e) >= 0);
+        Assert.All(next, e => Assert.False(e.IsDead()));
+    }
+
     [Fact]
     public void Job14_MiniModes_MatrixFinishGate_SeasonAmountSaved()
     {

@@ -104,4 +104,22 @@ public class Job20MaterialBagTests
         Assert.Equal(0, PrefData.CurrentSpellsSword);
         Assert.Equal(10, Count("m1-1"));
     }
+
+    // The field edited after the slider (10 becomes 1 when its last digit is deleted): the sale takes 1.
+    [Fact]
+    public void Job20_MaterialBag_QuantityEditedDown()
+    {
+        Levels.ToHome();
+        DataManager.instance.OwnedMaterials.AddItem("m1-1", 14);
+        PrefData.UpdateCoin(-PrefData.CurrentCoin);
+        var bag = OpenBag();
+        var item = bag.GetMaterialButtonTutorial("m1-1").GetComponent<MaterialBagItem>();
+        ((UnityEngine.UI.Button)SceneBuild.Get(item, "mainButton")).onClick.Invoke();
+        var detail = bag.detailMaterialPanel;
+        ((UnityEngine.UI.Slider)SceneBuild.Get(detail, "slider")).value = 10 / 14f;
+        ((TMPro.TMP_InputField)SceneBuild.Get(detail, "quantityInput")).text = "1";
+        ((ButtonBase)SceneBuild.Get(detail, "btnSell")).onClick.Invoke();
+        Assert.Equal(10, PrefData.CurrentCoin);
+        Assert.Equal(13, Count("m1-1"));
+    }
 }

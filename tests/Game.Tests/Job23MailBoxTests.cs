@@ -106,6 +106,22 @@ public class Job23MailBoxTests
         Assert.Empty(Saved());
     }
 
+    // Deleting the only mail leaves the empty box; mail that comes later is shown as usual.
+    [Fact]
+    public void Job23_DeleteOnlyMail()
+    {
+        Levels.ToHome();
+        ServerMail(News);
+        var mail = Open();
+        Click(mail, "btnDeleteSelected");
+        Yes();
+        Assert.Equal("NO EMAIL TODAY!", Text(mail, "txtMailBoxTitle"));
+        Levels.Close("MailBoxPanel");
+        ServerMail(Old);
+        Open();
+        Assert.Equal("Older", Text(mail, "txtMailContent"));
+    }
+
     // Level 1-3 started: its listed trigger key goes to the trigger server, which accepts it; the
     // key leaves the queue, and the gift the server put in the player's record is fetched.
     [Fact]

@@ -91,4 +91,16 @@ public class Job26CloudSaveTests
         Assert.Equal(5, PrefData.CurrentGem);
         Assert.Equal(30, PrefData.CurrentSpellsSword);
     }
+
+    [Fact]
+    public void Job26_LegacyUser_NoRefundTable_StillStarts()
+    {
+        // Found in the legacy database while the game's database holds no refund table: the start
+        // goes on as a new player's, and that start is saved.
+        Play.Boot();
+        var old = new UserData { PlayedTut = true, Coin = 100, WData = "{\"Weapons\":[]}" };
+        Db("https://game-legacy.example/").Child(Social.localUser.id).SetRawJsonValueAsync(JsonUtility.ToJson(old));
+        Assert.True(Play.ToSplashReady());
+        Assert.NotNull(CloudSave());
+    }
 }
