@@ -89,7 +89,7 @@ public class DetailMaterialPanel : MonoBehaviour
         {
             // Deleting chars skips onValidateInput, so the quantity is re-read from the text here.
             int typed;
-            if (!int.TryParse(text, out typed)) typed = 0;
+            int.TryParse(text, out typed);
             if (typed != quantityNeed)
             {
                 quantityNeed = typed;
