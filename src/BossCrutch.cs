@@ -29,7 +29,7 @@ public class BossCrutch : BossWeapon
     private void OnEnable()
     {
         // Only a crutch reused from the pool needs its state restored. The thrower sets goRight
-        // after Spawn has enabled it, so the direction is read at the next Update.
+        // after Spawn has enabled it, so Start's setup runs again at the next Update.
         if (!dropped)
         {
             return;
@@ -38,16 +38,15 @@ public class BossCrutch : BossWeapon
         moveUp = false;
         drop = false;
         reused = true;
-        m_Rigidbody.gravityScale = 0;
-        rotationAnim.CreateTween();
-        rotationAnim.DOPlay();
     }
     private void Update()
     {
         if (reused)
         {
             reused = false;
-            NormalVelocity = goRight ? rHorizontalVelocity : HorizontalVelocity;
+            // The rotation tween was killed before the recycle.
+            rotationAnim.CreateTween();
+            Start();
         }
         move();
     }

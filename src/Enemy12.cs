@@ -39,12 +39,12 @@ public class Enemy12 : Enemy
 
     protected override IEnumerator DoRangeAttack()
     {
+        // isAttacking is set before the clip starts, so Update starts no further coroutines
+        // during this attack; it is set again after the wind-up, since a hit clears it.
         isAttacking = true;
         _animation.SetAnimation("Attack_01", 1f, false);
         yield return new WaitForSeconds(0.3f);
         
-        // isAttacking is set before the clip starts, so Update starts no further coroutines
-        // during this attack.
         isAttacking = true;
 
         yield return new WaitForSeconds(1.8f);
