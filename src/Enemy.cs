@@ -108,6 +108,10 @@ public class Enemy : MonoBehaviour
 		set { _isFreezed = value; }
 	}
 	protected RigidbodyConstraints2D _oldConstraints;
+	/// <summary>
+	/// The running melee or range attack, kept where a subclass starts it, so that a hit can stop it.
+	/// </summary>
+	protected Coroutine _attackRoutine;
 	
 	protected virtual void OnEnable()
 	{
@@ -371,8 +375,7 @@ public class Enemy : MonoBehaviour
 
 	protected virtual void TakeDamageAnimation()
 	{
-		StopCoroutine(DoRangeAttack());
-		StopCoroutine(DoMeleeAttack());
+		if (_attackRoutine != null) StopCoroutine(_attackRoutine);
 		canDoAttack = true;
 		isAttacking = false;
 		isBusy = true;
@@ -403,7 +406,7 @@ public class Enemy : MonoBehaviour
 			isAttacking = false;
 			isTakingDamage = true;
 			StopCoroutine(GettingDamage());
-			StopCoroutine(DoMeleeAttack());
+			if (_attackRoutine != null) StopCoroutine(_attackRoutine);
 
 			float damage = Singleton<SpecCharacterManager>.Instance.GetDmgWeapon(weapon, true);
 			
@@ -461,7 +464,7 @@ public class Enemy : MonoBehaviour
 			isAttacking = false;
 			isTakingDamage = true;
 			StopCoroutine(GettingDamage());
-			StopCoroutine(DoMeleeAttack());
+			if (_attackRoutine != null) StopCoroutine(_attackRoutine);
 			_currentHp -= dmg;
 			_hpBar.setCurrentHP(_currentHp, _maxHP);
 			UpdateHeathBarState();
@@ -685,8 +688,7 @@ public class Enemy : MonoBehaviour
 		}
 		else
 		{
-			StopCoroutine(DoRangeAttack());
-			StopCoroutine(DoMeleeAttack());
+			if (_attackRoutine != null) StopCoroutine(_attackRoutine);
 			canDoAttack = true;
 			isAttacking = false;
 			isBusy = true;

@@ -33,7 +33,7 @@ public class Enemy11 : Enemy
             {
                 if (!isAttacking && !_justAttack)
                 {
-                    StartCoroutine(DoMeleeAttack());
+                    _attackRoutine = StartCoroutine(DoMeleeAttack());
                 }
             }
             else if(!isAttacking && !_justAttack)

@@ -28,7 +28,7 @@ public class Enemy12 : Enemy
         {
             if (!isAttacking && !isTakingDamage && !_forceIdle)
             {
-                StartCoroutine(DoRangeAttack());
+                _attackRoutine = StartCoroutine(DoRangeAttack());
             }
         }
         else if (!isAttacking && !isTakingDamage && !_forceIdle)
@@ -40,7 +40,7 @@ public class Enemy12 : Enemy
     protected override IEnumerator DoRangeAttack()
     {
         // isAttacking is set before the clip starts, so Update starts no further coroutines
-        // during this attack; it is set again after the wind-up, since a hit clears it.
+        // during this attack; a hit stops the attack.
         isAttacking = true;
         _animation.SetAnimation("Attack_01", 1f, false);
         yield return new WaitForSeconds(0.3f);

@@ -14,8 +14,6 @@ public class Enemy13 : Enemy
     
     [SpineAnimation, SerializeField] protected string _attackAni;
 
-    protected Coroutine _attackRoutine;
-
     protected override void Awake()
     {
         base.Awake();

@@ -54,7 +54,7 @@ public class Enemy17 : Enemy
             if (_dis >= 5)
             {
                 _animation.SetAnimation(Attack01,1,false);
-                StartCoroutine(DoRangeAttack());
+                _attackRoutine = StartCoroutine(DoRangeAttack());
             }
             else
             {

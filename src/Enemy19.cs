@@ -29,7 +29,7 @@ public class Enemy19 : Enemy
             {
                 if (!isAttacking && !isTakingDamage)
                 {
-                    StartCoroutine(DoMeleeAttack());
+                    _attackRoutine = StartCoroutine(DoMeleeAttack());
                 }
             }
             else

@@ -101,7 +101,7 @@ public class Enemy33 : Enemy
         }
         else if(isAttacking == false)
         {
-            StartCoroutine(DoRangeAttack());
+            _attackRoutine = StartCoroutine(DoRangeAttack());
         }
     }
 

@@ -58,7 +58,7 @@ public class Enemy35 : Enemy
         if (!isOnGround || isAttacking) return;
         if (IsTargetInAttackSight)
         {
-            StartCoroutine(DoMeleeAttack());
+            _attackRoutine = StartCoroutine(DoMeleeAttack());
         }
         else
         {

@@ -28,7 +28,7 @@ public class Enemy5 : Enemy
         {
             if (!isAttacking)
             {
-                StartCoroutine(DoMeleeAttack());
+                _attackRoutine = StartCoroutine(DoMeleeAttack());
             }
         }
         else

@@ -32,7 +32,7 @@ public class Enemy8 : Enemy
             // Enemy9.GoDie decrements countSeed.
             if (!isAttacking && countSeed==0)
             {
-                StartCoroutine(DoRangeAttack());
+                _attackRoutine = StartCoroutine(DoRangeAttack());
             }
             else if (!isTakingDamage && !isAttacking)
             {

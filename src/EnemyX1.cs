@@ -49,7 +49,7 @@ public class EnemyX1 : Enemy
             {
                 if (!isAttacking && !isTakingDamage)
                 {
-                    StartCoroutine(DoMeleeAttack());
+                    _attackRoutine = StartCoroutine(DoMeleeAttack());
                 }
             }
             else

@@ -63,7 +63,7 @@ namespace MiniMode
                 if (IsTargetInAttackSight)
                 {
                     if (!isAttacking)
-                        StartCoroutine(DoMeleeAttack());
+                        _attackRoutine = StartCoroutine(DoMeleeAttack());
                 }
                 else
                 {
@@ -82,7 +82,7 @@ namespace MiniMode
                     if (IsTargetInAttackSight)
                     {
                         if (!isAttacking)
-                            StartCoroutine(DoMeleeAttack());
+                            _attackRoutine = StartCoroutine(DoMeleeAttack());
                     }
                     else
                     {

@@ -60,7 +60,7 @@ namespace MiniMode
                 if (IsTargetInAttackSight)
                 {
                     if (!isAttacking)
-                        StartCoroutine(DoMeleeAttack());
+                        _attackRoutine = StartCoroutine(DoMeleeAttack());
                 }
                 else
                 {
@@ -76,7 +76,7 @@ namespace MiniMode
                     if (IsTargetInAttackSight)
                     {
                         if (!isAttacking)
-                            StartCoroutine(DoMeleeAttack());
+                            _attackRoutine = StartCoroutine(DoMeleeAttack());
                     }
                     else
                     {
