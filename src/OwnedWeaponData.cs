@@ -43,11 +43,11 @@ public class OwnedWeaponData
 		{
 			return;
 		}
-		EventDispatcher.Dispatch(EventKey.OnUpgradeWeapon);
-		EventDispatcher.Dispatch(EventKey.OnUpdateAchievement);
 		SMWeapon weapon = new SMWeapon(id, 0, skinID);
 		Weapons.Add(weapon);
 		SaveData();
+		EventDispatcher.Dispatch(EventKey.OnUpgradeWeapon);
+		EventDispatcher.Dispatch(EventKey.OnUpdateAchievement);
 	}
 
 	/// <summary>

@@ -56,6 +56,9 @@ public class Job34DebugPanelTests
         Part<Dropdown>(panel, "dropdownUnlock").value = 2;
         Tap(panel, "btnApplyUnlock");
         foreach (var w in DataManager.instance.UserWeaponData.Datas) Assert.True(DataManager.instance.IsOwnedWeapon(w.n_Id));
+        // The sword achievement counts the last sword added too.
+        var swords = DataManager.instance.AchievementData.lsAchievementInfor.Find(a => a.type == Sydelio.SwordMan.UI.AchievementType.Swords);
+        Assert.Equal(DataManager.instance.GetTotalWeaponOwned(), swords.progress);
 
         // Reset daily login: the reward panel opens on day 1 again.
         PrefData.DailyRewardChecked = 3;
