@@ -760,6 +760,7 @@ public class DataManager : MonoBehaviour {
     public void UnlockLevel(int currentLevel)
     {
         // Finishing level 10 moves on to the first level of the next zone.
+        var zone = PrefData.CurrentZone;
         if (currentLevel >= 10)
         {
             if (PrefData.CurrentZone == MapData.ListMap.Count)
@@ -767,13 +768,13 @@ public class DataManager : MonoBehaviour {
                 Debug.Log("[StoryMap] All Map Unlocked!");
                 return;
             }
-            UnlockZone(PrefData.CurrentZone + 1);
+            UnlockZone(++zone);
             currentLevel = 0;
         }
 
         // currentLevel is 1-based here, so it indexes the following level: finishing 3 unlocks
         // index 3 and sets UnlockedLevel to 4.
-        var toUnlockedLevel = MapData.ListMap[PrefData.CurrentZone - 1].LevelInfomation[currentLevel > 0 ? currentLevel : 0];
+        var toUnlockedLevel = MapData.ListMap[zone - 1].LevelInfomation[currentLevel > 0 ? currentLevel : 0];
         if (!toUnlockedLevel.Unlocked)
         {
             toUnlockedLevel.Unlocked = true;
