@@ -79,10 +79,8 @@ public class EnemyX1 : Enemy
     protected override IEnumerator DoMeleeAttack()
     {
         isAttacking = true;
-        // Duration is read before Attack_01 is set, so it belongs to whatever animation was
-        // playing until now.
-        var  attackTime = _animation.getCurrentAnimDuration();
         _animation.SetAnimation("Attack_01", 1, false);
+        var  attackTime = _animation.getCurrentAnimDuration();
         // Upward kick of 8 keeps the current horizontal velocity; Jump_Max later freezes the body
         // at the peak.
         _rigidbody.velocity = new Vector2(_rigidbody.velocity.x, 8f);
