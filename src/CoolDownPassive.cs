@@ -52,8 +52,8 @@ public class CoolDownPassive : MonoBehaviour {
     }
 
     public void SetFillAmout(float fillAmount) {
-        bgCooldown.fillAmount = fillAmount;
         bgCooldown.DOKill(true);
+        bgCooldown.fillAmount = fillAmount;
     }
 
     public void SetImage(Sprite main, Sprite bg) {
