@@ -85,10 +85,9 @@ public class MissionItem : MonoBehaviour
         imgStar.sprite = missionInfo.GetStar(eMode);
         imgStar.SetNativeSize();
 
-        if (missionInfo.IsCompletedMission(eMode))
+        if (missionInfo.IsCompletedMission(eMode) && missionInfo.CompletedCount == 0)
         {
-            // Each call on a completed mission adds one to CompletedCount, so repeated calls count
-            // it again.
+            // A completed mission is counted once, however often its row is refreshed.
             missionInfo.CompletedCount++;
         }
     }
