@@ -70,9 +70,10 @@ public class Enemy12 : Enemy
         StopCoroutine(DoIdle());
         _forceIdle = false;
 
-        // E0 variants skip the hit reaction entirely and keep their current state.
+        // E0 variants skip the hit reaction entirely; only the hurt state clears.
         if (id == EnemyTypeID.E0)
         {
+            isTakingDamage = false;
             yield break;
         }
         
